@@ -1,0 +1,8 @@
+namespace TELRANOR
+{
+    public class RevitExeExtension
+    {
+        public string PathExe { get; set; }
+        public string Name { get; set; }
+    }
+}

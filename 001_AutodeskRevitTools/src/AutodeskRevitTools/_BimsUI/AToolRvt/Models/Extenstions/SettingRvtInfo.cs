@@ -1,0 +1,16 @@
+namespace TELRANOR
+{
+    public class SettingRvtInfo
+    {
+        public string PathAutodesk { get; set; }
+
+        public SettingRvtInfo(string path)
+        {
+            PathAutodesk = path;
+        }
+        public SettingRvtInfo()
+        {
+            
+        }
+    }
+}

@@ -1,0 +1,37 @@
+using System;
+using Autodesk.Revit.Attributes;
+using Autodesk.Revit.DB;
+using Autodesk.Revit.UI;
+using Ads.Business;
+using Ads.Models;
+using Ads.Utils;
+using ATools.Business;
+using ATools.Models;
+using ATools.Services;
+
+namespace Ads;
+
+[Transaction(TransactionMode.Manual)]
+public class AllToolsCmd : IExternalCommand
+{
+    public Result Execute(ExternalCommandData commandData, ref string message, ElementSet elements)
+    {
+        using (new AssemblyLoader())
+        {
+            var _ = new AToolLanguage(new AConstraint());
+            try
+            {
+                var viewModel = new AllToolsViewModel();
+                var mainView = new AllToolsWindow(viewModel);
+                mainView.Show();
+            }
+
+            catch (Exception e)
+            {
+                global::System.Windows.MessageBox.Show(e.ToString(), AToolLanguage.GetString("ATools_Mess_CheckUpdate"), global::System.Windows.MessageBoxButton.OK,
+                    global::System.Windows.MessageBoxImage.Error);
+            }
+            return Result.Succeeded;
+        }
+    }
+}

@@ -1,0 +1,41 @@
+using System;
+using System.Text;
+
+namespace Ads.Properties;
+[System.Diagnostics.DebuggerNonUserCodeAttribute()]
+[global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Resources.Tools.StronglyTypedResourceBuilder", "17.0.0.0")]
+internal class Resources
+{
+    private static global::System.Resources.ResourceManager resourceMan;
+    private static global::System.Globalization.CultureInfo resourceCulture;
+
+    [global::System.Diagnostics.CodeAnalysis.SuppressMessageAttribute("Microsoft.Performance", "CA1811:AvoidUncalledPrivateCode")]
+    internal Resources()
+    {
+    }
+    [global::System.ComponentModel.EditorBrowsableAttribute(global::System.ComponentModel.EditorBrowsableState.Advanced)]
+    internal static global::System.Resources.ResourceManager ResourceManager
+    {
+        get
+        {
+            if (resourceMan == null)
+            {
+                global::System.Resources.ResourceManager temp = new global::System.Resources.ResourceManager(Encoding.UTF8.GetString(Convert.FromBase64String("QWRzLlByb3BlcnRpZXMuUmVzb3VyY2VzLnJlc291cmNlcw==")), typeof(global::Ads.Properties.Resources).Assembly);
+                resourceMan = temp;
+            }
+            return resourceMan;
+        }
+    }
+    [global::System.ComponentModel.EditorBrowsableAttribute(global::System.ComponentModel.EditorBrowsableState.Advanced)]
+    internal static global::System.Globalization.CultureInfo Culture
+    {
+        get
+        {
+            return resourceCulture;
+        }
+        set
+        {
+            resourceCulture = value;
+        }
+    }
+}

@@ -1,0 +1,189 @@
+using Autodesk.Revit.DB;
+using Autodesk.Revit.UI;
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Linq;
+using System.Text;
+using System.Windows;
+
+namespace Ads;
+
+public class ViewTemplateCleanViewModel : ViewModelBase
+{
+    private readonly Document Doc;
+
+
+    private string _searchView;
+    private bool _isUnUsed;
+
+    public string SearchView
+    {
+        get => _searchView;
+        set
+        {
+            _searchView = value;
+            OnPropertyChanged(nameof(SearchView));
+        }
+    }
+    
+    public bool IsUnUsed
+    {
+        get => _isUnUsed;
+        set
+        {
+            _isUnUsed = value;
+            OnPropertyChanged(nameof(IsUnUsed));
+        }
+    }
+    
+    public List<View> SelectedViews = [];
+    public ObservableCollection<ViewTemplateExtensionPurge> AllViewTemplatesExtension { get; set; } = [];
+    public ObservableCollection<ViewTemplateExtensionPurge> SelectedViewTemplatesExtension { get; set; } = [];
+    public ObservableCollection<ViewTemplateExtensionPurge> AllViewTemplatesToDelete { get; set; } = [];
+
+    public ViewTemplateCleanViewModel(UIApplication uiApplication)
+    {
+        Doc = uiApplication.ActiveUIDocument.Document;
+        IsUnUsed = false;
+        LoadViewTemplates(IsUnUsed);
+    }
+
+    internal void LoadViewTemplates(bool unUsed)
+    {
+        try
+        {
+            var itemRoot = new ViewTemplateExtensionPurge("ViewTemplates");
+            var types = ViewUtils.GetAllViewsType(Doc, false, SelectedViews);
+            foreach (var t in types)
+            {
+                itemRoot.ViewItems.Add(new ViewTemplateExtensionPurge(t));
+            }
+            foreach (var item in itemRoot.ViewItems)
+            {
+                var views = ViewUtils.GetAllViewTemplatesWithViewType(Doc, item.ViewType, false, SelectedViews);
+                foreach (var view in views)
+                {
+                    if (unUsed)
+                    {
+                        var viewNotUsed = ViewUtils.GetAllViews(Doc).Where(v => !v.IsTemplate && v.ViewTemplateId.IntegerValue == view.Id.IntegerValue).Select(v => v.Title).ToList();
+                        if (viewNotUsed.Any())
+                        {
+                            continue;
+                        }
+                    }
+
+                    var itemView = new ViewTemplateExtensionPurge(view);
+                    if (string.IsNullOrEmpty(SearchView) && !AllViewTemplatesToDelete.Select(v => v.Name).Contains(itemView.Name))
+                    {
+                        item.ViewItems.Add(itemView);
+                    }
+                    else if (view.Name.Contains(SearchView) && !AllViewTemplatesToDelete.Select(v => v.Name).Contains(itemView.Name))
+                    {
+                        item.ViewItems.Add(itemView);
+                    }
+                    else if (view.Name.Contains(SearchView.ToUpper()) && !AllViewTemplatesToDelete.Select(v => v.Name).Contains(itemView.Name))
+                    {
+                        item.ViewItems.Add(itemView);
+                    }
+                    else if (view.Name.Contains(SearchView.ToLower()) && !AllViewTemplatesToDelete.Select(v => v.Name).Contains(itemView.Name))
+                    {
+                        item.ViewItems.Add(itemView);
+                    }
+                    else if (view.Name.Contains(SearchView.ToUpperInvariant()) && !AllViewTemplatesToDelete.Select(v => v.Name).Contains(itemView.Name))
+                    {
+                        item.ViewItems.Add(itemView);
+                    }
+                    else if (view.Name.Contains(SearchView.ToLowerInvariant()) && !AllViewTemplatesToDelete.Select(v => v.Name).Contains(itemView.Name))
+                    {
+                        item.ViewItems.Add(itemView);
+                    }
+                }
+            }
+            var list = new List<ViewTemplateExtensionPurge>(itemRoot.ViewItems);
+            foreach (var item in list)
+            {
+                if (!item.ViewItems.Any()) itemRoot.ViewItems.Remove(item);
+            }
+            AllViewTemplatesExtension = [itemRoot];
+            OnPropertyChanged(nameof(AllViewTemplatesExtension));
+        }
+        catch
+        {
+            // ignored
+        }
+    }
+
+    internal void DeleteSelectedViewTemplates()
+    {
+        try
+        {
+            var countSuccess = 0;
+            var countError = 0;
+            var mesError = "Errors:\r\n";
+            var tran = new Transaction(Doc);
+            tran.Start("Delete_Progressing");
+            var fho = tran.GetFailureHandlingOptions();
+            fho.SetFailuresPreprocessor(new DeleteWarningSuper());
+            tran.SetFailureHandlingOptions(fho);
+            foreach (var views in AllViewTemplatesExtension)
+            {
+                var itemView = views;
+                var listChildren = itemView.ViewItems.ToList();
+                foreach (var children in listChildren)
+                {
+                    var listChildren1 = new List<ViewTemplateExtensionPurge>(children.ViewItems);
+                    foreach (var view in listChildren1)
+                    {
+                        if (view.IsSelected)
+                        {
+                            try
+                            {
+                                Doc.Delete(view.View.Id);
+                                children.ViewItems.Remove(view);
+                                countSuccess += 1;
+                            }
+                            catch (Exception exception)
+                            {
+                                if (!exception.Message.Equals("CantDeleteViewType"))
+                                {
+                                    countError += 1;
+                                    mesError += "\r\n" + exception.Message + "\n";
+                                }
+                                else
+                                {
+                                    countSuccess += 1;
+                                }
+                            }
+                        }
+
+                    }
+                    if (!children.ViewItems.Any())
+                    {
+                        itemView.ViewItems.Remove(children);
+                    }
+                }
+            }
+
+            tran.Commit();
+            if (countSuccess == 0 && countError == 0)
+            {
+                return;
+            }
+            string mes;
+            if (countError > 0)
+            {
+                mes = "Delete_SuccessCount" + countSuccess + "Delete_FailedCount" + countError + "\r\n" + mesError;
+            }
+            else
+            {
+                mes = "Delete_SuccessCount" + countSuccess + "Delete_FailedCount";
+            }
+            MessageBox.Show(mes, AToolLanguage.GetString("Delete_Result"), MessageBoxButton.OK, MessageBoxImage.Information);
+        }
+        catch (Exception ex)
+        {
+            MessageBox.Show("Delete_FailedCount" + ex.Message, AToolLanguage.GetString("Delete_Result"), MessageBoxButton.OK, MessageBoxImage.Error);
+        }
+    }
+}

@@ -1,0 +1,71 @@
+using System;
+using System.CodeDom.Compiler;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Input;
+using System.Windows.Markup;
+
+namespace Ads;
+
+public partial class SelectedParaWindow : UserControl
+{
+    private SelectedParaViewModel _viewModel;
+
+    public SelectedParaWindow()
+    {
+        InitializeComponent();
+
+        ChangeColorTheme.UpdateLocalThemeBrushes(this, SettingBusiness.Color);
+    }
+
+    private void SelectedParaWindow_OnDataContextChanged(object sender, DependencyPropertyChangedEventArgs e)
+    {
+        _viewModel = (SelectedParaViewModel)DataContext;
+    }
+
+    private void btnDownParas_Click(object sender, RoutedEventArgs e)
+    {
+        var select = AllParaToAddGrid.SelectedIndex;
+
+        if (select >= 0 && select + 1 < _viewModel.AllParameterToAdd.Count)
+        {
+            var rooms = _viewModel.AllParameterToAdd[select];
+            _viewModel.AllParameterToAdd.RemoveAt(select);
+            _viewModel.AllParameterToAdd.Insert(select + 1, rooms);
+            AllParaToAddGrid.SelectedIndex = select + 1;
+        }
+    }
+
+    private void btnUpParas_Click(object sender, RoutedEventArgs e)
+    {
+        var select = AllParaToAddGrid.SelectedIndex;
+
+        if (select > 0)
+        {
+            var rooms = _viewModel.AllParameterToAdd[select];
+            _viewModel.AllParameterToAdd.RemoveAt(select);
+            _viewModel.AllParameterToAdd.Insert(select - 1, rooms);
+            AllParaToAddGrid.SelectedIndex = select - 1;
+        }
+    }
+
+    private void btnRemoveParas_Click(object sender, RoutedEventArgs e)
+    {
+        _viewModel.RemoveParameters();
+    }
+
+    private void btnAddParas_Click(object sender, RoutedEventArgs e)
+    {
+        _viewModel.AddParameters();
+    }
+
+    private void SearchText_OnKeyUp(object sender, KeyEventArgs e)
+    {
+        _viewModel.FilterParameters();
+    }
+
+    private void SearchFamily_OnClick(object sender, RoutedEventArgs e)
+    {
+
+    }
+}

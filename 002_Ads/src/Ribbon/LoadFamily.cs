@@ -1,0 +1,42 @@
+using System;
+using System.Windows.Forms;
+using Autodesk.Revit.DB;
+
+namespace Ads
+{
+    public static class LoadFamily
+    {
+        internal static AConstraint cst = new AConstraint(null);
+        internal static string famPath = System.IO.Path.Combine(cst.ResourcesFolder, "Families", "ADS_M", AllFamilyName.DoorAssembly);
+        internal static void LoadFamilyDoorAssembly(this Document doc)
+        {
+            using (Transaction tr = new Transaction(doc))
+            {
+                tr.Start("Load Family");
+                try
+                {
+                    bool isLoaded = doc.LoadFamily(famPath, out var family);
+                    if (isLoaded)
+                    {
+                        foreach (var symbolId in family.GetFamilySymbolIds())
+                        {
+                            FamilySymbol f = doc.GetElement(symbolId) as FamilySymbol;
+                            if (f != null)
+                                if (!f.IsActive)
+                                    f.Activate();
+                            break;
+                        }
+                    }
+                }
+                catch (Exception ex)
+                {
+                    MessageBox.Show(ex.ToString());
+                }
+
+                tr.Commit();
+            }
+        }
+
+
+    }
+}

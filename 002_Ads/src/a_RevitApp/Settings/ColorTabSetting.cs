@@ -1,0 +1,16 @@
+namespace Ads
+{
+    public class ColorTabSetting
+    {
+        public bool ColorTabStatus { get; set; }
+
+        public ColorTabSetting(bool colorTabStatus)
+        {
+            ColorTabStatus = colorTabStatus;
+        }
+
+        public ColorTabSetting()
+        {
+        }
+    }
+}
