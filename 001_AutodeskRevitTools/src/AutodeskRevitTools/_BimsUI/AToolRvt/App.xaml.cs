@@ -1,6 +1,5 @@
 using System;
 using System.Windows;
-using MaterialDesignThemes.Wpf.Transitions;
 using File = System.IO.File;
 
 namespace TELRANOR

@@ -66,7 +66,7 @@ namespace TELRANOR
             var rvtResult = AddContextMenuItem(MyEnum.RVT, "Open with AToolRvt", dll + " \"%1\"");
             var rteResult = AddContextMenuItem(MyEnum.RTE, "Open with AToolRvt", dll + " \"%1\"");
             var rfaResult = AddContextMenuItem(MyEnum.RFA, "Open with AToolRvt", dll + " \"%1\"");
-            if (rvtResult == rteResult == rfaResult)
+            if (rvtResult && rteResult && rfaResult)
             {
                 System.Windows.MessageBox.Show("Thêm vào Menu thành công\nKhởi động lại phần mềm trước khi sử dụng.", "Thông báo!",System.Windows.MessageBoxButton.OK, System.Windows.MessageBoxImage.Information);
                 Environment.Exit(1);

@@ -31,7 +31,7 @@ public partial class RenameInfoWindow : Window
                 currentName = extension.CurrentName;
             }
 
-            extension.NewName = _viewModel.Suffix + currentName + _viewModel.Prefix;
+            extension.NewName = _viewModel.Prefix + currentName + _viewModel.Suffix;
         }
     }
 

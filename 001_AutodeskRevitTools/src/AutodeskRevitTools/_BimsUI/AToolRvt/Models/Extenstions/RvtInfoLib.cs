@@ -30,7 +30,7 @@ namespace TELRANOR
             {
                 File.SetAttributes(filePath, FileAttributes.Normal);
                 var fileInfo = new FileInfo(filePath);
-                fileInfo.MoveTo(fileInfo.Directory?.FullName+"\\"+newName);
+                fileInfo.MoveTo(Path.Combine(fileInfo.Directory?.FullName, newName));
                 return true;
             }
             catch (Exception)
