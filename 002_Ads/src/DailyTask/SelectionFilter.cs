@@ -337,7 +337,7 @@ namespace Ads
     {
         public bool AllowElement(Element el)
         {
-            return el.Category.Name == Encoding.UTF8.GetString(Convert.FromBase64String(""));
+            return el.Category.Name == Encoding.UTF8.GetString(Convert.FromBase64String("VGV4dCBOb3Rlcw=="));
         }
 
         public bool AllowReference(Reference reference, XYZ position)

@@ -1,7 +1,6 @@
 using System.Text;
 using System.Windows;
 using MaterialDesignThemes.Wpf;
-using Method;
 using Binding = System.Windows.Data.Binding;
 
 namespace Ads;

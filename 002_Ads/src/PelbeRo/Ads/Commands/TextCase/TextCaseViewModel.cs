@@ -6,7 +6,6 @@ using System.Text.RegularExpressions;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using Autodesk.Revit.UI.Selection;
-using Res;
 
 namespace Ads
 {
@@ -62,6 +61,14 @@ namespace Ads
             {
 
             }
+        }
+
+        /// <summary>
+        /// The window's radio buttons are bound to RadioBt1..4: show the chosen case on the sample text
+        /// </summary>
+        internal void SaveRadioButtonSelection()
+        {
+            ChangeTextCaseMouseMove();
         }
 
         internal void ChangeTextCaseMouseMove()
@@ -167,7 +174,7 @@ namespace Ads
         public static string ToSentence(string input)
         {
             // Biểu thức chính quy để tìm dấu chấm và dấu hai chấm
-            string pattern = @"(?<=[.])|(?<=[.])\s+";
+            string pattern = @"(?<=[.])\s+";
 
             // Tách chuỗi thành các câu dựa trên dấu chấm
             string[] sentences = Regex.Split(input, pattern);

@@ -1,0 +1,37 @@
+using System;
+
+namespace Ads
+{
+    /// <summary>
+    /// Addresses of the ATool server. The base address is the environment variable ATOOL_SERVER,
+    /// else this machine (http://127.0.0.1:5005).
+    /// </summary>
+    public static class HttpUrls
+    {
+        private static string Server
+        {
+            get
+            {
+                var server = Environment.GetEnvironmentVariable("ATOOL_SERVER");
+                return (string.IsNullOrWhiteSpace(server) ? "http://127.0.0.1:5005" : server.Trim()).TrimEnd('/');
+            }
+        }
+
+        /// <summary>Licence check: POST key, cmd; answers "1" for a valid licence.</summary>
+        public static string License => Server + "/license/check";
+
+        /// <summary>GET: the server's time.</summary>
+        public static string ServerTime => Server + "/time";
+
+        /// <summary>GET: the licence prices (JSON list of CostInfo).</summary>
+        public static string PriceUrl => Server + "/license/prices";
+
+        public static string CheckBusinessThemeExtension => Server + "/business/check";
+
+        public static string UpdateBusinessThemeExtension => Server + "/business/update";
+
+        public static string UpdateNewCompanyUi => Server + "/business/update-ui";
+
+        public static string UploadBusinessThemeExtension => Server + "/business/upload";
+    }
+}
