@@ -7,7 +7,7 @@ using Autodesk.Revit.ApplicationServices;
 
 namespace Autodesk.Revit.DB
 {
-    public class ElementId : IEquatable<ElementId>, IComparable<ElementId>
+    public partial class ElementId : IEquatable<ElementId>, IComparable<ElementId>
     {
         public ElementId(long id) => Value = id;
         public ElementId(int id) => Value = id;
@@ -27,7 +27,7 @@ namespace Autodesk.Revit.DB
         public override string ToString() => Value.ToString();
     }
 
-    public class Document
+    public partial class Document
     {
         private readonly Dictionary<ElementId, Element> _elements = new Dictionary<ElementId, Element>();
         private long _nextId = 1000;
@@ -81,7 +81,7 @@ namespace Autodesk.Revit.DB
         }
     }
 
-    public class Settings
+    public partial class Settings
     {
         internal Settings(Document document) => Categories = new Categories();
         public Categories Categories { get; }
@@ -89,7 +89,7 @@ namespace Autodesk.Revit.DB
 
     public enum CategoryType { Invalid, Model, Annotation, Internal, AnalyticalModel }
 
-    public class Category
+    public partial class Category
     {
         private static readonly Dictionary<BuiltInCategory, Category> Known = new Dictionary<BuiltInCategory, Category>();
 
@@ -120,7 +120,7 @@ namespace Autodesk.Revit.DB
         }
     }
 
-    public class CategoryNameMap : IEnumerable<Category>
+    public partial class CategoryNameMap : IEnumerable<Category>
     {
         private readonly List<Category> _categories = new List<Category>();
         public void Insert(Category category) => _categories.Add(category);
@@ -128,7 +128,7 @@ namespace Autodesk.Revit.DB
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
     }
 
-    public class Categories : IEnumerable<Category>
+    public partial class Categories : IEnumerable<Category>
     {
         public Category get_Item(BuiltInCategory category) => Category.GetCategory(null, category);
 
@@ -141,7 +141,7 @@ namespace Autodesk.Revit.DB
 
     public enum TransactionStatus { Uninitialized, Started, RolledBack, Committed, Pending, Error }
 
-    public class Transaction : IDisposable
+    public partial class Transaction : IDisposable
     {
         private readonly Document _document;
         private string _name;
@@ -198,7 +198,7 @@ namespace Autodesk.Revit.DB
         }
     }
 
-    public class TransactionGroup : IDisposable
+    public partial class TransactionGroup : IDisposable
     {
         private readonly Document _document;
         private HashSet<ElementId> _before;

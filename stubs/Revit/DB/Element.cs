@@ -29,12 +29,12 @@ namespace Autodesk.Revit.DB
 
     public enum StorageType { None, Integer, Double, String, ElementId }
 
-    public class Definition
+    public partial class Definition
     {
         public string Name { get; set; }
     }
 
-    public class Parameter
+    public partial class Parameter
     {
         private object _value;
 
@@ -75,7 +75,7 @@ namespace Autodesk.Revit.DB
         }
     }
 
-    public class Element
+    public partial class Element
     {
         private readonly List<Parameter> _parameters = new List<Parameter>();
 
@@ -117,18 +117,18 @@ namespace Autodesk.Revit.DB
         public GeometryElement get_Geometry(Options options) => new GeometryElement(Geometry);
     }
 
-    public class ElementType : Element
+    public partial class ElementType : Element
     {
         public string FamilyName { get; set; } = "";
     }
 
-    public class Reference
+    public partial class Reference
     {
         public Reference(Element element) => ElementId = element.Id;
         public ElementId ElementId { get; }
     }
 
-    public class ElementSet : IEnumerable<Element>
+    public partial class ElementSet : IEnumerable<Element>
     {
         private readonly List<Element> _elements = new List<Element>();
         public void Insert(Element element) => _elements.Add(element);
@@ -138,7 +138,7 @@ namespace Autodesk.Revit.DB
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
     }
 
-    public static class ElementTransformUtils
+    public static partial class ElementTransformUtils
     {
         /// <summary>Moves the element's box (and its geometry's place) by the translation.</summary>
         public static void MoveElement(Document document, ElementId elementId, XYZ translation)
@@ -152,7 +152,7 @@ namespace Autodesk.Revit.DB
         }
     }
 
-    public class FilteredElementCollector : IEnumerable<Element>
+    public partial class FilteredElementCollector : IEnumerable<Element>
     {
         private IEnumerable<Element> _elements;
 

@@ -8,7 +8,7 @@ namespace Autodesk.Revit.DB
 {
     public enum ViewType { Undefined, FloorPlan, CeilingPlan, Elevation, ThreeD, Schedule, DrawingSheet, Section, Detail, Legend, DraftingView, AreaPlan, EngineeringPlan, Walkthrough }
 
-    public class View : Element
+    public partial class View : Element
     {
         public ViewType ViewType { get; set; } = ViewType.FloorPlan;
         public XYZ ViewDirection { get; set; } = XYZ.BasisZ;
@@ -24,20 +24,20 @@ namespace Autodesk.Revit.DB
 
     public enum PlanViewPlane { TopClipPlane, CutPlane, BottomClipPlane, UnderlayBottom, ViewDepthPlane }
 
-    public class PlanViewRange
+    public partial class PlanViewRange
     {
         private readonly Dictionary<PlanViewPlane, double> _offsets = new Dictionary<PlanViewPlane, double>();
         public double GetOffset(PlanViewPlane plane) => _offsets.TryGetValue(plane, out var o) ? o : 0;
         public void SetOffset(PlanViewPlane plane, double offset) => _offsets[plane] = offset;
     }
 
-    public class ViewPlan : View
+    public partial class ViewPlan : View
     {
         public PlanViewRange ViewRange { get; set; } = new PlanViewRange();
         public PlanViewRange GetViewRange() => ViewRange;
     }
 
-    public class SketchPlane : Element
+    public partial class SketchPlane : Element
     {
         public Plane Plane { get; private set; }
 
@@ -48,7 +48,7 @@ namespace Autodesk.Revit.DB
         }
     }
 
-    public class TextNote : Element
+    public partial class TextNote : Element
     {
         private string _text = "";
 
@@ -67,101 +67,101 @@ namespace Autodesk.Revit.DB
         }
     }
 
-    public class Level : Element
+    public partial class Level : Element
     {
         public Level() => Category = Category.GetCategory(null, BuiltInCategory.OST_Levels);
         public double Elevation { get; set; }
         public double ProjectElevation => Elevation;
     }
 
-    public class LevelType : ElementType
+    public partial class LevelType : ElementType
     {
         public LevelType() => Category = Category.GetCategory(null, BuiltInCategory.OST_Levels);
     }
 
-    public class Grid : Element
+    public partial class Grid : Element
     {
         public Grid() => Category = Category.GetCategory(null, BuiltInCategory.OST_Grids);
         public Curve Curve { get; set; }
     }
 
-    public class GridType : ElementType
+    public partial class GridType : ElementType
     {
         public GridType() => Category = Category.GetCategory(null, BuiltInCategory.OST_Grids);
     }
 
-    public class HostObject : Element
+    public partial class HostObject : Element
     {
     }
 
-    public class CurtainGrid
+    public partial class CurtainGrid
     {
     }
 
-    public class Wall : HostObject
+    public partial class Wall : HostObject
     {
         public Wall() => Category = Category.GetCategory(null, BuiltInCategory.OST_Walls);
         public CurtainGrid CurtainGrid { get; set; }
     }
 
-    public class Floor : HostObject
+    public partial class Floor : HostObject
     {
         public Floor() => Category = Category.GetCategory(null, BuiltInCategory.OST_Floors);
     }
 
-    public class FloorType : ElementType
+    public partial class FloorType : ElementType
     {
         public FloorType() => Category = Category.GetCategory(null, BuiltInCategory.OST_Floors);
         public bool IsFoundationSlab { get; set; }
     }
 
-    public class FamilySymbol : ElementType
+    public partial class FamilySymbol : ElementType
     {
     }
 
-    public class Material : Element
+    public partial class Material : Element
     {
     }
 
     public enum GraphicsStyleType { Projection, Cut }
 
-    public class GraphicsStyle : Element
+    public partial class GraphicsStyle : Element
     {
         public GraphicsStyleType GraphicsStyleType { get; set; }
         public Category GraphicsStyleCategory { get; set; }
     }
 
-    public class LinePattern
+    public partial class LinePattern
     {
         public LinePattern(string name) => Name = name;
         public string Name { get; set; }
     }
 
-    public class LinePatternElement : Element
+    public partial class LinePatternElement : Element
     {
         public LinePattern LinePattern { get; set; }
         public LinePattern GetLinePattern() => LinePattern;
     }
 
-    public class RevitLinkInstance : Element
+    public partial class RevitLinkInstance : Element
     {
         public Document LinkDocument { get; set; }
         public Document GetLinkDocument() => LinkDocument;
     }
 
-    public class ImportInstance : Element
+    public partial class ImportInstance : Element
     {
     }
 
-    public class CADLinkType : ElementType
+    public partial class CADLinkType : ElementType
     {
     }
 
-    public class DirectShapeType : ElementType
+    public partial class DirectShapeType : ElementType
     {
     }
 
-    public class DirectShape : Element
+    public partial class DirectShape : Element
     {
         public static DirectShape CreateElement(Document document, ElementId categoryId)
         {
@@ -184,7 +184,7 @@ namespace Autodesk.Revit.DB
 
     public enum FailureProcessingResult { Continue, ProceedWithRollBack, ProceedWithCommit, WaitForUserInput }
 
-    public class FailureMessageAccessor
+    public partial class FailureMessageAccessor
     {
         public FailureMessageAccessor(FailureSeverity severity, string description)
         {
@@ -199,7 +199,7 @@ namespace Autodesk.Revit.DB
     }
 
     /// <summary>The failures of a transaction that is being committed.</summary>
-    public class FailuresAccessor
+    public partial class FailuresAccessor
     {
         public List<FailureMessageAccessor> Messages { get; } = new List<FailureMessageAccessor>();
         public IList<FailureMessageAccessor> GetFailureMessages() => Messages.ToList();
@@ -220,7 +220,7 @@ namespace Autodesk.Revit.DB.Structure
 
 namespace Autodesk.Revit.ApplicationServices
 {
-    public class Application
+    public partial class Application
     {
         public string VersionNumber { get; set; } = "2025";
         public string VersionName { get; set; } = "Autodesk Revit 2025";
@@ -235,14 +235,14 @@ namespace Autodesk.Revit.Attributes
     public enum RegenerationOption { Manual }
 
     [AttributeUsage(AttributeTargets.Class)]
-    public class TransactionAttribute : Attribute
+    public partial class TransactionAttribute : Attribute
     {
         public TransactionAttribute(TransactionMode mode) => Mode = mode;
         public TransactionMode Mode { get; }
     }
 
     [AttributeUsage(AttributeTargets.Class)]
-    public class RegenerationAttribute : Attribute
+    public partial class RegenerationAttribute : Attribute
     {
         public RegenerationAttribute(RegenerationOption option) { }
     }
@@ -250,27 +250,27 @@ namespace Autodesk.Revit.Attributes
 
 namespace Autodesk.Revit.Exceptions
 {
-    public class ApplicationException : System.ApplicationException
+    public partial class ApplicationException : System.ApplicationException
     {
         public ApplicationException(string message) : base(message) { }
     }
 
-    public class OperationCanceledException : ApplicationException
+    public partial class OperationCanceledException : ApplicationException
     {
         public OperationCanceledException(string message = "The user aborted the pick operation.") : base(message) { }
     }
 
-    public class InvalidOperationException : ApplicationException
+    public partial class InvalidOperationException : ApplicationException
     {
         public InvalidOperationException(string message) : base(message) { }
     }
 
-    public class ModificationOutsideTransactionException : InvalidOperationException
+    public partial class ModificationOutsideTransactionException : InvalidOperationException
     {
         public ModificationOutsideTransactionException(string message) : base(message) { }
     }
 
-    public class ArgumentsInconsistentException : ApplicationException
+    public partial class ArgumentsInconsistentException : ApplicationException
     {
         public ArgumentsInconsistentException(string message) : base(message) { }
     }

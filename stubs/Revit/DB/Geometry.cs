@@ -6,7 +6,7 @@ using System.Linq;
 
 namespace Autodesk.Revit.DB
 {
-    public class XYZ
+    public partial class XYZ
     {
         public XYZ() : this(0, 0, 0) { }
 
@@ -65,7 +65,7 @@ namespace Autodesk.Revit.DB
         public override string ToString() => $"({X:0.000000}, {Y:0.000000}, {Z:0.000000})";
     }
 
-    public class BoundingBoxXYZ
+    public partial class BoundingBoxXYZ
     {
         public BoundingBoxXYZ() { }
 
@@ -80,7 +80,7 @@ namespace Autodesk.Revit.DB
         public bool Enabled { get; set; } = true;
     }
 
-    public class Plane
+    public partial class Plane
     {
         public XYZ Normal { get; private set; }
         public XYZ Origin { get; private set; }
@@ -91,12 +91,12 @@ namespace Autodesk.Revit.DB
 
     public enum SetComparisonResult { Disjoint, Overlap, Subset, Superset, Equal }
 
-    public class IntersectionResult
+    public partial class IntersectionResult
     {
         public XYZ XYZPoint { get; set; }
     }
 
-    public class IntersectionResultArray : IEnumerable<IntersectionResult>
+    public partial class IntersectionResultArray : IEnumerable<IntersectionResult>
     {
         private readonly List<IntersectionResult> _items = new List<IntersectionResult>();
         public int Size => _items.Count;
@@ -108,11 +108,11 @@ namespace Autodesk.Revit.DB
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
     }
 
-    public abstract class GeometryObject
+    public abstract partial class GeometryObject
     {
     }
 
-    public abstract class Curve : GeometryObject
+    public abstract partial class Curve : GeometryObject
     {
         public abstract XYZ GetEndPoint(int index);
         public abstract double Length { get; }
@@ -140,7 +140,7 @@ namespace Autodesk.Revit.DB
         }
     }
 
-    public class Line : Curve
+    public partial class Line : Curve
     {
         private readonly XYZ _start;
         private readonly XYZ _end;
@@ -164,7 +164,7 @@ namespace Autodesk.Revit.DB
         }
     }
 
-    public class CurveLoop : IEnumerable<Curve>
+    public partial class CurveLoop : IEnumerable<Curve>
     {
         private readonly List<Curve> _curves = new List<Curve>();
 
@@ -181,14 +181,14 @@ namespace Autodesk.Revit.DB
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
     }
 
-    public class Options
+    public partial class Options
     {
         public bool ComputeReferences { get; set; }
         public bool IncludeNonVisibleObjects { get; set; }
         public View View { get; set; }
     }
 
-    public class GeometryElement : GeometryObject, IEnumerable<GeometryObject>
+    public partial class GeometryElement : GeometryObject, IEnumerable<GeometryObject>
     {
         private readonly List<GeometryObject> _objects;
         public GeometryElement(IEnumerable<GeometryObject> objects) => _objects = objects.ToList();
@@ -196,14 +196,14 @@ namespace Autodesk.Revit.DB
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
     }
 
-    public class GeometryInstance : GeometryObject
+    public partial class GeometryInstance : GeometryObject
     {
         private readonly GeometryElement _geometry;
         public GeometryInstance(GeometryElement geometry) => _geometry = geometry;
         public GeometryElement GetInstanceGeometry() => _geometry;
     }
 
-    public class Face : GeometryObject
+    public partial class Face : GeometryObject
     {
         private static int _nextId;
         public int Id { get; } = ++_nextId;
@@ -213,13 +213,13 @@ namespace Autodesk.Revit.DB
         public IList<CurveLoop> GetEdgesAsCurveLoops() => EdgeLoops;
     }
 
-    public class PlanarFace : Face
+    public partial class PlanarFace : Face
     {
         public XYZ FaceNormal { get; set; }
         public XYZ Origin { get; set; }
     }
 
-    public class FaceArray : IEnumerable<Face>
+    public partial class FaceArray : IEnumerable<Face>
     {
         private readonly List<Face> _faces;
         public FaceArray(IEnumerable<Face> faces) => _faces = faces.ToList();
@@ -228,7 +228,7 @@ namespace Autodesk.Revit.DB
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
     }
 
-    public class Solid : GeometryObject
+    public partial class Solid : GeometryObject
     {
         public Solid(double volume, IEnumerable<Face> faces)
         {
@@ -240,7 +240,7 @@ namespace Autodesk.Revit.DB
         public FaceArray Faces { get; }
     }
 
-    public static class GeometryCreationUtilities
+    public static partial class GeometryCreationUtilities
     {
         /// <summary>A prism: the polygon of the first loop swept along the direction.</summary>
         public static Solid CreateExtrusionGeometry(IList<CurveLoop> profileLoops, XYZ extrusionDir, double extrusionDist)

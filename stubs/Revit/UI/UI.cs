@@ -15,14 +15,14 @@ namespace Autodesk.Revit.UI
         Result Execute(ExternalCommandData commandData, ref string message, ElementSet elements);
     }
 
-    public class ExternalCommandData
+    public partial class ExternalCommandData
     {
         public ExternalCommandData(UIApplication application) => Application = application;
         public UIApplication Application { get; }
         public View View => Application.ActiveUIDocument?.Document.ActiveView;
     }
 
-    public class UIApplication
+    public partial class UIApplication
     {
         public UIApplication(Document document) => ActiveUIDocument = new UIDocument(document);
         public UIDocument ActiveUIDocument { get; set; }
@@ -30,7 +30,7 @@ namespace Autodesk.Revit.UI
         public IntPtr MainWindowHandle => IntPtr.Zero;
     }
 
-    public class UIDocument
+    public partial class UIDocument
     {
         public UIDocument(Document document)
         {
@@ -62,7 +62,7 @@ namespace Autodesk.Revit.UI.Selection
         bool AllowReference(Reference reference, XYZ position);
     }
 
-    public class Selection
+    public partial class Selection
     {
         private readonly Document _document;
         private List<ElementId> _selected = new List<ElementId>();
@@ -113,7 +113,7 @@ namespace Autodesk.Revit.UI.Selection
 
 namespace Autodesk.Revit.UI.Events
 {
-    public class ViewActivatedEventArgs : EventArgs
+    public partial class ViewActivatedEventArgs : EventArgs
     {
         public View CurrentActiveView { get; set; }
     }
