@@ -59,14 +59,14 @@ namespace Ads
             string newName = "";
             if (isNum)
             {
-                newName = StringUtils.GetNextNumberString(name, 1);
+                newName = StringUtils.NextNumberString(name, 1);
             }
             else
             {
                 bool isAZ = Regex.IsMatch(name, "^[a-zA-Z]+$");
                 if (isAZ)
                 {
-                    newName = StringUtils.GetNextLetter(name, 1).ToString();
+                    newName = StringUtils.NextLetter(name, 1).ToString();
                 }
                 else
                 {
@@ -84,14 +84,14 @@ namespace Ads
             string newName = "";
             if (isNum)
             {
-                newName = StringUtils.GetNextNumberString(name, 1);
+                newName = StringUtils.NextNumberString(name, 1);
             }
             else
             {
                 bool isAZ = Regex.IsMatch(name, "^[a-zA-Z]+$");
                 if (isAZ)
                 {
-                    newName = StringUtils.GetNextLetter(name, 1).ToString();
+                    newName = StringUtils.NextLetter(name, 1).ToString();
                 }
                 else
                 {
