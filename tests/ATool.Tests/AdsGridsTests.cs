@@ -77,5 +77,27 @@ namespace ATool.Tests
 
             Assert.Equal(free, viewModel.CheckGridName());
         }
+    
+        [Theory]
+        [InlineData(new[] { 3000.0, -1000, 9000 }, "L-1000", "L9000")]
+        [InlineData(new[] { 4000.0 }, "L4000", "L4000")]
+        public void ExtendGridsStartsFromThePickedGridsBetweenTheLowestAndHighestLevels(double[] elevations, string bottom, string top)
+        {
+            var revit = new RevitDocument();
+            foreach (var mm in elevations)
+                revit.Document.AddElement(new Level { Name = "L" + mm, Elevation = mm / MmPerFoot });
+            var a = revit.Document.AddElement(new Grid { Name = "A" });
+            var b = revit.Document.AddElement(new Grid { Name = "B" });
+            var wall = revit.Document.AddElement(new Wall());
+            revit.UiDoc.Selection.Picks.Enqueue(new Element[] { a, wall, b });
+            var picked = revit.UiDoc.Selection.PickObjects(Autodesk.Revit.UI.Selection.ObjectType.Element, new GridsSelectionFilter()).ToList();
+
+            var viewModel = new ExtendGridViewModel(revit.UiDoc, picked);
+
+            Assert.Equal(new[] { a, b }, viewModel.AllGrids);
+            Assert.Equal(bottom, viewModel.SelectedLevelBottom.Name);
+            Assert.Equal(top, viewModel.SelectedLevelTop.Name);
+            Assert.Equal(("0", "3000"), (viewModel.BottomOffset, viewModel.TopOffset));
+        }
     }
 }

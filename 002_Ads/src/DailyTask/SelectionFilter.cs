@@ -217,7 +217,7 @@ namespace Ads
     {
         public bool AllowElement(Element elem)
         {
-            return elem.Category.Name.Equals(Encoding.UTF8.GetString(Convert.FromBase64String("")));
+            return elem.Category.Name.Equals(Encoding.UTF8.GetString(Convert.FromBase64String("R3JpZHM=")));
         }
 
         public bool AllowReference(Reference reference, XYZ position)

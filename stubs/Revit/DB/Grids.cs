@@ -1,10 +1,14 @@
-// Revit stand-in (not Revit): grids made from a line, copied by a translation.
+// Revit stand-in (not Revit): grids made from a line, copied by a translation, and their vertical extents.
 using System.Collections.Generic;
 
 namespace Autodesk.Revit.DB
 {
     public partial class Grid
     {
+        /// <summary>Stand-in: the bottom and top of the grid's 3D extents, as set by SetVerticalExtents.</summary>
+        public double Bottom { get; private set; }
+        public double Top { get; private set; }
+
         /// <summary>Makes a grid on the line, of the document's first grid type ("Type" parameter).</summary>
         public static Grid Create(Document document, Line line)
         {
@@ -13,6 +17,14 @@ namespace Autodesk.Revit.DB
             var type = new FilteredElementCollector(document).OfClass(typeof(GridType)).FirstElement();
             grid.AddParameter("Type", StorageType.ElementId, type?.Id ?? ElementId.InvalidElementId);
             return grid;
+        }
+
+        public void SetVerticalExtents(double bottom, double top)
+        {
+            Document.EnsureModifiable();
+            if (top <= bottom) throw new Exceptions.ArgumentException("The bottom must be below the top.");
+            Bottom = bottom;
+            Top = top;
         }
     }
 
@@ -41,6 +53,14 @@ namespace Autodesk.Revit.DB
     public partial class Parameter
     {
         internal object Value => _value;
+    }
+}
+
+namespace Autodesk.Revit.Exceptions
+{
+    public partial class ArgumentException : ApplicationException
+    {
+        public ArgumentException(string message) : base(message) { }
     }
 }
 

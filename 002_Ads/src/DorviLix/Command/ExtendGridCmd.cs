@@ -6,7 +6,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using System.Windows;
-using Autodesk.Revit.DB.ExtensibleStorage;
 using System.Windows.Media.Media3D;
 
 namespace Ads
