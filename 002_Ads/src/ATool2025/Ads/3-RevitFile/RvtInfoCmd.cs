@@ -20,6 +20,7 @@ namespace Ads
                     return Result.Cancelled;
                 }
                 var viewModel = new RvtInfoViewModel(commandData);
+                new RvtInfoWindow(viewModel).ShowDialog();
 
                 LicenseUtils.UpdateCallTimes(GetType().Name);
                 return Result.Succeeded;

@@ -1,7 +1,6 @@
 using System;
 using System.Windows;
 using Autodesk.Revit.DB;
-using Autodesk.Revit.DB.ExtensibleStorage;
 using Autodesk.Revit.UI;
 using Structure = Autodesk.Revit.DB.Structure;
 

@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
-using Binding = Autodesk.Revit.DB.Binding;
 
 namespace Ads
 {

@@ -1,4 +1,3 @@
-using System.Text.Json.Serialization;
 using Autodesk.Revit.DB;
 
 namespace Ads

@@ -9,8 +9,6 @@ using System.Windows.Controls;
 using System.Xml.Linq;
 using IWshRuntimeLibrary;
 using MaterialDesignThemes.Wpf;
-using Xceed.Wpf.AvalonDock.Layout;
-using Rijndael256;
 using File = System.IO.File;
 
 namespace Ads
@@ -135,7 +133,7 @@ namespace Ads
                 {
                     if (File.Exists(dataEntity.PathExe))
                     {
-                        if (RvtInfoLib.IsRvtFileOpened(dataEntity.FilePath))
+                        if (RvtInfoLib.IsFileLocked(dataEntity.FilePath))
                         {
                             _viewModel.ReloadListInFolder();
                             return;
@@ -270,7 +268,7 @@ namespace Ads
                     {
                         if (selectedItem is RvtInfoExtension rvtFileExtension)
                         {
-                            if (!RvtInfoLib.IsRvtFileOpened(rvtFileExtension.FilePath))
+                            if (!RvtInfoLib.IsFileLocked(rvtFileExtension.FilePath))
                             {
                                 selectedFiles.Add(rvtFileExtension);
                             }

@@ -30,7 +30,7 @@ namespace Ads
         /// </summary>
         private void SelectFolder_OnClick(object sender, RoutedEventArgs e)
         {
-            string path = OfficeUtils.GetFolderDialog(_AdsConstraint.RvtFileName);
+            string path = OfficeUtils.GetFolderDialog(_AdsConstraint.RvtFileName, true);
             if (!string.IsNullOrEmpty(path))
             {
                 _viewModel.Folder = path;
