@@ -10,6 +10,7 @@ using Xunit;
 
 namespace ATool.Tests
 {
+    [Collection("RvtInfo setting")]
     public class AToolRvtTests : IDisposable
     {
         private readonly string _folder = Path.Combine(Path.GetTempPath(), "ATool.Tests", Guid.NewGuid().ToString("N"));
@@ -19,9 +20,9 @@ namespace ATool.Tests
         public void Dispose() => Directory.Delete(_folder, true);
 
         /// <summary>A compound file with a BasicFileInfo stream laid out as Revit writes it (binary head, UTF-16 lines).</summary>
-        private string WriteRevitFile(string name, string version, string guid, string worksharing = "Not enabled")
+        internal static string WriteRevitFile(string folder, string name, string version, string guid, string worksharing = "Not enabled")
         {
-            var path = Path.Combine(_folder, name);
+            var path = Path.Combine(folder, name);
             var text = $"Worksharing: {worksharing}\r\nUsername: \r\nFormat: {version}\r\nBuild: 20230308_1635(x64)\r\n"
                        + $"Last Save Path: C:\\Other\\{name}\r\nUnique Document GUID: {guid}\r\n";
             var bytes = new byte[] { 4, 0, 0, 0, 1 }.Concat(Encoding.Unicode.GetBytes(text)).ToArray();
@@ -39,7 +40,7 @@ namespace ATool.Tests
         public void ListsRevitFileWithVersionWorksharingAndSize()
         {
             var guid = "6f1c2a8e-2b7d-4f4e-9f1a-0c3b5d7e9a11";
-            var path = WriteRevitFile("House.rvt", "2024", guid, "Central");
+            var path = WriteRevitFile(_folder, "House.rvt", "2024", guid, "Central");
 
             var file = Revit.GetRevitFileInfo(path);
             var versions = new ObservableCollection<DataEntity>(new[] { Exe(2023), Exe(2024) }
@@ -85,7 +86,7 @@ namespace ATool.Tests
         [Fact]
         public void ReloadSeesAFileHeldOpenAsLocked()
         {
-            var path = WriteRevitFile("Open.rvt", "2024", Guid.NewGuid().ToString());
+            var path = WriteRevitFile(_folder, "Open.rvt", "2024", Guid.NewGuid().ToString());
 
             using (new FileStream(path, FileMode.Open, FileAccess.ReadWrite, FileShare.None))
             {
@@ -96,7 +97,7 @@ namespace ATool.Tests
 
         private RvtInfoExtension Row(string name)
         {
-            var file = Revit.GetRevitFileInfo(WriteRevitFile(name, "2024", Guid.NewGuid().ToString()));
+            var file = Revit.GetRevitFileInfo(WriteRevitFile(_folder, name, "2024", Guid.NewGuid().ToString()));
             return new RvtInfoExtension(file.Guid, file.FilenameExt, file.FullPath, file.Version, file.Worksharing, false,
                 new ObservableCollection<DataEntity>());
         }
