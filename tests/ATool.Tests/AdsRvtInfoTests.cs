@@ -101,8 +101,7 @@ namespace ATool.Tests
             Assert.Equal(new[] { "P_Villa A.rvt", "P_Villa B.rfa" }, viewModel.AllFilesRenamed.Select(r => r.FileName));
             Assert.Equal(rows.Select(r => r.DocId), viewModel.AllFilesRenamed.Select(r => r.DocId));
             Assert.False(File.Exists(rows[0].FilePath));
-            // RvtInfoLib.RenameFile joins folder and name with "\" (Windows): on Linux that is a name in the parent folder.
-            Assert.True(File.Exists(_folder + "\\" + "P_Villa A.rvt"));
+            Assert.True(File.Exists(Path.Combine(_folder, "P_Villa A.rvt")));
         }
     }
 }
