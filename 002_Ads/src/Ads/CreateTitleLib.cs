@@ -1,4 +1,3 @@
-using adOTP;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Architecture;
 using System;

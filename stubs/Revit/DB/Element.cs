@@ -59,7 +59,11 @@ namespace Autodesk.Revit.DB
         public double AsDouble() => StorageType == StorageType.Double && _value != null ? (double)_value : 0;
         public int AsInteger() => StorageType == StorageType.Integer && _value != null ? (int)_value : 0;
         public ElementId AsElementId() => StorageType == StorageType.ElementId ? (ElementId)_value : ElementId.InvalidElementId;
-        public string AsValueString() => _value?.ToString();
+        /// <summary>As Revit shows it in a project in millimetres: a double (a length in feet) in mm, an id as its element's name.</summary>
+        public string AsValueString() => StorageType == StorageType.Double && _value != null
+            ? Math.Round((double)_value * 304.8, 6).ToString(System.Globalization.CultureInfo.InvariantCulture)
+            : StorageType == StorageType.ElementId ? Element.Document?.GetElement((ElementId)_value)?.Name ?? _value?.ToString()
+            : _value?.ToString();
 
         public bool Set(string value) => SetValue(StorageType.String, value);
         public bool Set(double value) => SetValue(StorageType.Double, value);

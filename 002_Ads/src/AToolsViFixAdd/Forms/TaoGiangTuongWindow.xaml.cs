@@ -127,7 +127,7 @@ public partial class TaoGiangTuongWindow : Window
                 
                 tran.Commit();
             }
-            _viewModel.GetAllWall();
+            _viewModel.GetDataBeamType();
             DialogHost.CloseDialogCommand.Execute(Encoding.UTF8.GetString(Convert.FromBase64String("QmFuIE9r")), DialogHostMain);
         }
         catch (Exception)
@@ -182,14 +182,14 @@ public partial class TaoGiangTuongWindow : Window
         if (ToggleButtonLink.IsChecked == true)
         {
             Close();
-            _viewModel.BatDauTaoVuaTratLink();
+            _viewModel.TaoGiangChoTuongLink();
             TaoGiangTuongWindow mainWindow = new TaoGiangTuongWindow(_viewModel);
             mainWindow.ShowDialog();
         }
         else
         {
             Close();
-            _viewModel.BatDauTaoVuaTrat();
+            _viewModel.TaoGiangChoTuong();
             TaoGiangTuongWindow mainWindow = new TaoGiangTuongWindow(_viewModel);
             mainWindow.ShowDialog();
         }

@@ -46,7 +46,7 @@ public class TaoLenCuaViewModel : ViewModelBase
     {
         try
         {
-            var allFloorType = SimpleUtils.GetElementsOfClass(Doc, typeof(FloorType), true, false).Cast<FloorType>()
+            var allFloorType = SimpleUtils.GetElements(Doc, typeof(FloorType), true, false).Cast<FloorType>()
                 .Select(x => new FloorTypeLenCuaExtension(Doc, x))
                 .OrderBy(x => x.Name).ToList();
             AllFloorType = new ObservableCollection<FloorTypeLenCuaExtension>(allFloorType);
@@ -112,7 +112,7 @@ public class TaoLenCuaViewModel : ViewModelBase
                 using var trans2 = new Transaction(Doc, "Ads.TaoLenCua1");
                 trans2.Start();
                 var failureHandlingOptions = trans2.GetFailureHandlingOptions();
-                failureHandlingOptions.SetFailuresPreprocessor(new DeleteWarningSuper());
+                failureHandlingOptions.SetFailuresPreprocessor(new DeleteWarningSuperTB());
                 trans2.SetFailureHandlingOptions(failureHandlingOptions);
                 try
                 {

@@ -57,7 +57,7 @@ namespace Ads
             int successCount = 0;
             int errorCount = 0;
             Transaction trans = new Transaction(_viewModel.Doc, "Create floor");
-            DeleteWarningSuper warningSuppressor = new DeleteWarningSuper();
+            DeleteWarningSuperTB warningSuppressor = new DeleteWarningSuperTB();
             FailureHandlingOptions options = trans.GetFailureHandlingOptions();
             options.SetFailuresPreprocessor(warningSuppressor);
             trans.SetFailureHandlingOptions(options);

@@ -95,7 +95,7 @@ namespace Ads
             try
             {
                 AllBeamType = new ObservableCollection<BeamTypeExtension>();
-                List<FamilySymbol> allBeam = SimpleUtils.GetFamilySymbols(Doc, typeof(FamilySymbol), true, false).Cast<FamilySymbol>().Where(f => f.Category.Name.Equals("Structural Framing")).OrderBy(t => t.Name).ToList();
+                List<FamilySymbol> allBeam = SimpleUtils.GetElements(Doc, typeof(FamilySymbol), true, false).Cast<FamilySymbol>().Where(f => f.Category.Name.Equals("Structural Framing")).OrderBy(t => t.Name).ToList();
                 foreach (FamilySymbol beam in allBeam)
                 {
                     AllBeamType.Add(new BeamTypeExtension(beam.Name, beam, false));
@@ -176,7 +176,7 @@ namespace Ads
             {
                 trans.Start("Tạo giằng");
                 var options = trans.GetFailureHandlingOptions();
-                var preProcessor = new DeleteWarningSuper();
+                var preProcessor = new DeleteWarningSuperTB();
                 options.SetFailuresPreprocessor(preProcessor);
                 trans.SetFailureHandlingOptions(options);
 
