@@ -132,5 +132,27 @@ namespace ATool.Tests
             Assert.True(floor.BoundingBox.Max.IsAlmostEqualTo(P(5.5, 0.3, 0)));
             Assert.Equal(door.Id.ToString(), floor.get_Parameter(BuiltInParameter.ALL_MODEL_INSTANCE_COMMENTS).AsString());
         }
+
+        [Fact]
+        public void TilesCoverTheRoomOfEachToolTileWithItsSizeAndParameters()
+        {
+            var room = Doc.AddElement(new Autodesk.Revit.DB.Architecture.Room { Name = "Bath", LevelId = _level.Id });
+            XYZ[] c = { XYZ.Zero, new XYZ(Ft(2000), 0, 0), new XYZ(Ft(2000), Ft(1000), 0), new XYZ(0, Ft(1000), 0) };
+            room.Boundary.Add(c.Select((p, i) => (Curve)Line.CreateBound(p, c[(i + 1) % 4])).ToList());
+            var type = Doc.AddElement(new FamilySymbol { Name = "500x500", FamilyName = "ATool_Tile" });
+            foreach (var (name, mm) in new[] { ("Chieu Rong Ban Ve", 500.0), ("Chieu Cao Ban Ve", 500.0), ("Bề Dày", 10.0), ("Do Rong Vien", 0.0) })
+                type.AddParameter("ATool_Type_" + name, StorageType.Double, Ft(mm));
+            type.AddParameter("ATool_Type_Vật Liệu Nền", StorageType.ElementId, ElementId.InvalidElementId);
+            var tile = Doc.AddElement(new FamilyInstance { TypeId = type.Id, Room = room,
+                Category = Category.GetCategory(Doc, BuiltInCategory.OST_GenericModel) });
+            tile.AddParameter("Comments", StorageType.String, "Gạch 1", BuiltInParameter.ALL_MODEL_INSTANCE_COMMENTS);
+            _revit.UiDoc.Selection.Picks.Enqueue(tile);
+
+            var vm = new CreateTitleViewModel(_revit.CommandData);
+
+            Assert.Equal(8, vm.Tiles.Count);
+            Assert.All(vm.Tiles, t => Assert.Equal(Ft(500) * Ft(500) * Ft(10), ((Solid)t.Geometry.Single()).Volume, 9));
+            Assert.All(vm.Tiles, t => Assert.Equal("Gạch 1", t.get_Parameter(BuiltInParameter.ALL_MODEL_INSTANCE_COMMENTS).AsString()));
+        }
     }
 }

@@ -168,7 +168,9 @@ namespace Autodesk.Revit.DB
             document.EnsureModifiable();
             var category = Enum.GetValues(typeof(BuiltInCategory)).Cast<BuiltInCategory>()
                 .Select(c => Category.GetCategory(document, c)).FirstOrDefault(c => c.Id == categoryId);
-            return document.AddElement(new DirectShape { Category = category });
+            var shape = document.AddElement(new DirectShape { Category = category });
+            shape.AddParameter("Comments", StorageType.String, "", BuiltInParameter.ALL_MODEL_INSTANCE_COMMENTS);
+            return shape;
         }
 
         public void SetTypeId(ElementId typeId) => TypeId = typeId;

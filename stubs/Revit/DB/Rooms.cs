@@ -1,0 +1,72 @@
+// Revit stand-in (not Revit): rooms with the boundary they were given, phases, edges and face projection, for the
+// tile tool. Plain data; no geometry is computed beyond what the data holds.
+using System.Collections.Generic;
+using System.Linq;
+using Autodesk.Revit.DB.Architecture;
+
+namespace Autodesk.Revit.DB
+{
+    public partial class Phase : Element
+    {
+    }
+
+    public partial class FamilyInstance
+    {
+        public ElementId CreatedPhaseId { get; set; } = ElementId.InvalidElementId;
+
+        /// <summary>Stand-in: the room Revit would find at the instance in the phase.</summary>
+        public Room Room { get; set; }
+        public Room get_Room(Phase phase) => Room;
+    }
+
+    public partial class SpatialElement : Element
+    {
+        /// <summary>Stand-in: the boundary loops Revit would compute from the bounding walls.</summary>
+        public List<List<Curve>> Boundary { get; } = new List<List<Curve>>();
+
+        public IList<IList<BoundarySegment>> GetBoundarySegments(SpatialElementBoundaryOptions options) =>
+            Boundary.Select(loop => (IList<BoundarySegment>)loop.Select(c => new BoundarySegment(c)).ToList()).ToList();
+    }
+
+    public partial class SpatialElementBoundaryOptions
+    {
+    }
+
+    public partial class BoundarySegment
+    {
+        private readonly Curve _curve;
+        public BoundarySegment(Curve curve) => _curve = curve;
+        public Curve GetCurve() => _curve;
+    }
+
+    /// <summary>Stand-in: an edge is the curve it lies on.</summary>
+    public partial class Edge : Curve
+    {
+        private readonly Curve _curve;
+        public Edge(Curve curve) => _curve = curve;
+        public Curve AsCurve() => _curve;
+        public override XYZ GetEndPoint(int index) => _curve.GetEndPoint(index);
+        public override double Length => _curve.Length;
+    }
+
+    public partial class Face
+    {
+        /// <summary>The point's projection onto a planar face's plane.</summary>
+        public IntersectionResult Project(XYZ point)
+        {
+            if (!(this is PlanarFace planar)) return null;
+            var n = planar.FaceNormal.Normalize();
+            return new IntersectionResult { XYZPoint = point - n * (point - planar.Origin).DotProduct(n) };
+        }
+    }
+}
+
+namespace Autodesk.Revit.DB.Architecture
+{
+    public partial class Room : SpatialElement
+    {
+        public Room() => Category = Category.GetCategory(null, BuiltInCategory.OST_Rooms);
+        public double BaseOffset { get; set; }
+        public double LimitOffset { get; set; }
+    }
+}
