@@ -1,5 +1,5 @@
-// Revit stand-in (not Revit): rooms with the boundary they were given, phases, edges and face projection, for the
-// tile tool. Plain data; no geometry is computed beyond what the data holds.
+// Revit stand-in (not Revit): rooms with the boundary they were given, phases, edges and face projection (tiles),
+// model curves and the layer of CAD geometry (floors from CAD). Plain data; no geometry is computed beyond what the data holds.
 using System.Collections.Generic;
 using System.Linq;
 using Autodesk.Revit.DB.Architecture;
@@ -26,6 +26,18 @@ namespace Autodesk.Revit.DB
 
         public IList<IList<BoundarySegment>> GetBoundarySegments(SpatialElementBoundaryOptions options) =>
             Boundary.Select(loop => (IList<BoundarySegment>)loop.Select(c => new BoundarySegment(c)).ToList()).ToList();
+    }
+
+    public abstract partial class GeometryObject
+    {
+        /// <summary>The graphics style (for a CAD import: the layer) of the object.</summary>
+        public ElementId GraphicsStyleId { get; set; } = ElementId.InvalidElementId;
+    }
+
+    public partial class ModelCurve : Element
+    {
+        public Curve GeometryCurve { get; set; }
+        public SketchPlane SketchPlane { get; set; }
     }
 
     public partial class SpatialElementBoundaryOptions
@@ -57,6 +69,19 @@ namespace Autodesk.Revit.DB
             if (!(this is PlanarFace planar)) return null;
             var n = planar.FaceNormal.Normalize();
             return new IntersectionResult { XYZPoint = point - n * (point - planar.Origin).DotProduct(n) };
+        }
+    }
+}
+
+namespace Autodesk.Revit.Creation
+{
+    public partial class Document
+    {
+        public DB.ModelCurve NewModelCurve(DB.Curve curve, DB.SketchPlane sketchPlane)
+        {
+            _document.EnsureModifiable();
+            return _document.AddElement(new DB.ModelCurve { GeometryCurve = curve, SketchPlane = sketchPlane,
+                Category = DB.Category.GetCategory(_document, DB.BuiltInCategory.OST_Lines) });
         }
     }
 }

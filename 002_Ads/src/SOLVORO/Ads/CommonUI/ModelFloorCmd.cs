@@ -1,0 +1,16 @@
+using Autodesk.Revit.Attributes;
+using Autodesk.Revit.DB;
+using Autodesk.Revit.UI;
+
+namespace Ads
+{
+    [Transaction(TransactionMode.Manual)]
+    public class ModelFloorCmd : IExternalCommand
+    {
+        public Result Execute(ExternalCommandData commandData, ref string message, ElementSet elements)
+        {
+            new ModelFloorWindow(new ModelFloorViewModel(commandData.Application.ActiveUIDocument)).ShowDialog();
+            return Result.Succeeded;
+        }
+    }
+}
