@@ -7,6 +7,7 @@ using System.Windows.Media.Imaging;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Visual;
 using Color = Autodesk.Revit.DB.Color;
+using Visibility = System.Windows.Visibility;
 
 namespace Ads;
 
