@@ -49,11 +49,6 @@ namespace Autodesk.Revit.DB
             return new List<ElementId> { copy.Id };
         }
     }
-
-    public partial class Parameter
-    {
-        internal object Value => _value;
-    }
 }
 
 namespace Autodesk.Revit.Exceptions
