@@ -7,6 +7,7 @@ using Line = Autodesk.Revit.DB.Line;
 using Application = Autodesk.Revit.ApplicationServices.Application;
 using Document = Autodesk.Revit.DB.Document;
 using System.IO;
+using ATool3.UI.WallFinishes;
 
 namespace Ads
 {

@@ -14,6 +14,7 @@ using Autodesk.Revit.UI.Selection;
 using Newtonsoft;
 using Newtonsoft.Json;
 using View = Autodesk.Revit.DB.View;
+using Ads;
 
 namespace ATool3.UI.WallFinishes;
 
@@ -243,7 +244,7 @@ public class CreateWallFinishesViewModel : ViewModelBase
     {
         if (!File.Exists(PathSetting))
         {
-            AllWallType = AWallUtils.ast(Doc)
+            AllWallType = AWallUtils.GetAllWallType(Doc)
                 .Select(w => new WallFinishWallTypeExtension(Doc, w))
                 .ToList();
             AllWallType.First().IsSelected = true;
@@ -264,7 +265,7 @@ public class CreateWallFinishesViewModel : ViewModelBase
         {
             var repository = new SettingRepository<CreateWallFinishesSetting>();
             var setting = repository.GetSetting(PathSetting);
-            AllWallType = AWallUtils.ast(Doc)
+            AllWallType = AWallUtils.GetAllWallType(Doc)
                 .Select(w => new WallFinishWallTypeExtension(Doc, w))
                 .ToList();
 

@@ -5,6 +5,7 @@ using System.Windows.Controls;
 using System.Linq;
 using System.Windows.Input;
 using MaterialDesignThemes.Wpf;
+using Ads;
 
 namespace ATool3.UI.WallFinishes
 {
