@@ -20,10 +20,14 @@ namespace ATool.Tests
         {
             var room = Doc.AddElement(new Room { Name = "Room " + number, LevelId = level.Id, UnboundedHeight = height });
             room.AddParameter("Number", StorageType.String, number);
-            var corners = new[] { new XYZ(x0, y0, level.Elevation), new XYZ(x1, y0, level.Elevation), new XYZ(x1, y1, level.Elevation), new XYZ(x0, y1, level.Elevation) };
-            if (height > 0)
-                room.Boundary.Add(corners.Select((p, i) => new BoundarySegment(Line.CreateBound(p, corners[(i + 1) % 4]))).ToList());
+            if (height > 0) room.Boundary.Add(Square(x0, y0, x1, y1, level.Elevation));
             return room;
+        }
+
+        private static List<BoundarySegment> Square(double x0, double y0, double x1, double y1, double z)
+        {
+            var corners = new[] { new XYZ(x0, y0, z), new XYZ(x1, y0, z), new XYZ(x1, y1, z), new XYZ(x0, y1, z) };
+            return corners.Select((p, i) => new BoundarySegment(Line.CreateBound(p, corners[(i + 1) % 4]))).ToList();
         }
 
         private static List<Line> Curves(IEnumerable<Element> elements) =>
@@ -71,6 +75,17 @@ namespace ATool.Tests
             Assert.Equal((4, 1), (lib.SuccessWall, lib.FailWall));
             Assert.All(Curves(Walls()), c => Assert.InRange(c.GetEndPoint(0).X, 0, 4));
             Assert.All(Walls(), w => Assert.Equal(9, w.get_Parameter(BuiltInParameter.WALL_USER_HEIGHT_PARAM).AsDouble()));
+        }
+
+        [Fact]
+        public void FloorFinishProgressCountsEachRoomItsLoopsAndTheSegmentsOfItsOuterLoop()
+        {
+            var level = AddLevel(0);
+            var room = AddRoom(level, 0, 0, 10, 8);
+            room.Boundary.Add(Square(5, 4, 4, 5, 0));
+            var unplaced = AddRoom(level, 0, 0, 1, 1, 0);
+
+            Assert.Equal(1 + 2 + 4 + 1, new List<Room> { room, unplaced }.CountWork());
         }
     }
 }

@@ -45,13 +45,13 @@ namespace Ads
             if (_viewModel.RadioButtonPick)
             {
                 FloorType floorType = _viewModel.AllFloorType.FirstOrDefault(f => f.IsSelected)?.FloorType;
-                CreateFloorFinishesByRooms(_viewModel.AllRoomsToPick, floorType, _viewModel.FloorBaseOffsetValue.apm());
+                CreateFloorFinishesByRooms(_viewModel.AllRoomsToPick, floorType, _viewModel.FloorBaseOffsetValue.MmStringToFeet());
             }
             else if (_viewModel.RadioButtonAll)
             {
                 var allRooms = _viewModel.Doc.GetAllRooms(true);
                 FloorType floorType = _viewModel.AllFloorType.FirstOrDefault(f => f.IsSelected)?.FloorType;
-                CreateFloorFinishesByRooms(allRooms, floorType, _viewModel.FloorBaseOffsetValue.apm());
+                CreateFloorFinishesByRooms(allRooms, floorType, _viewModel.FloorBaseOffsetValue.MmStringToFeet());
             }
             else if (_viewModel.RadioButtonParameter)
             {
@@ -60,7 +60,7 @@ namespace Ads
                     {
                         var selectedParameter = parameterModel.SelectedParameter;
                         var parameterValue = parameterModel.ParameterValue;
-                        var floorBaseOffsetValue = parameterModel.FLoorBaseOffsetValue.apm();
+                        var floorBaseOffsetValue = parameterModel.FLoorBaseOffsetValue.MmStringToFeet();
                         var floorType = parameterModel.AllFloorType.FirstOrDefault(t => t.IsSelected)?.FloorType;
                         var allRooms = _viewModel.Doc.GetAllRooms(false);
                         var roomPicks = new List<Room>();
@@ -115,7 +115,7 @@ namespace Ads
             var floorOpenings = new List<FloorToCreateOpeningExtention>();
             var tran = new Transaction(_viewModel.Doc);
             var failOpions = tran.GetFailureHandlingOptions();
-            failOpions.SetFailuresPreprocessor(new DeleteWarningSuper());
+            failOpions.SetFailuresPreprocessor(new DeleteWarningSuperTB());
             tran.Start("A.Tool - Create Floor Frinishes");
             tran.SetFailureHandlingOptions(failOpions);
             foreach (var room in allRooms)
@@ -164,7 +164,7 @@ namespace Ads
                         {
                             var floor = Floor.Create(_viewModel.Doc, roomCurveLoops, floorType.Id, level.Id);
                             floor.get_Parameter(BuiltInParameter.FLOOR_HEIGHTABOVELEVEL_PARAM).Set(offsetValue);
-                            floor.get_Parameter(BuiltInParameter.FLOOR_PARAM_IS_STRUCTURAL).SetValue(false);
+                            floor.get_Parameter(BuiltInParameter.FLOOR_PARAM_IS_STRUCTURAL).Set(0);
                             SucessFloor++;
                         }
                         catch (Exception)
@@ -325,7 +325,7 @@ namespace Ads
             {
                 var tempPath = Path.Combine(new AConstraint().SettingFolder, "Temp");
                 DirUtils.CreateDirectory(tempPath);
-                var getImage = GetImageFamilyType.GetImageFamilySymbol(doc, FloorType, 60, tempPath);
+                var getImage = GetImageFamilyType.LoadImagePreviewBitmapFrame(doc, FloorType, 60, tempPath);
                 if (getImage != null) BitmapImage = getImage;
             }
             catch

@@ -1,4 +1,5 @@
-// Revit stand-in (not Revit): what the room-finish tools create: walls along a curve, with their type and location.
+// Revit stand-in (not Revit): what the room-finish tools create: walls along a curve, floors from curve loops, with
+// their types and locations; a transaction's failure handling.
 using System.Collections.Generic;
 using System.Linq;
 
@@ -55,5 +56,57 @@ namespace Autodesk.Revit.DB
             wall.AddParameter("Base Offset", StorageType.Double, offset, BuiltInParameter.WALL_BASE_OFFSET);
             return wall;
         }
+    }
+
+    public partial class ElementType
+    {
+        /// <summary>Stand-in: the preview Revit would render for the type (null when none was set).</summary>
+        public System.Drawing.Bitmap PreviewImage { get; set; }
+        public System.Drawing.Bitmap GetPreviewImage(System.Drawing.Size size) => PreviewImage;
+    }
+
+    public partial class CurveArray : IEnumerable<Curve>
+    {
+        private readonly List<Curve> _curves = new List<Curve>();
+        public void Append(Curve curve) => _curves.Add(curve);
+        public int Size => _curves.Count;
+        public IEnumerator<Curve> GetEnumerator() => _curves.GetEnumerator();
+        System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() => GetEnumerator();
+    }
+
+    public partial class Floor
+    {
+        /// <summary>Stand-in: the outline loops the floor was sketched with.</summary>
+        public IList<CurveLoop> Profile { get; private set; }
+
+        public static Floor Create(Document document, IList<CurveLoop> profile, ElementId floorTypeId, ElementId levelId)
+        {
+            document.EnsureModifiable();
+            if (profile.Count == 0 || profile.Any(loop => !loop.Any()))
+                throw new System.ArgumentException("The profile has no curve loop.");
+            if (!(document.GetElement(floorTypeId) is FloorType) || !(document.GetElement(levelId) is Level))
+                throw new System.ArgumentException("The floor type or the level is not valid.");
+            var floor = document.AddElement(new Floor { TypeId = floorTypeId, LevelId = levelId, Profile = profile.ToList() });
+            floor.AddParameter("Height Offset From Level", StorageType.Double, 0.0, BuiltInParameter.FLOOR_HEIGHTABOVELEVEL_PARAM);
+            floor.AddParameter("Structural", StorageType.Integer, 0, BuiltInParameter.FLOOR_PARAM_IS_STRUCTURAL);
+            return floor;
+        }
+    }
+
+    public partial class FailureHandlingOptions
+    {
+        public IFailuresPreprocessor FailuresPreprocessor { get; private set; }
+        public FailureHandlingOptions SetFailuresPreprocessor(IFailuresPreprocessor preprocessor)
+        {
+            FailuresPreprocessor = preprocessor;
+            return this;
+        }
+    }
+
+    public partial class Transaction
+    {
+        private FailureHandlingOptions _failureHandlingOptions = new FailureHandlingOptions();
+        public FailureHandlingOptions GetFailureHandlingOptions() => _failureHandlingOptions;
+        public void SetFailureHandlingOptions(FailureHandlingOptions options) => _failureHandlingOptions = options;
     }
 }
