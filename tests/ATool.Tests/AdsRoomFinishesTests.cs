@@ -78,14 +78,17 @@ namespace ATool.Tests
         }
 
         [Fact]
-        public void FloorFinishProgressCountsEachRoomItsLoopsAndTheSegmentsOfItsOuterLoop()
+        public void FloorAndCeilingProgressCountsEachRoomItsLoopsAndTheSegmentsOfItsOuterLoop()
         {
             var level = AddLevel(0);
             var room = AddRoom(level, 0, 0, 10, 8);
             room.Boundary.Add(Square(5, 4, 4, 5, 0));
             var unplaced = AddRoom(level, 0, 0, 1, 1, 0);
 
-            Assert.Equal(1 + 2 + 4 + 1, new List<Room> { room, unplaced }.CountWork());
+            var rooms = new List<Room> { room, unplaced };
+
+            Assert.Equal(1 + 2 + 4 + 1, rooms.CountWork());
+            Assert.Equal(1 + 2 + 4 + 1, rooms.CountProgressSteps());
         }
     }
 }

@@ -1,4 +1,4 @@
-// Revit stand-in (not Revit): what the room-finish tools create: walls along a curve, floors from curve loops, with
+// Revit stand-in (not Revit): what the room-finish tools create: walls along a curve, floors and ceilings from curve loops, with
 // their types and locations; a transaction's failure handling.
 using System.Collections.Generic;
 using System.Linq;
@@ -108,5 +108,63 @@ namespace Autodesk.Revit.DB
         private FailureHandlingOptions _failureHandlingOptions = new FailureHandlingOptions();
         public FailureHandlingOptions GetFailureHandlingOptions() => _failureHandlingOptions;
         public void SetFailureHandlingOptions(FailureHandlingOptions options) => _failureHandlingOptions = options;
+    }
+
+    public partial class CeilingType : ElementType
+    {
+        public CeilingType() => Category = Category.GetCategory(null, BuiltInCategory.OST_Ceilings);
+    }
+
+    public partial class Ceiling : HostObject
+    {
+        public Ceiling() => Category = Category.GetCategory(null, BuiltInCategory.OST_Ceilings);
+
+        /// <summary>Stand-in: the outline loops the ceiling was sketched with.</summary>
+        public IList<CurveLoop> Profile { get; private set; }
+
+        public static Ceiling Create(Document document, IList<CurveLoop> profile, ElementId ceilingTypeId, ElementId levelId)
+        {
+            document.EnsureModifiable();
+            if (profile.Count == 0 || profile.Any(loop => !loop.Any()))
+                throw new System.ArgumentException("The profile has no curve loop.");
+            if (!(document.GetElement(ceilingTypeId) is CeilingType) || !(document.GetElement(levelId) is Level))
+                throw new System.ArgumentException("The ceiling type or the level is not valid.");
+            var ceiling = document.AddElement(new Ceiling { TypeId = ceilingTypeId, LevelId = levelId, Profile = profile.ToList() });
+            ceiling.AddParameter("Height Offset From Level", StorageType.Double, 0.0, BuiltInParameter.CEILING_HEIGHTABOVELEVEL_PARAM);
+            return ceiling;
+        }
+    }
+}
+
+namespace Autodesk.Revit.DB
+{
+    public partial class Opening : Element
+    {
+        public Element Host { get; set; }
+        public CurveArray BoundaryCurves { get; set; }
+    }
+
+    public partial class Document
+    {
+        public Creation.Document Create => new Creation.Document(this);
+
+        /// <summary>Stand-in: nothing is computed from geometry, so there is nothing to bring up to date.</summary>
+        public void Regenerate() { }
+    }
+}
+
+namespace Autodesk.Revit.Creation
+{
+    public partial class Document
+    {
+        private readonly DB.Document _document;
+        public Document(DB.Document document) => _document = document;
+
+        /// <summary>An opening cut through a floor, ceiling or roof along the profile.</summary>
+        public DB.Opening NewOpening(DB.Element hostElement, DB.CurveArray profile, bool bPerpendicularFace)
+        {
+            _document.EnsureModifiable();
+            return _document.AddElement(new DB.Opening { Host = hostElement, BoundaryCurves = profile });
+        }
     }
 }

@@ -136,7 +136,7 @@ public partial class ProgressCeilingFinishesWindow
         var transactionSuper = new Transaction(_viewModel.Doc);
         transactionSuper.Start("Create Ceiling Super");
         var failureHandlingOptions = transactionSuper.GetFailureHandlingOptions();
-        failureHandlingOptions.SetFailuresPreprocessor(new DeleteWarningSuper());
+        failureHandlingOptions.SetFailuresPreprocessor(new DeleteWarningSuperTB());
         transactionSuper.SetFailureHandlingOptions(failureHandlingOptions);
         foreach (var room in allRooms)
         {

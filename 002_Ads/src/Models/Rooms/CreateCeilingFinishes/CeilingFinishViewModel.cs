@@ -29,7 +29,7 @@ namespace Ads
             ParameterValue = "YH-7.07R-120";
             CeilingBaseOffsetValue = 2700;
             AllCeilingType =
-                SimpleUtils.GetElementsOfClass(Doc, typeof(CeilingType), true, false).Cast<CeilingType>().
+                SimpleUtils.GetElements(Doc, typeof(CeilingType), true, false).Cast<CeilingType>().
                     Select(f => new CeilingFinishCeilingTypeExtension(Doc, f))
                     .ToList();
             AllCeilingType.First().IsSelected = true;
@@ -55,7 +55,7 @@ namespace Ads
             SelectedParameter = last.SelectedParameter;
             CeilingBaseOffsetValue = 2700;
             AllCeilingType =
-                SimpleUtils.GetElementsOfClass(Doc, typeof(CeilingType), true, false).Cast<CeilingType>().
+                SimpleUtils.GetElements(Doc, typeof(CeilingType), true, false).Cast<CeilingType>().
                     Select(f => new CeilingFinishCeilingTypeExtension(Doc, f))
                     .ToList();
             AllCeilingType.First().IsSelected = true;
@@ -126,7 +126,7 @@ namespace Ads
                 var fileFolder = new AConstraint().SettingFolder;
                 var subPath = Path.Combine(fileFolder, "CeilingTypeImages");
                 DirUtils.CreateIfNotExists(subPath);
-                var image = GetImageFamilyType.GetTypeImage(doc, CeilingType, 60, subPath);
+                var image = GetImageFamilyType.LoadImagePreviewBitmapFrame(doc, CeilingType, 60, subPath);
                 if (image != null)
                 {
                     BitmapImage = image;

@@ -6,7 +6,6 @@ using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Architecture;
 using Autodesk.Revit.UI;
 using Autodesk.Revit.UI.Selection;
-using ATool2025;
 
 namespace Ads
 {
@@ -226,7 +225,7 @@ namespace Ads
             
             if (!System.IO.File.Exists(PathSetting))
             {
-                AllCeilingType = SimpleUtils.GetAllProfileTypes(Doc, typeof(CeilingType), true, false)
+                AllCeilingType = SimpleUtils.GetElements(Doc, typeof(CeilingType), true, false)
                                   .Cast<CeilingType>()
                                   .Select(f => new CeilingFinishCeilingTypeExtension(Doc, f))
                                   .ToList();
@@ -256,7 +255,7 @@ namespace Ads
             var rp = new SettingRepository<CreateCeilingFinishesSetting>();
             var setting = rp.GetSetting(PathSetting);
 
-            AllCeilingType = SimpleUtils.GetAllProfileTypes(Doc, typeof(CeilingType), true, false)
+            AllCeilingType = SimpleUtils.GetElements(Doc, typeof(CeilingType), true, false)
                               .Cast<CeilingType>()
                               .Select(f => new CeilingFinishCeilingTypeExtension(Doc, f))
                               .ToList();

@@ -3,9 +3,7 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Input;
 using System.Windows.Media;
-using ATool2025;
 using MaterialDesignThemes.Wpf;
-using AToolLanguage = AToolRvt.Tools.AToolLanguage;
 
 namespace Ads
 {

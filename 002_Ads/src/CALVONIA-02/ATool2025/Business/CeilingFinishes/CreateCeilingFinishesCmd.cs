@@ -1,0 +1,17 @@
+using Autodesk.Revit.Attributes;
+using Autodesk.Revit.DB;
+using Autodesk.Revit.UI;
+
+namespace Ads
+{
+    /// <summary>Starts the ceiling finishes window.</summary>
+    [Transaction(TransactionMode.Manual)]
+    public class CreateCeilingFinishesCmd : IExternalCommand
+    {
+        public Result Execute(ExternalCommandData commandData, ref string message, ElementSet elements)
+        {
+            new CreateCeilingFinishesWindow(new CreateCeilingFinishesViewModel(commandData)).ShowDialog();
+            return Result.Succeeded;
+        }
+    }
+}
