@@ -138,7 +138,7 @@ namespace ATool.Tests
         {
             var room = Doc.AddElement(new Autodesk.Revit.DB.Architecture.Room { Name = "Bath", LevelId = _level.Id });
             XYZ[] c = { XYZ.Zero, new XYZ(Ft(2000), 0, 0), new XYZ(Ft(2000), Ft(1000), 0), new XYZ(0, Ft(1000), 0) };
-            room.Boundary.Add(c.Select((p, i) => (Curve)Line.CreateBound(p, c[(i + 1) % 4])).ToList());
+            room.Boundary.Add(c.Select((p, i) => new BoundarySegment(Line.CreateBound(p, c[(i + 1) % 4]))).ToList());
             var type = Doc.AddElement(new FamilySymbol { Name = "500x500", FamilyName = "ATool_Tile" });
             foreach (var (name, mm) in new[] { ("Chieu Rong Ban Ve", 500.0), ("Chieu Cao Ban Ve", 500.0), ("Bề Dày", 10.0), ("Do Rong Vien", 0.0) })
                 type.AddParameter("ATool_Type_" + name, StorageType.Double, Ft(mm));

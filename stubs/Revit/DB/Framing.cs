@@ -114,10 +114,15 @@ namespace Autodesk.Revit.DB
 
     public partial class Floor
     {
+        /// <summary>Stand-in: the outline loops the floor was sketched with.</summary>
+        public IList<CurveLoop> Profile { get; private set; }
+
         /// <summary>A floor of the type on the level, its box taken from the outline loops.</summary>
         public static Floor Create(Document document, IList<CurveLoop> profile, ElementId floorTypeId, ElementId levelId)
         {
             document.EnsureModifiable();
+            if (profile.Count == 0 || profile.Any(loop => !loop.Any()))
+                throw new ArgumentException("The profile has no curve loop.");
             var points = profile.SelectMany(loop => loop).SelectMany(c => new[] { c.GetEndPoint(0), c.GetEndPoint(1) }).ToList();
             if (points.Count < 3) throw new ArgumentException("The curve loops are not closed.");
             var z = (document.GetElement(levelId) as Level)?.Elevation ?? 0;
@@ -125,11 +130,13 @@ namespace Autodesk.Revit.DB
             {
                 TypeId = floorTypeId,
                 LevelId = levelId,
+                Profile = profile.ToList(),
                 BoundingBox = new BoundingBoxXYZ(new XYZ(points.Min(p => p.X), points.Min(p => p.Y), z),
                     new XYZ(points.Max(p => p.X), points.Max(p => p.Y), z))
             };
             floor.AddParameter("Comments", StorageType.String, "", BuiltInParameter.ALL_MODEL_INSTANCE_COMMENTS);
             floor.AddParameter("Height Offset From Level", StorageType.Double, 0.0, BuiltInParameter.FLOOR_HEIGHTABOVELEVEL_PARAM);
+            floor.AddParameter("Structural", StorageType.Integer, 0, BuiltInParameter.FLOOR_PARAM_IS_STRUCTURAL);
             return document.AddElement(floor);
         }
     }
@@ -168,8 +175,13 @@ namespace Autodesk.Revit.DB
 
     public partial class FailureHandlingOptions
     {
-        public IFailuresPreprocessor Preprocessor { get; private set; }
-        public void SetFailuresPreprocessor(IFailuresPreprocessor preprocessor) => Preprocessor = preprocessor;
+        public IFailuresPreprocessor FailuresPreprocessor { get; private set; }
+
+        public FailureHandlingOptions SetFailuresPreprocessor(IFailuresPreprocessor preprocessor)
+        {
+            FailuresPreprocessor = preprocessor;
+            return this;
+        }
     }
 
     public partial class Transaction

@@ -19,15 +19,6 @@ namespace Autodesk.Revit.DB
         public Room get_Room(Phase phase) => Room;
     }
 
-    public partial class SpatialElement : Element
-    {
-        /// <summary>Stand-in: the boundary loops Revit would compute from the bounding walls.</summary>
-        public List<List<Curve>> Boundary { get; } = new List<List<Curve>>();
-
-        public IList<IList<BoundarySegment>> GetBoundarySegments(SpatialElementBoundaryOptions options) =>
-            Boundary.Select(loop => (IList<BoundarySegment>)loop.Select(c => new BoundarySegment(c)).ToList()).ToList();
-    }
-
     public abstract partial class GeometryObject
     {
         /// <summary>The graphics style (for a CAD import: the layer) of the object.</summary>
@@ -38,17 +29,6 @@ namespace Autodesk.Revit.DB
     {
         public Curve GeometryCurve { get; set; }
         public SketchPlane SketchPlane { get; set; }
-    }
-
-    public partial class SpatialElementBoundaryOptions
-    {
-    }
-
-    public partial class BoundarySegment
-    {
-        private readonly Curve _curve;
-        public BoundarySegment(Curve curve) => _curve = curve;
-        public Curve GetCurve() => _curve;
     }
 
     /// <summary>Stand-in: an edge is the curve it lies on.</summary>
@@ -88,9 +68,8 @@ namespace Autodesk.Revit.Creation
 
 namespace Autodesk.Revit.DB.Architecture
 {
-    public partial class Room : SpatialElement
+    public partial class Room
     {
-        public Room() => Category = Category.GetCategory(null, BuiltInCategory.OST_Rooms);
         public double BaseOffset { get; set; }
         public double LimitOffset { get; set; }
     }
