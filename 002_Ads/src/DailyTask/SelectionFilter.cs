@@ -110,7 +110,7 @@ namespace Ads
         public bool AllowElement(Element el)
         {
             return
-                el.Category.Name.Equals(Encoding.UTF8.GetString(Convert.FromBase64String("")));
+                el.Category.Name.Equals(Encoding.UTF8.GetString(Convert.FromBase64String("RGltZW5zaW9ucw==")));
         }
 
         public bool AllowReference(Reference reference, XYZ position)

@@ -107,7 +107,7 @@ namespace Ads
                 if (dimensionType != null)
                 {
                     var witdh = dimensionType.get_Parameter( BuiltInParameter.DIM_TEXT_BACKGROUND ).AsDouble();
-                    var offsetDim = _viewModel.OffsetValue.ToDoubleFromMm(false);
+                    var offsetDim = _viewModel.OffsetValue.MmStringToFeet();
                     if (dimension.References.Size != 2)
                     {
                         OffsetService.SetOffset( dimension, offsetDim, witdh, _viewModel.SelectedLineRelativePositions.Position );

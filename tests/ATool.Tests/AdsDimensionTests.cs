@@ -1,0 +1,78 @@
+using System.Linq;
+using Ads;
+using Autodesk.Revit.DB;
+using Xunit;
+
+namespace ATool.Tests
+{
+    public class AdsDimensionTests
+    {
+        private static double Mm(double mm) => AUnitUtils.MmToFeet(mm);
+
+        private static DimensionType AddDimensionType(RevitDocument revit)
+        {
+            var type = revit.Document.AddElement(new DimensionType { Name = "Linear 2.5mm" });
+            type.AddParameter("Text Background", StorageType.Integer, 1, BuiltInParameter.DIM_TEXT_BACKGROUND);
+            return type;
+        }
+
+        private static Grid AddGrid(RevitDocument revit, double x) =>
+            revit.Document.AddElement(new Grid { Curve = Line.CreateBound(new XYZ(x, 0, 0), new XYZ(x, 10, 0)) });
+
+        /// <summary>A horizontal dimension at y = 0 across vertical grids at the given x (mm).</summary>
+        private static Dimension AddDimension(RevitDocument revit, params double[] xMm)
+        {
+            var type = AddDimensionType(revit);
+            var references = new ReferenceArray();
+            foreach (var x in xMm) references.Append(new Reference(AddGrid(revit, Mm(x))));
+            using (var t = new Transaction(revit.Document, "dim"))
+            {
+                t.Start();
+                var dimension = revit.Document.Create.NewDimension(revit.Document.ActiveView,
+                    Line.CreateBound(XYZ.Zero, XYZ.BasisX), references, type);
+                t.Commit();
+                return dimension;
+            }
+        }
+
+        private static void SetTextPosition(RevitDocument revit, Dimension dimension, string offsetMm, int side)
+        {
+            var command = new AutoDimTextCmd { _viewModel = new OptionsAutoDimTextViewModel { OffsetValue = offsetMm, IsLeader = true } };
+            command._viewModel.SelectedLineRelativePositions = command._viewModel.AllLineRelativePositions[side];
+            using (var t = new Transaction(revit.Document, "text"))
+            {
+                t.Start();
+                command.SetTextPosition(revit.Document, dimension);
+                t.Commit();
+            }
+        }
+
+        [Fact]
+        public void AutoDimTextMovesEachSegmentTextAboveTheLineByTheOffsetWithALeader()
+        {
+            var revit = new RevitDocument();
+            var dimension = AddDimension(revit, 0, 600, 1500);
+
+            SetTextPosition(revit, dimension, "100", 0);
+
+            var segments = dimension.Segments.ToList();
+            Assert.Equal(new[] { 600.0, 900 }, segments.Select(s => System.Math.Round(AUnitUtils.FeetToMm(s.Value.Value), 6)));
+            Assert.All(segments, s => Assert.True(s.TextPosition.IsAlmostEqualTo(s.Origin + new XYZ(0, Mm(100), 0))));
+            Assert.Equal(1, dimension.get_Parameter(BuiltInParameter.DIM_LEADER).AsInteger());
+        }
+
+        [Theory]
+        [InlineData(150, -50.0)]
+        [InlineData(180, -50.0)]
+        [InlineData(250, 0.0)]
+        public void AutoDimTextMovesASingleValueDimensionOnlyUpTo180Mm(double valueMm, double expectedYMm)
+        {
+            var revit = new RevitDocument();
+            var dimension = AddDimension(revit, 0, valueMm);
+
+            SetTextPosition(revit, dimension, "50", 1);
+
+            Assert.Equal(expectedYMm, System.Math.Round(AUnitUtils.FeetToMm(dimension.TextPosition.Y), 6));
+        }
+    }
+}
