@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using Ads;
 using Autodesk.Revit.DB;
@@ -73,6 +74,58 @@ namespace ATool.Tests
             SetTextPosition(revit, dimension, "50", 1);
 
             Assert.Equal(expectedYMm, System.Math.Round(AUnitUtils.FeetToMm(dimension.TextPosition.Y), 6));
+        }
+
+        private static FamilyInstance AddColumn(RevitDocument revit, double minXMm, double minYMm, double sizeMm)
+        {
+            double x0 = Mm(minXMm), y0 = Mm(minYMm), x1 = Mm(minXMm + sizeMm), y1 = Mm(minYMm + sizeMm);
+            var column = revit.Document.AddElement(new FamilyInstance
+            {
+                Category = Category.GetCategory(revit.Document, BuiltInCategory.OST_StructuralColumns),
+                BoundingBox = new BoundingBoxXYZ(new XYZ(x0, y0, 0), new XYZ(x1, y1, 10))
+            });
+            var corners = new[] { new XYZ(x0, y0, 0), new XYZ(x1, y0, 0), new XYZ(x1, y1, 0), new XYZ(x0, y1, 0) };
+            var loop = CurveLoop.Create(corners.Select((p, i) => (Curve)Line.CreateBound(p, corners[(i + 1) % 4])).ToList());
+            var solid = GeometryCreationUtilities.CreateExtrusionGeometry(new[] { loop }, XYZ.BasisZ, 10);
+            foreach (PlanarFace face in solid.Faces) face.Reference = new Reference(column) { GlobalPoint = face.Origin };
+            column.Geometry.Add(solid);
+            return column;
+        }
+
+        private static double[] SegmentsMm(Dimension dimension) =>
+            dimension.Segments.Select(s => System.Math.Round(AUnitUtils.FeetToMm(s.Value.Value), 6)).ToArray();
+
+        [Fact]
+        public void DimColumnPlanDimensionsTheColumnFacesToTheNearestGridBelowTheColumn()
+        {
+            var dimension = DimColumn(true);
+
+            Assert.Equal(new[] { 400.0, 800 }, SegmentsMm(dimension));
+            Assert.Equal(500.0, System.Math.Round(AUnitUtils.FeetToMm(((Line)dimension.Curve).Origin.Y), 6));
+        }
+
+        [Fact]
+        public void DimColumnPlanWithoutGridMeasuresTheColumnWidthAlone()
+        {
+            var dimension = DimColumn(false);
+
+            Assert.Empty(SegmentsMm(dimension));
+            Assert.Equal(400.0, System.Math.Round(AUnitUtils.FeetToMm(dimension.Value.Value), 6));
+        }
+
+        private static Dimension DimColumn(bool toGrid)
+        {
+            var revit = new RevitDocument();
+            AddDimensionType(revit);
+            AddGrid(revit, 0);
+            AddGrid(revit, Mm(3000));
+            var column = AddColumn(revit, 1800, 1000, 400);
+            var viewModel = new DimColumnPlanViewModel(revit.UiDoc, new List<Element> { column });
+            viewModel.Setting.IsBottom = true;
+            viewModel.Setting.IsTop = viewModel.Setting.IsLeft = viewModel.Setting.IsRight = false;
+            viewModel.Setting.IsDimGrid = toGrid;
+            viewModel.Setting.DimOffset = 500;
+            return Assert.Single(viewModel.Run());
         }
     }
 }

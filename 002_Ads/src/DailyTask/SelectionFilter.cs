@@ -65,7 +65,7 @@ namespace Ads
         public bool AllowElement(Element el)
         {
             return
-                el.Category.Name.Equals(Encoding.UTF8.GetString(Convert.FromBase64String("")));
+                el.Category.Name.Equals(Encoding.UTF8.GetString(Convert.FromBase64String("U3RydWN0dXJhbCBDb2x1bW5z")));
         }
         public bool AllowReference(Reference reference, XYZ position)
         {

@@ -116,7 +116,7 @@ namespace Ads
                         XYZ normalInsideInstance = trf.OfVector(planarFace.FaceNormal.Normalize());
                         if (normalInsideInstance != null)
                         {
-                            bool nondirectional = !XYZMethod.IsParallel(normalInsideInstance, XYZ.BasisZ);
+                            bool nondirectional = !XYZMethod.IsParallelTo(normalInsideInstance, XYZ.BasisZ);
                             if (nondirectional)
                             {
                                 referenceExts.Add(new ReferenceExt(planarFace));
@@ -135,7 +135,7 @@ namespace Ads
             {
                 if (point != null)
                 {
-                    List<Grid> grids = GridUltil.GetAllActiveViewGrids(doc, false).Where(g => XYZMethod.IsParallel((g.Curve as Line).Direction, vector)).ToList();
+                    List<Grid> grids = GridUltil.GetAllActiveViewGrids(doc, false).Where(g => XYZMethod.IsParallelTo((g.Curve as Line).Direction, vector)).ToList();
                     double min = grids.Min(g => point.DistanceToLine(g.Curve as Line));
                     grid = grids.FirstOrDefault(g => AUnitUtils.AlmostEqualTo(point.DistanceToLine(g.Curve as Line), min));
                 }
@@ -208,7 +208,7 @@ namespace Ads
             }
 
             EndPoint0 = Line?.GetEndPoint(0);
-            EndPoint1 = Line?.GetEndPoint(0);
+            EndPoint1 = Line?.GetEndPoint(1);
 
             if (EndPoint0 != null)
             {
@@ -238,7 +238,7 @@ namespace Ads
             Line = Line.CreateBound(face.Origin, face.Origin + Direction * AUnitUtils.MmToFeet(200));
 
             EndPoint0 = Line?.GetEndPoint(0);
-            EndPoint1 = Line?.GetEndPoint(0);
+            EndPoint1 = Line?.GetEndPoint(1);
 
             if (EndPoint0 != null)
             {
