@@ -127,5 +127,72 @@ namespace ATool.Tests
             viewModel.Setting.DimOffset = 500;
             return Assert.Single(viewModel.Run());
         }
+
+        [Fact]
+        public void DimGridLevelDimensionsEachGroupOfParallelGridsOfThePlanView()
+        {
+            var revit = new RevitDocument();
+            AddDimensionType(revit);
+            AddGrid(revit, 0);
+            AddGrid(revit, Mm(4000));
+            AddGrid(revit, Mm(10000));
+            revit.Document.AddElement(new Grid { Curve = Line.CreateBound(new XYZ(-1, 2, 0), new XYZ(40, 2, 0)) });
+            var viewModel = new DimGridLevelViewModel(revit.UiDoc) { Offset = 1000, IsAutoDistance = false };
+
+            var dimension = Assert.Single(viewModel.RunDimension(revit.Document.ActiveView));
+
+            Assert.Equal(new[] { 4000.0, 6000 }, SegmentsMm(dimension).OrderBy(v => v));
+            Assert.Equal(10 + Mm(1000), ((Line)dimension.Curve).Origin.Y, 9);
+        }
+
+        [Fact]
+        public void DimDirectionTurnsTheTextToTheOtherSideOfTheLine()
+        {
+            var revit = new RevitDocument();
+            var dimension = AddDimension(revit, 0, 600, 1500);
+            SetTextPosition(revit, dimension, "100", 0);
+
+            using (var t = new Transaction(revit.Document, "rotate"))
+            {
+                t.Start();
+                dimension.RotateDimension();
+                t.Commit();
+            }
+
+            Assert.All(dimension.Segments, s => Assert.True(s.TextPosition.IsAlmostEqualTo(s.Origin - new XYZ(0, Mm(100), 0))));
+        }
+
+        [Fact]
+        public void RemoveZeroDimRecreatesTheDimensionWithoutItsZeroSegmentAndKeepsTheRestAppearance()
+        {
+            var revit = new RevitDocument();
+            var dimension = AddDimension(revit, 0, 600, 600, 1500);
+            var doc = revit.Document;
+            Dimension recreated;
+            using (var t = new Transaction(doc, "zero"))
+            {
+                t.Start();
+                dimension.Segments.get_Item(2).Prefix = "EQ";
+                var removed = dimension.TryRemoveZeroes(out var references);
+                var data = dimension.Segments.Select(s => new RemoveZeroDimCmd.DimData(s)).ToList();
+                recreated = doc.Create.NewDimension(doc.ActiveView, (Line)dimension.Curve, references, dimension.DimensionType);
+                new RemoveZeroDimCmd().SetupSegmentAppearance(recreated, data);
+                t.Commit();
+                Assert.True(removed);
+            }
+
+            Assert.Equal(new[] { 600.0, 900 }, SegmentsMm(recreated));
+            Assert.Equal(new string[] { null, "EQ" }, recreated.Segments.Select(s => s.Prefix));
+        }
+
+        [Theory]
+        [InlineData(new[] { 0.0, 600, 1500 })]
+        [InlineData(new[] { 0.0, 600 })]
+        public void RemoveZeroDimLeavesDimensionsWithoutZeroSegmentsOrWithASingleValue(double[] xMm)
+        {
+            var dimension = AddDimension(new RevitDocument(), xMm);
+
+            Assert.False(dimension.TryRemoveZeroes(out _));
+        }
     }
 }

@@ -203,9 +203,9 @@ namespace Ads
     {
         public bool AllowElement(Element elem)
         {
-            return elem.Category.Name.Equals(Encoding.UTF8.GetString(Convert.FromBase64String("")))
+            return elem.Category.Name.Equals(Encoding.UTF8.GetString(Convert.FromBase64String("R3JpZHM=")))
                    ||
-                   elem.Category.Name.Equals(Encoding.UTF8.GetString(Convert.FromBase64String("")));
+                   elem.Category.Name.Equals(Encoding.UTF8.GetString(Convert.FromBase64String("TGV2ZWxz")));
         }
 
         public bool AllowReference(Reference reference, XYZ position)
