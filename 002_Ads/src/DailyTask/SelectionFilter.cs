@@ -65,7 +65,7 @@ namespace Ads
         public bool AllowElement(Element el)
         {
             return
-                el.Category.Name.Equals(Encoding.UTF8.GetString(Convert.FromBase64String("")));
+                el.Category.Name.Equals(Encoding.UTF8.GetString(Convert.FromBase64String("U3RydWN0dXJhbCBDb2x1bW5z")));
         }
         public bool AllowReference(Reference reference, XYZ position)
         {
@@ -110,7 +110,7 @@ namespace Ads
         public bool AllowElement(Element el)
         {
             return
-                el.Category.Name.Equals(Encoding.UTF8.GetString(Convert.FromBase64String("")));
+                el.Category.Name.Equals(Encoding.UTF8.GetString(Convert.FromBase64String("RGltZW5zaW9ucw==")));
         }
 
         public bool AllowReference(Reference reference, XYZ position)
@@ -203,9 +203,9 @@ namespace Ads
     {
         public bool AllowElement(Element elem)
         {
-            return elem.Category.Name.Equals(Encoding.UTF8.GetString(Convert.FromBase64String("")))
+            return elem.Category.Name.Equals(Encoding.UTF8.GetString(Convert.FromBase64String("R3JpZHM=")))
                    ||
-                   elem.Category.Name.Equals(Encoding.UTF8.GetString(Convert.FromBase64String("")));
+                   elem.Category.Name.Equals(Encoding.UTF8.GetString(Convert.FromBase64String("TGV2ZWxz")));
         }
 
         public bool AllowReference(Reference reference, XYZ position)

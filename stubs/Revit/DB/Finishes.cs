@@ -92,8 +92,6 @@ namespace Autodesk.Revit.DB
 
     public partial class Document
     {
-        /// <summary>Stand-in: nothing is computed from geometry, so there is nothing to bring up to date.</summary>
-        public void Regenerate() { }
     }
 }
 

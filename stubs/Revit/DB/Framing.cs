@@ -37,7 +37,6 @@ namespace Autodesk.Revit.DB
     public partial class Reference
     {
         public ElementId LinkedElementId { get; set; } = ElementId.InvalidElementId;
-        public XYZ GlobalPoint { get; set; }
 
         /// <summary>Finds the element whose UniqueId starts the stable representation.</summary>
         public static Reference ParseFromStableRepresentation(Document document, string representation)
@@ -143,8 +142,6 @@ namespace Autodesk.Revit.DB
 
     public partial class Transform
     {
-        public XYZ Origin { get; set; } = XYZ.Zero;
-        public static Transform Identity => new Transform();
         public static Transform CreateTranslation(XYZ vector) => new Transform { Origin = vector };
     }
 
@@ -152,25 +149,6 @@ namespace Autodesk.Revit.DB
     {
         public Transform TotalTransform { get; set; } = Transform.Identity;
         public Transform GetTotalTransform() => TotalTransform;
-    }
-
-    public static partial class JoinGeometryUtils
-    {
-        public static void JoinGeometry(Document document, Element firstElement, Element secondElement)
-        {
-            document.EnsureModifiable();
-            document.Joins.Add(Tuple.Create(firstElement.Id, secondElement.Id));
-        }
-
-        public static bool AreElementsJoined(Document document, Element firstElement, Element secondElement) =>
-            document.Joins.Contains(Tuple.Create(firstElement.Id, secondElement.Id))
-            || document.Joins.Contains(Tuple.Create(secondElement.Id, firstElement.Id));
-    }
-
-    public partial class Document
-    {
-        internal HashSet<Tuple<ElementId, ElementId>> Joins { get; } = new HashSet<Tuple<ElementId, ElementId>>();
-        public Creation.Document Create => new Creation.Document(this);
     }
 
     public partial class FailureHandlingOptions
@@ -213,9 +191,6 @@ namespace Autodesk.Revit.Creation
 
     public partial class Document
     {
-        private readonly DB.Document _document;
-        internal Document(DB.Document document) => _document = document;
-
         /// <summary>A beam (or other curve-driven instance) of the symbol along the curve on the level.</summary>
         public FamilyInstance NewFamilyInstance(Curve curve, FamilySymbol symbol, Level level, StructuralType structuralType)
         {
@@ -232,32 +207,6 @@ namespace Autodesk.Revit.Creation
             instance.AddParameter("z Justification", StorageType.Integer, 0, BuiltInParameter.Z_JUSTIFICATION);
             instance.AddParameter("y Justification", StorageType.Integer, 0, BuiltInParameter.Y_JUSTIFICATION);
             return _document.AddElement(instance);
-        }
-    }
-}
-
-namespace Autodesk.Revit.UI
-{
-    public interface IExternalEventHandler
-    {
-        void Execute(UIApplication app);
-        string GetName();
-    }
-
-    public enum ExternalEventRequest { Accepted, Pending, Denied, TimedOut }
-
-    /// <summary>Revit runs a raised event's handler when it is idle; the stand-in keeps it pending.</summary>
-    public partial class ExternalEvent
-    {
-        private ExternalEvent(IExternalEventHandler handler) => Handler = handler;
-        public IExternalEventHandler Handler { get; }
-        public bool IsPending { get; private set; }
-        public static ExternalEvent Create(IExternalEventHandler handler) => new ExternalEvent(handler);
-
-        public ExternalEventRequest Raise()
-        {
-            IsPending = true;
-            return ExternalEventRequest.Accepted;
         }
     }
 }

@@ -51,13 +51,7 @@ namespace Autodesk.Revit.DB
     }
 }
 
-namespace Autodesk.Revit.Exceptions
-{
-    public partial class ArgumentException : ApplicationException
-    {
-        public ArgumentException(string message) : base(message) { }
-    }
-}
+
 
 namespace Autodesk.Revit.UI.Selection
 {
