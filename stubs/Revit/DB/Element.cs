@@ -70,6 +70,7 @@ namespace Autodesk.Revit.DB
         {
             Element.Document?.EnsureModifiable();
             if (IsReadOnly || type != StorageType) return false;
+            Setting?.Invoke(value);
             _value = value;
             return true;
         }
