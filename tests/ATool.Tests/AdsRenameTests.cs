@@ -83,5 +83,25 @@ namespace ATool.Tests
             Assert.Equal("Level 1 Copy 1", copy.Name);
             Assert.Single(new FilteredElementCollector(revit.Document, copy.Id).OfType<TextNote>().Where(n => n.OwnerViewId == copy.Id));
         }
+
+        [Fact]
+        public void ListsSheetsFoundByNumberMovesTickedOnesToTheListAndDuplicatesSheets()
+        {
+            var revit = new RevitDocument();
+            foreach (var (number, name) in new[] { ("A101", "Plan"), ("A102", "Section"), ("B201", "Detail") })
+                revit.Document.AddElement(new ViewSheet { SheetNumber = number, Name = name });
+            var viewModel = new RenameSheetViewModel(revit.UiDoc) { SearchSheet = "A1" };
+            viewModel.AllSheetView();
+            var found = viewModel.AllSheetsExtension[0].SheetItems;
+            Assert.Equal(new[] { "Plan", "Section" }, found.Select(r => r.Name));
+
+            found[0].IsSelected = true;
+            viewModel.AddToPrintsAll();
+            viewModel.AllSheetsExtension[0].SheetItems.Single().IsSelected = true;
+            viewModel.DuplicateSheets();
+
+            Assert.Equal(new[] { "A101", "A1021" }, viewModel.AllSheetsToAdd.Select(r => r.Number));
+            Assert.Equal(4, new FilteredElementCollector(revit.Document).OfType<ViewSheet>().Count());
+        }
     }
 }

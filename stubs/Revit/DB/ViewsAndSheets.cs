@@ -57,6 +57,57 @@ namespace Autodesk.Revit.DB
         }
     }
 
+    public enum SheetDuplicateOption { DuplicateEmptySheet, DuplicateSheetWithDetailing, DuplicateSheetWithViewsOnly, DuplicateSheetWithViewsAndDetailing }
+
+    public partial class ViewSheet : View
+    {
+        public ViewSheet()
+        {
+            Category = Category.GetCategory(null, BuiltInCategory.OST_Sheets);
+            ViewType = ViewType.DrawingSheet;
+            AddParameter("Sheet Number", StorageType.String, "", BuiltInParameter.SHEET_NUMBER).Setting =
+                number => CheckUnique(BuiltInParameter.SHEET_NUMBER, (string)number);
+            AddParameter("Sheet Name", StorageType.String, "", BuiltInParameter.SHEET_NAME);
+        }
+
+        public override string Name
+        {
+            get => get_Parameter(BuiltInParameter.SHEET_NAME).AsString();
+            set => get_Parameter(BuiltInParameter.SHEET_NAME).Store(value);
+        }
+
+        public string SheetNumber
+        {
+            get => get_Parameter(BuiltInParameter.SHEET_NUMBER).AsString();
+            set => get_Parameter(BuiltInParameter.SHEET_NUMBER).Store(value);
+        }
+
+        /// <summary>A new sheet with the next free number (Revit adds a digit), the same name and title blocks.</summary>
+        public ElementId Duplicate(SheetDuplicateOption option)
+        {
+            Document.EnsureModifiable();
+            var number = SheetNumber;
+            while (new FilteredElementCollector(Document).OfType<ViewSheet>().Any(s => s.SheetNumber == number))
+                number += "1";
+            var copy = Document.AddElement(new ViewSheet { Name = Name, SheetNumber = number });
+            foreach (var titleBlock in new FilteredElementCollector(Document, Id).OfType<FamilyInstance>()
+                         .Where(t => t.OwnerViewId == Id && t.Category?.BuiltInCategory == BuiltInCategory.OST_TitleBlocks).ToList())
+                Document.AddElement(new FamilyInstance { Category = titleBlock.Category, OwnerViewId = copy.Id, TypeId = titleBlock.TypeId });
+            return copy.Id;
+        }
+    }
+
+    public partial class FamilyInstance : Element
+    {
+    }
+
+    public partial class Document
+    {
+        public void Regenerate()
+        {
+        }
+    }
+
     public partial class ViewSchedule : View
     {
         public ViewSchedule()

@@ -193,7 +193,7 @@ namespace Ads
             }
             AllSheetsExtension = new ObservableCollection<SheetExtensionRns>();
             AllSheetsExtension.Add(sheetExtensionTypeNameRns);
-            OnPropertyChanged("AllSheetView");
+            OnPropertyChanged("AllSheetsExtension");
         }
 
         internal void AddToPrintsAll()

@@ -160,12 +160,12 @@ namespace Ads
 
         private void btnAddViews_Click(object sender, RoutedEventArgs e)
         {
-            _viewModel.btnAddSheets();
+            _viewModel.AddToPrintsAll();
         }
 
         private void btnRemoveViews_Click(object sender, RoutedEventArgs e)
         {
-            _viewModel.btnRemoveSheets();
+            _viewModel.AddToPrintsSelected();
         }
 
 
@@ -207,7 +207,7 @@ namespace Ads
             {
                 if (SearchSheet != null)
                 {
-                    _viewModel.btnSearchSheet();
+                    _viewModel.AllSheetView();
                 }
             }
         }
