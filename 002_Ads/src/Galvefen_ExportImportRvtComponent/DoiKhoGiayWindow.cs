@@ -1,5 +1,4 @@
 using System.Windows;
-using Ads.Models;
 using MessageBox = System.Windows.MessageBox;
 using System.Windows.Input;
 using System.Linq;

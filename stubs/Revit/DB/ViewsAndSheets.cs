@@ -125,3 +125,36 @@ namespace Autodesk.Revit.Exceptions
         public ArgumentException(string message) : base(message) { }
     }
 }
+
+namespace Autodesk.Revit.DB
+{
+    public partial class FamilyInstance
+    {
+        public FamilySymbol Symbol
+        {
+            get => Document?.GetElement(TypeId) as FamilySymbol;
+            set
+            {
+                Document.EnsureModifiable();
+                TypeId = value.Id;
+            }
+        }
+    }
+
+    public partial class FailureHandlingOptions
+    {
+        public IFailuresPreprocessor FailuresPreprocessor { get; private set; }
+        public FailureHandlingOptions SetFailuresPreprocessor(IFailuresPreprocessor preprocessor)
+        {
+            FailuresPreprocessor = preprocessor;
+            return this;
+        }
+    }
+
+    public partial class Transaction
+    {
+        private FailureHandlingOptions _failureHandlingOptions = new FailureHandlingOptions();
+        public FailureHandlingOptions GetFailureHandlingOptions() => _failureHandlingOptions;
+        public void SetFailureHandlingOptions(FailureHandlingOptions options) => _failureHandlingOptions = options;
+    }
+}

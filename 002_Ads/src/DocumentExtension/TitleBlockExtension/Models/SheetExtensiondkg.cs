@@ -20,7 +20,7 @@ public class SheetExtensiondkg : ViewModelBase
         set
         {
             _currenttitleBlocks = value;
-            OnPropertyChanged(SSUEncoding.AToolsConvert("Q3VycmVudFRpdGxlQmxvY2s="));
+            OnPropertyChanged(EncodeHelper.Base64DecryptFromString("Q3VycmVudFRpdGxlQmxvY2s="));
         }
     }
     public string Number
@@ -29,13 +29,13 @@ public class SheetExtensiondkg : ViewModelBase
         set
         {
             _number = value;
-            OnPropertyChanged(SSUEncoding.AToolsConvert("TnVtYmVy"));
+            OnPropertyChanged(EncodeHelper.Base64DecryptFromString("TnVtYmVy"));
         }
     }
     public string Name
     {
         get => _name;
-        set { _name = value; OnPropertyChanged(SSUEncoding.AToolsConvert("TmFtZQ==")); }
+        set { _name = value; OnPropertyChanged(EncodeHelper.Base64DecryptFromString("TmFtZQ==")); }
     }
     public bool IsSelected
     {
@@ -47,7 +47,7 @@ public class SheetExtensiondkg : ViewModelBase
             {
                 x.IsSelected = value;
             }
-            OnPropertyChanged(SSUEncoding.AToolsConvert("SXNTZWxlY3RlZA=="));
+            OnPropertyChanged(EncodeHelper.Base64DecryptFromString("SXNTZWxlY3RlZA=="));
         }
     }
 
