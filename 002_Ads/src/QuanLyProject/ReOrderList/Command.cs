@@ -25,7 +25,7 @@ public class ReOrderSheetListCmd : IExternalCommand
             {
                 using (TransactionGroup tsg = new TransactionGroup(doc))
                 {
-                    tsg.Start(SSUEncoding.AToolsConvert(""));
+                    tsg.Start(EncodeHelper.Base64DecryptFromString(""));
                     ReOrderSheetListViewModel viewModel = new ReOrderSheetListViewModel(uiDoc);
                     ReOrderSheetListWindow window = new ReOrderSheetListWindow(viewModel);
                     window.ShowDialog();
@@ -35,8 +35,8 @@ public class ReOrderSheetListCmd : IExternalCommand
             else
             {
                 MessageBox.Show(
-                    SSUEncoding.AToolsConvert(""),
-                    SSUEncoding.AToolsConvert(""), MessageBoxButton.OK, MessageBoxImage.Error);
+                    EncodeHelper.Base64DecryptFromString(""),
+                    EncodeHelper.Base64DecryptFromString(""), MessageBoxButton.OK, MessageBoxImage.Error);
             }
             LicenseUtils.AppenLog(GetType().Name);
         }

@@ -31,19 +31,19 @@ public class ReOrderSheetListViewModel : ViewModelBase
     public string SelectedColumn
     {
         get => _selectedColumn;
-        set { _selectedColumn = value; OnPropertyChanged(SSUEncoding.AToolsConvert("U2VsZWN0ZWRDb2x1bW4=")); }
+        set { _selectedColumn = value; OnPropertyChanged(EncodeHelper.Base64DecryptFromString("U2VsZWN0ZWRDb2x1bW4=")); }
     }
 
     public bool IsAll
     {
         get => _isAll;
-        set { _isAll = value; OnPropertyChanged(SSUEncoding.AToolsConvert("SXNBbGw=")); }
+        set { _isAll = value; OnPropertyChanged(EncodeHelper.Base64DecryptFromString("SXNBbGw=")); }
     }
 
     public bool IsGroup
     {
         get => _isGroup;
-        set { _isGroup = value; OnPropertyChanged(SSUEncoding.AToolsConvert("SXNHcm91cA==")); }
+        set { _isGroup = value; OnPropertyChanged(EncodeHelper.Base64DecryptFromString("SXNHcm91cA==")); }
     }
 
     public ViewSchedule ViewSchedule { get; set; }
@@ -69,8 +69,8 @@ public class ReOrderSheetListViewModel : ViewModelBase
                         if (!ViewSchedule.Definition.GetField(fieldid).IsHidden)
                         {
                             var name = ViewSchedule.Definition.GetField(fieldid).GetName();
-                            if (!name.Equals(SSUEncoding.AToolsConvert("")) &&
-                                !name.Equals(SSUEncoding.AToolsConvert("")))
+                            if (!name.Equals(EncodeHelper.Base64DecryptFromString("")) &&
+                                !name.Equals(EncodeHelper.Base64DecryptFromString("")))
                             {
                                 AllColumns.Add(name);
                             }
@@ -79,9 +79,9 @@ public class ReOrderSheetListViewModel : ViewModelBase
 
                     if (AllColumns.Any())
                     {
-                        if (AllColumns.Contains(SSUEncoding.AToolsConvert("")))
+                        if (AllColumns.Contains(EncodeHelper.Base64DecryptFromString("")))
                         {
-                            SelectedColumn = SSUEncoding.AToolsConvert("");
+                            SelectedColumn = EncodeHelper.Base64DecryptFromString("");
                         }
                         else
                         {
@@ -93,7 +93,7 @@ public class ReOrderSheetListViewModel : ViewModelBase
         }
         catch (Exception e)
         {
-            System.Windows.Forms.MessageBox.Show(e.Message, SSUEncoding.AToolsConvert(""), System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error);
+            System.Windows.Forms.MessageBox.Show(e.Message, EncodeHelper.Base64DecryptFromString(""), System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error);
         }
     }
 
@@ -108,8 +108,8 @@ public class ReOrderSheetListViewModel : ViewModelBase
                 .ToList();
             if (string.IsNullOrEmpty(SelectedColumn))
             {
-                System.Windows.Forms.MessageBox.Show(SSUEncoding.AToolsConvert(""),
-                    AToolLanguage.GetString(SSUEncoding.AToolsConvert("")),
+                System.Windows.Forms.MessageBox.Show(EncodeHelper.Base64DecryptFromString(""),
+                    AToolLanguage.GetString(EncodeHelper.Base64DecryptFromString("")),
                     System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error);
                 return;
             }
@@ -132,7 +132,7 @@ public class ReOrderSheetListViewModel : ViewModelBase
                 {
                     targetColumn = columnIndex;
                 }
-                else if (ViewSchedule.Definition.GetField(fieldid).GetName().Equals(SSUEncoding.AToolsConvert("")))
+                else if (ViewSchedule.Definition.GetField(fieldid).GetName().Equals(EncodeHelper.Base64DecryptFromString("")))
                 {
                     numberColumn = columnIndex;
                 }
@@ -146,7 +146,7 @@ public class ReOrderSheetListViewModel : ViewModelBase
             {
                 using (Transaction tx = new Transaction(Doc))
                 {
-                    tx.Start(SSUEncoding.AToolsConvert(""));
+                    tx.Start(EncodeHelper.Base64DecryptFromString(""));
                     int counter = 0;
                     for (int row = 0; row < rowCount; row++)
                     {
@@ -178,7 +178,7 @@ public class ReOrderSheetListViewModel : ViewModelBase
         }
         catch (Exception e)
         {
-            System.Windows.Forms.MessageBox.Show(e.Message, SSUEncoding.AToolsConvert(""), System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error);
+            System.Windows.Forms.MessageBox.Show(e.Message, EncodeHelper.Base64DecryptFromString(""), System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error);
         }
     }
 }

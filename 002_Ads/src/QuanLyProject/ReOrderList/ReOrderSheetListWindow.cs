@@ -14,7 +14,7 @@ public partial class ReOrderSheetListWindow : Window
         _viewModel = viewModel;
         DataContext = viewModel;
         Icon = _gdConstraint.IconWindow;
-        Title = AToolLanguage.GetString(SSUEncoding.AToolsConvert(""));
+        Title = AToolLanguage.GetString(EncodeHelper.Base64DecryptFromString(""));
     }
     private void ButtonBase_OnClick(object sender, RoutedEventArgs e)
     {
