@@ -18,5 +18,27 @@ namespace Ads
                 default: return false;
             }
         }
+
+        /// <summary>The value as text: a text parameter's text, else the shown value (asValueString) or the stored one.</summary>
+        public static string GetValue(Parameter parameter, bool asValueString)
+        {
+            if (parameter.StorageType == StorageType.String) return parameter.AsString();
+            if (asValueString) return parameter.AsValueString();
+            switch (parameter.StorageType)
+            {
+                case StorageType.Integer: return parameter.AsInteger().ToString(CultureInfo.InvariantCulture);
+                case StorageType.Double: return parameter.AsDouble().ToString(CultureInfo.InvariantCulture);
+                case StorageType.ElementId: return parameter.AsElementId().ToString();
+                default: return null;
+            }
+        }
+
+        /// <summary>The names of the element's parameters, the read-only ones too when includeReadOnly.</summary>
+        public static IEnumerable<string> GetAllParameters(Element element, bool includeReadOnly) =>
+            element.Parameters.Where(p => includeReadOnly || !p.IsReadOnly).Select(p => p.Definition.Name);
+
+        public static IEnumerable<string> GetAllParametersEditable(Element element) => GetAllParameters(element, false);
+
+        public static IEnumerable<Parameter> GetElementParameters(this Element element) => element.Parameters;
     }
 }

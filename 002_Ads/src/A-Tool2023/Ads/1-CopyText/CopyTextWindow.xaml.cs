@@ -48,7 +48,7 @@ namespace Ads
                 if (_viewModel.IsAuto == true)
                 {
                     var elems = new FilteredElementCollector(_viewModel.Doc, _viewModel.Doc.ActiveView.Id)
-                        .OfCategory(BuiltInCategory.OST_StructuralFraming).ToList();
+                        .OfCategory(_viewModel.SelectedBuiltInCategory.BuiltInCategory).ToList();
                     if (elems.Count == 0) return;
                     pb.Maximum = elems.Count;
                     transG.Start(EncodeHelper.Base64DecryptFromString("QXNzaWduIFRleHQgdG8gRWxlbWVudCBQYXJhbWV0ZXI="));
@@ -57,7 +57,7 @@ namespace Ads
                     using (Transaction t = new Transaction(_viewModel.Doc))
                     {
                         t.Start(EncodeHelper.Base64DecryptFromString("QXNzaWduIFRleHQB27lvIEVsZW1lbnQgUGFyYW1ldGVy"));
-                        var warningSuppressor = new DeleteWarningSuper();
+                        var warningSuppressor = new DeleteWarningSuperTB();
                         var failureHandlingOptions = t.GetFailureHandlingOptions();
                         failureHandlingOptions.SetFailuresPreprocessor(warningSuppressor);
                         t.SetFailureHandlingOptions(failureHandlingOptions);
@@ -183,7 +183,7 @@ namespace Ads
 
         private void ComboBox_OnDropDownClosed(object sender, EventArgs e)
         {
-            _viewModel.LoadParameters();
+            _viewModel.LoadParameter();
         }
     }
 }

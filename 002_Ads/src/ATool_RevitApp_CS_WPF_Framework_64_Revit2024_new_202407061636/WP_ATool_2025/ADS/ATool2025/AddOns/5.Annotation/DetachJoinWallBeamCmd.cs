@@ -120,7 +120,7 @@ namespace Ads
                     }
                 }
 
-                if (element.Category.Name.Equals("DissallowJoin.LabelStructuralFrame"))
+                if (element.Category.Name.Equals(AToolLanguage.GetString("DissallowJoin.LabelStructuralFrame")))
                 {
                     var beam = element as FamilyInstance;
                     var lc = beam?.Location as LocationCurve;
@@ -185,7 +185,7 @@ namespace Ads
                     }
                 }
 
-                if (element.Category.Name.Equals("DissallowJoin.LabelStructuralFrame"))
+                if (element.Category.Name.Equals(AToolLanguage.GetString("DissallowJoin.LabelStructuralFrame")))
                 {
                     var beam = element as FamilyInstance;
                     var lc = beam?.Location as LocationCurve;

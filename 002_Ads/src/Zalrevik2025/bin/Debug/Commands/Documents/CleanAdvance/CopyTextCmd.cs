@@ -1,17 +1,14 @@
 using System.Windows;
 using Autodesk.Revit.Attributes;
 using Autodesk.Revit.DB;
-using Autodesk.Revit.DB.Architecture;
 using Autodesk.Revit.UI;
 using Autodesk.Revit.UI.Selection;
 using Autodesk.Revit.DB.Structure;
 using System.Drawing;
-using Binding = Autodesk.Revit.DB.Binding;
 using Color = System.Windows.Media.Color;
 using Document = Autodesk.Revit.DB.Document;
 using WF = System.Windows.Forms;
 using Application = Autodesk.Revit.ApplicationServices.Application;
-using Autodesk.Revit.DB.Mechanical;
 using Level = Autodesk.Revit.DB.Level;
 
 namespace Ads

@@ -1,9 +1,7 @@
 using Autodesk.Revit.DB;
-using Autodesk.Revit.DB.Events;
 using Autodesk.Revit.UI;
 using Autodesk.Revit.UI.Events;
 using System.Linq;
-using System.Text.Json.Serialization;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -118,7 +116,7 @@ namespace Ads
             try
             {
                 var allElements = new FilteredElementCollector(Doc).OfCategory(SelectedBuiltInCategory.BuiltInCategory).WhereElementIsNotElementType().Where(e => e.Category != null).ToList();
-                allElements = allElements.Distinct(new ElementCategoryComparer()).ToList();
+                allElements = allElements.Distinct(new EqualityComparerCategory()).ToList();
                 AllParameters = new ObservableCollection<Parameter>();
                 foreach (Element elem in allElements)
                 {
