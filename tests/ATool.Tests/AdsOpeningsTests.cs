@@ -45,7 +45,7 @@ namespace ATool.Tests
             var symbol = Doc.AddElement(new FamilySymbol { Name = "Door 900", Category = Category.GetCategory(Doc, BuiltInCategory.OST_Doors) });
             symbol.AddParameter("Width", StorageType.Double, Ft(900));
             symbol.AddParameter("Height", StorageType.Double, Ft(2100));
-            var door = Doc.AddElement(new FamilyInstance { Symbol = symbol, TypeId = symbol.Id, Host = wall, LevelId = _level.Id,
+            var door = Doc.AddElement(new FamilyInstance { TypeId = symbol.Id, Host = wall, LevelId = _level.Id,
                 Category = symbol.Category, Location = new LocationPoint(new XYZ(5, 0, 0)) });
             door.AddParameter("Sill Height", StorageType.Double, 0.0, BuiltInParameter.INSTANCE_SILL_HEIGHT_PARAM);
             return door;

@@ -106,7 +106,6 @@ namespace Autodesk.Revit.DB
 
     public partial class FamilyInstance : Element
     {
-        public FamilySymbol Symbol { get; set; }
         public Element Host { get; set; }
         public StructuralType StructuralType { get; set; }
     }
@@ -197,7 +196,7 @@ namespace Autodesk.Revit.Creation
             _document.EnsureModifiable();
             var instance = new FamilyInstance
             {
-                Symbol = symbol, TypeId = symbol.Id, Category = symbol.Category, Name = symbol.Name,
+                TypeId = symbol.Id, Category = symbol.Category, Name = symbol.Name,
                 LevelId = level?.Id ?? ElementId.InvalidElementId, StructuralType = structuralType,
                 Location = new LocationCurve(curve)
             };

@@ -10,5 +10,8 @@ namespace Ads
             var collector = activeView ? new FilteredElementCollector(doc, doc.ActiveView.Id) : new FilteredElementCollector(doc);
             return collector.WhereElementIsNotElementType().WherePasses(new LogicalOrFilter(filters)).ToList();
         }
+
+        public static IEnumerable<TextNoteType> GetAllTextNoteTypes(Document doc) =>
+            new FilteredElementCollector(doc).OfClass(typeof(TextNoteType)).Cast<TextNoteType>();
     }
 }
