@@ -6,14 +6,8 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 
-using AToolMaterialDesignThemes.Wpf;
 
-using DataAToOLv3;
-using DataAToOLv3.Model;
-using DataAToOLv3.MVVM;
 using Autodesk.Revit.DB;
-using Autodesk.Revit.DB.Electrical;
-using Autodesk.Revit.DB.Plumbing;
 using Autodesk.Revit.DB.Structure;
 using Autodesk.Revit.UI;
 

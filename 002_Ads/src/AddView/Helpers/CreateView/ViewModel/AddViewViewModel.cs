@@ -1,13 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Windows;
-using DataAToOLv3.Model;
-using DataAToOLv3.MVVM;
 
 using Autodesk.Revit.DB;
-using Autodesk.Revit.DB.Electrical;
-using Autodesk.Revit.DB.Mechanical;
-using Autodesk.Revit.DB.Plumbing;
 using Autodesk.Revit.DB.Structure;
 using Autodesk.Revit.UI;
 using Autodesk.Revit.UI.Events;

@@ -1,6 +1,5 @@
 using System.Collections.ObjectModel;
 using System.IO;
-using DataAToOLv3.MVVM;
 
 using Autodesk.Revit.DB;
 

@@ -1,8 +1,6 @@
-using ATool2025.PR.Constraints;
 using Autodesk.Revit.Attributes;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
-using AutodeskIcon = Autodesk.Revit.UI.TaskDialogIcon;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -11,16 +9,11 @@ using System.Linq;
 using System.Windows;
 using Autodesk.Revit.UI.Selection;
 using Ads;
-using ATool2025.PR.Function;
 using MaterialDesignThemes.Wpf;
 using System.IO;
-using ATool2025.PR.DatabaseHelper;
-using AdWindow = AdWindows.AdWindow;
-using ATool2025.PR.FamilyHelper;
 using Window = System.Windows.Window;
 using System.Net.Http;
 using Revit = Autodesk.Revit.UI;
-using KAutoHelper;
 using System.Windows.Interop;
 
 namespace Ads
@@ -152,7 +145,7 @@ namespace Ads
                     AllViewsExtension.Add(viewtypeExtension);
                 }
 
-                var sheets = SheetUtils.GetAllSheets(Doc);
+                var sheets = SheetUtilsAv.GetAllSheetsAv(Doc);
                 var sheetExtension = new FastViewExtension(ViewType.DrawingSheet, sheets.Count);
                 foreach (var item in sheets)
                 {

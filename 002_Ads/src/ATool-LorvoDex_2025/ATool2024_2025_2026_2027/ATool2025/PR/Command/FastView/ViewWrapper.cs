@@ -1,4 +1,3 @@
-using ATool2025.PR.Constraints;
 using Autodesk.Revit.DB;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
