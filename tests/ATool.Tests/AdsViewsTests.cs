@@ -91,5 +91,25 @@ namespace ATool.Tests
             Assert.Empty(first.GetAllPlacedViews());
             Assert.Empty(new FilteredElementCollector(revit.Document).OfType<ScheduleSheetInstance>());
         }
+    
+        [Fact]
+        public void SectionBoxBoundsEachChosenLevelUpToTheLevelAbove()
+        {
+            var revit = new RevitDocument();
+            var doc = revit.Document;
+            doc.AddElement(new ViewFamilyType { ViewFamily = ViewFamily.ThreeDimensional });
+            doc.AddElement(new Level { Name = "L1", Elevation = 0 });
+            doc.AddElement(new Level { Name = "L2", Elevation = 10 });
+            revit.AddBox(-5, -2, 20, 8);
+            var viewModel = new SectionBoxViewModel(revit.UiDoc) { TienTo = "3D-", HauTo = "", BaseOffset = 304.8, TopOffset = 0 };
+            viewModel.Levels[0].LevelItems.Single(l => l.Name == "L2").IsSelected = false;
+
+            var view = viewModel.CreateSectionBoxes().Single();
+
+            Assert.Equal("3D-L1", view.Name);
+            var box = view.GetSectionBox();
+            Assert.Equal((-5.0, -2.0, 1.0), (box.Min.X, box.Min.Y, System.Math.Round(box.Min.Z, 6)));
+            Assert.Equal((20.0, 8.0, 10.0), (box.Max.X, box.Max.Y, box.Max.Z));
+        }
     }
 }
