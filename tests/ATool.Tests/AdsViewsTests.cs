@@ -111,5 +111,32 @@ namespace ATool.Tests
             Assert.Equal((-5.0, -2.0, 1.0), (box.Min.X, box.Min.Y, System.Math.Round(box.Min.Z, 6)));
             Assert.Equal((20.0, 8.0, 10.0), (box.Max.X, box.Max.Y, box.Max.Z));
         }
+    
+        [Fact]
+        public void OverrideCropViewOverridesTheCropRegionLineOfTheCheckedViewsOnly()
+        {
+            var revit = new RevitDocument();
+            var doc = revit.Document;
+            var dash = doc.AddElement(new LinePatternElement { Name = "Dash" });
+            doc.AddElement(new LinePatternElement { Name = "Aligning Line 1/8\"" });
+            var chosen = AddView<ViewPlan>(revit, "L1", ViewType.FloorPlan);
+            var other = AddView<ViewPlan>(revit, "L2", ViewType.FloorPlan);
+            var crop = doc.AddElement(new Element { Name = "L1", Category = Category.GetCategory(doc, BuiltInCategory.OST_Viewers) });
+            var otherCrop = doc.AddElement(new Element { Name = "L2", Category = Category.GetCategory(doc, BuiltInCategory.OST_Viewers) });
+            var viewModel = new OverrideCropViewViewModel(revit.UiDoc) { IsActiveView = false, IsPickViewport = false, IsCurrentSelection = false };
+            viewModel.IsEntireProject = true;
+            viewModel.AllViewsExtension[0].ViewItems.SelectMany(t => t.ViewItems).Single(v => v.Name == "L1").IsSelected = true;
+            viewModel.SelectedPattern = "Dash";
+            viewModel.Color = new Color(255, 0, 0);
+            viewModel.Weight = 6;
+            viewModel.Halftone = true;
+
+            Assert.Equal(new[] { chosen }, OverrideCropViewLib.Apply(viewModel));
+
+            var settings = chosen.GetElementOverrides(crop.Id);
+            Assert.Equal((dash.Id, (byte)255, 6, true),
+                (settings.ProjectionLinePatternId, settings.ProjectionLineColor.Red, settings.ProjectionLineWeight, settings.Halftone));
+            Assert.Equal(-1, other.GetElementOverrides(otherCrop.Id).ProjectionLineWeight);
+        }
     }
 }

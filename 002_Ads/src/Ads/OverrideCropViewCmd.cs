@@ -168,11 +168,11 @@ namespace Ads
         }
         public string SelectedPattern { get; set; }
         public ElementId PatternToOverride { get; set; }
-        public ObservableCollection<ViewExtensionOvr> AllViewsExtension { get; set; } = new ObservableCollection<ViewExtensionOvr>();
-        public List<ViewExtensionOvr> SelectedViewsExtension { get; set; } = new List<ViewExtensionOvr>();
+        public ObservableCollection<ViewExtensionRnv> AllViewsExtension { get; set; } = new ObservableCollection<ViewExtensionRnv>();
+        public List<ViewExtensionRnv> SelectedViewsExtension { get; set; } = new List<ViewExtensionRnv>();
         public List<View> SelectedViews = new List<View>();
         public List<View> AllViewToOverride { get; set; }
-        public ObservableCollection<ViewExtensionOvr> AllViewsToRename { get; set; } = new ObservableCollection<ViewExtensionOvr>();
+        public ObservableCollection<ViewExtensionRnv> AllViewsToRename { get; set; } = new ObservableCollection<ViewExtensionRnv>();
 
         public List<int> ListWeight { get; set; }
         public int Weight { get; set; }
@@ -190,7 +190,7 @@ namespace Ads
             if (!SelectedViews.Any())
             {
                 IsEntireProject = true;
-                foreach (ViewExtensionOvr viewExtension in AllViewsExtension)
+                foreach (ViewExtensionRnv viewExtension in AllViewsExtension)
                 {
                     viewExtension.IsSelected = false;
                 }
@@ -198,7 +198,7 @@ namespace Ads
             else
             {
                 IsCurrentSelection = true;
-                foreach (ViewExtensionOvr viewExtension in AllViewsExtension)
+                foreach (ViewExtensionRnv viewExtension in AllViewsExtension)
                 {
                     viewExtension.IsSelected = true;
                 }
@@ -208,18 +208,18 @@ namespace Ads
         }
         internal void SelectedViewChanged()
         {
-            ViewExtensionOvr viewTypeGroup = new ViewExtensionOvr("All Views");
-            List<ViewType> viewTypes = ViewUtilsOvr.GetAllViewsTypeOvr(Doc, IsCurrentSelection, SelectedViews);
+            ViewExtensionRnv viewTypeGroup = new ViewExtensionRnv("All Views");
+            List<ViewType> viewTypes = ViewUtilsRnv.GetAllViewsTypeRnv(Doc, IsCurrentSelection, SelectedViews);
             foreach (ViewType viewType in viewTypes)
             {
-                viewTypeGroup.ViewItems.Add(new ViewExtensionOvr(viewType));
+                viewTypeGroup.ViewItems.Add(new ViewExtensionRnv(viewType));
             }
-            foreach (ViewExtensionOvr viewExtension in viewTypeGroup.ViewItems)
+            foreach (ViewExtensionRnv viewExtension in viewTypeGroup.ViewItems)
             {
-                List<View> allUserViews = ViewUtilsOvr.GetAllViewsWithViewTypeOvr(Doc, viewExtension.ViewType, IsCurrentSelection, SelectedViews);
+                List<View> allUserViews = ViewUtilsRnv.GetAllViewsWithViewTypeRnv(Doc, viewExtension.ViewType, IsCurrentSelection, SelectedViews);
                 foreach (View view in allUserViews)
                 {
-                    ViewExtensionOvr viewItem = new ViewExtensionOvr(view);
+                    ViewExtensionRnv viewItem = new ViewExtensionRnv(view);
                     if (string.IsNullOrEmpty(SearchView) && !AllViewsToRename.Select(v => v.Name).Contains(viewItem.Name))
                     {
                         viewExtension.ViewItems.Add(viewItem);
@@ -246,15 +246,15 @@ namespace Ads
                     }
                 }
             }
-            List<ViewExtensionOvr> viewDupli = new List<ViewExtensionOvr>(viewTypeGroup.ViewItems);
-            foreach (ViewExtensionOvr v in viewDupli)
+            List<ViewExtensionRnv> viewDupli = new List<ViewExtensionRnv>(viewTypeGroup.ViewItems);
+            foreach (ViewExtensionRnv v in viewDupli)
             {
                 if (!v.ViewItems.Any())
                     viewTypeGroup.ViewItems.Remove(v);
             }
 
-            SelectedViewsExtension = new List<ViewExtensionOvr>();
-            AllViewsExtension = new ObservableCollection<ViewExtensionOvr>();
+            SelectedViewsExtension = new List<ViewExtensionRnv>();
+            AllViewsExtension = new ObservableCollection<ViewExtensionRnv>();
             AllViewsExtension.Add(viewTypeGroup);
             OnPropertyChanged("AllViewsExtension");
         }

@@ -12,5 +12,10 @@ namespace Ads
         public static ViewSchedule GetViewScheduleByName(Document doc, string name) =>
             new FilteredElementCollector(doc).OfClass(typeof(ViewSchedule)).Cast<ViewSchedule>()
                 .FirstOrDefault(v => !v.IsTemplate && v.Name == name);
+    
+        /// <summary>The crop region of the view: the viewer element that bears the view's name; null when none.</summary>
+        public static ElementId GetCropBox(View view) =>
+            new FilteredElementCollector(view.Document).OfCategory(BuiltInCategory.OST_Viewers)
+                .FirstOrDefault(e => e.Name == view.Name)?.Id;
     }
 }
