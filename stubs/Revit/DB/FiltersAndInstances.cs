@@ -6,24 +6,19 @@ using System.Linq;
 
 namespace Autodesk.Revit.DB
 {
-    public abstract partial class ElementFilter
-    {
-        internal abstract bool Passes(Element element);
-    }
-
     public partial class ElementCategoryFilter : ElementFilter
     {
         private readonly ElementId _categoryId;
         public ElementCategoryFilter(BuiltInCategory category) => _categoryId = new ElementId(category);
         public ElementCategoryFilter(ElementId categoryId) => _categoryId = categoryId;
-        internal override bool Passes(Element element) => element.Category?.Id == _categoryId;
+        public override bool PassesFilter(Element element) => element.Category?.Id == _categoryId;
     }
 
     public partial class LogicalOrFilter : ElementFilter
     {
         private readonly List<ElementFilter> _filters;
         public LogicalOrFilter(IList<ElementFilter> filters) => _filters = filters.ToList();
-        internal override bool Passes(Element element) => _filters.Any(f => f.Passes(element));
+        public override bool PassesFilter(Element element) => _filters.Any(f => f.PassesFilter(element));
     }
 
     public partial class Outline
@@ -43,7 +38,7 @@ namespace Autodesk.Revit.DB
         private readonly Outline _outline;
         public BoundingBoxIntersectsFilter(Outline outline) => _outline = outline;
 
-        internal override bool Passes(Element element)
+        public override bool PassesFilter(Element element)
         {
             var box = element.BoundingBox;
             return box != null
@@ -53,10 +48,6 @@ namespace Autodesk.Revit.DB
         }
     }
 
-    public partial class FilteredElementCollector
-    {
-        public FilteredElementCollector WherePasses(ElementFilter filter) => Where(filter.Passes);
-    }
 
     public partial class Transform
     {

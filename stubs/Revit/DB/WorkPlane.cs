@@ -30,10 +30,8 @@ namespace Autodesk.Revit.DB
         public void HideActiveWorkPlane() => IsActiveWorkPlaneShown = false;
     }
 
-    public partial class View3D : View
+    public partial class View3D
     {
-        public View3D() => ViewType = ViewType.ThreeD;
-
         /// <summary>Turns the view to look along the direction (the view direction points back to the eye).</summary>
         public void OrientTo(XYZ forwardDirection)
         {

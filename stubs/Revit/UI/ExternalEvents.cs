@@ -1,5 +1,5 @@
-// Revit stand-in (not Revit): external events. Revit calls a raised event's handler when it is idle; here the
-// event is only marked pending (the host has no idle loop).
+// Revit stand-in (not Revit): external events. Revit runs a raised event's handler when it is idle; here the
+// host or a test runs it with Run(UIApplication).
 namespace Autodesk.Revit.UI
 {
     public interface IExternalEventHandler
@@ -22,6 +22,14 @@ namespace Autodesk.Revit.UI
             if (IsPending) return ExternalEventRequest.Pending;
             IsPending = true;
             return ExternalEventRequest.Accepted;
+        }
+
+        /// <summary>Stand-in: what Revit does when it is idle: runs the raised handler.</summary>
+        public void Run(UIApplication app)
+        {
+            if (!IsPending) return;
+            IsPending = false;
+            Handler.Execute(app);
         }
     }
 }
