@@ -1,8 +1,6 @@
 using System.Windows.Media.Imaging;
 using Autodesk.Revit.DB;
 using System.IO;
-using TLD_3D.Utils;
-using TLD_3D.DimensionWalls;
 
 namespace Ads
 {
@@ -191,7 +189,7 @@ namespace Ads
                 CreateIfDoesntExist.Folder(path);
                 string pathImage = Path.Combine(new AConstraint().SettingFolder, levelName, "CuaTrienKhaiImage");
                 CreateIfDoesntExist.Folder(pathImage);
-                BitmapFrame image = Ribbon.Command.GetImageFamilyType.GetBitmap(doc, symbol as ElementType, 60, pathImage);
+                BitmapFrame image = GetImageFamilyType.GetBitmap(doc, symbol as ElementType, 60, pathImage);
 
                 if (image != null)
                 {

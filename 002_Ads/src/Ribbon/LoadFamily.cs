@@ -37,6 +37,16 @@ namespace Ads
             }
         }
 
-
+        /// <summary>Loads every family shipped in the ADS_M folder (tags, breaks…), those not yet in the document.</summary>
+        internal static void LoadAllFamily(Document doc)
+        {
+            using (Transaction tr = new Transaction(doc))
+            {
+                tr.Start("Load Family");
+                foreach (var path in System.IO.Directory.GetFiles(System.IO.Path.GetDirectoryName(famPath), "*.rfa"))
+                    doc.LoadFamily(path, out _);
+                tr.Commit();
+            }
+        }
     }
 }

@@ -13,7 +13,7 @@ namespace Autodesk.Revit.DB
         OST_DuctCurves, OST_DuctTerminal, OST_Floors, OST_GenericAnnotation, OST_Grids, OST_Levels, OST_Lines,
         OST_MechanicalEquipment, OST_PipeCurves, OST_Rebar, OST_Rooms, OST_RvtLinks, OST_Schedules, OST_Sheets,
         OST_StairsRailing, OST_StructuralColumns, OST_StructuralFraming, OST_TextNotes, OST_TitleBlocks, OST_Views,
-        OST_Walls, OST_Windows, OST_Dimensions, OST_GenericModel
+        OST_Walls, OST_Windows, OST_Dimensions, OST_GenericModel, OST_DoorTags, OST_WindowTags, OST_LegendComponents
     }
 
     public enum BuiltInParameter

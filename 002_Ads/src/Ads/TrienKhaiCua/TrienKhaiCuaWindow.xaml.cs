@@ -116,13 +116,13 @@ public partial class TrienKhaiCuaWindow : Window
     }
     private void Scale_SelectionChanged(object sender, SelectionChangedEventArgs e)
     {
-        if (_viewModel!.SelectedScale.Equals(Encoding.UTF8.GetString(Convert.FromBase64String("VOG7uQ=="))))
+        if (_viewModel!.SelectedScale.Equals(Encoding.UTF8.GetString(Convert.FromBase64String("VOG7sQ=="))))
         {
             TbAdvanced.IsEnabled = true;
         }
         else
         {
-            _viewModel.SelectedCustomScale = _viewModel.SelectedScale.Replace(Encoding.UTF8.GetString(Convert.FromBase64String("OjE=")), "");
+            _viewModel.SelectedCustomScale = _viewModel.SelectedScale.Replace(Encoding.UTF8.GetString(Convert.FromBase64String("MTo=")), "");
             TbAdvanced.IsEnabled = false;
         }
     }

@@ -6,7 +6,6 @@ using Autodesk.Revit.ApplicationServices;
 using Autodesk.Revit.Attributes;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
-using MenuRibbon;
 using Document = Autodesk.Revit.DB.Document;
 
 namespace Ads

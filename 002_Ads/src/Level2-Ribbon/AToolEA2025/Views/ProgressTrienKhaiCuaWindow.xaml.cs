@@ -121,7 +121,7 @@ namespace Ads
             using (Transaction ts = new Transaction(_viewModel.Doc))
             {
                 var failureHandlingOptions = ts.GetFailureHandlingOptions();
-                failureHandlingOptions.SetFailuresPreprocessor(new DeleteWarningSuper());
+                failureHandlingOptions.SetFailuresPreprocessor(new DeleteWarningSuperTB());
                 I = 0;
                 foreach (var itemCuaTrienKhai in _viewModel.AllCuaTrienKhai)
                 {
