@@ -42,9 +42,6 @@ namespace Autodesk.Revit.DB
 
     public partial class ElementType
     {
-        /// <summary>Stand-in: the preview Revit would render for the type (null when none was set).</summary>
-        public System.Drawing.Bitmap PreviewImage { get; set; }
-        public System.Drawing.Bitmap GetPreviewImage(System.Drawing.Size size) => PreviewImage;
     }
 
     public partial class CurveArray : IEnumerable<Curve>

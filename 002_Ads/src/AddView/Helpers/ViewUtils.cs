@@ -5,6 +5,9 @@ namespace Ads
     /// <summary>View queries of the add-in (the Av/Rnv copies hold the tree queries).</summary>
     public static class ViewUtils
     {
+        public static List<View> GetAllViewTemplates(Document doc) =>
+            new FilteredElementCollector(doc).OfClass(typeof(View)).Cast<View>().Where(v => v.IsTemplate).ToList();
+
         public static View GetViewByName(Document doc, string name) =>
             new FilteredElementCollector(doc).OfClass(typeof(View)).Cast<View>()
                 .FirstOrDefault(v => !v.IsTemplate && !(v is ViewSchedule) && v.Name == name);
