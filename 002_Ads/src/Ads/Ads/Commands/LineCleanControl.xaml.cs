@@ -1,7 +1,7 @@
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using ChangeColorTheme = Ads.ColorTheme.ChangeColorTheme;
+using ChangeColorTheme = Ads.ChangeColorTheme;
 
 namespace Ads
 {

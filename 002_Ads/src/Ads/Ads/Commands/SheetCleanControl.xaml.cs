@@ -2,7 +2,7 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using ChangeColorTheme = Ads.ColorTheme.ChangeColorTheme;
+using ChangeColorTheme = Ads.ChangeColorTheme;
 using UserControl = System.Windows.Controls.UserControl;
 
 namespace Ads

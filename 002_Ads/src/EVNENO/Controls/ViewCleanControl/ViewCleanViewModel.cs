@@ -38,9 +38,9 @@ public class ViewCleanViewModel : ViewModelBase
     }
 
     public List<View> SelectedViews = [];
-    public ObservableCollection<ViewExtensionPurge> AllViewsExtension { get; set; } = [];
-    public ObservableCollection<ViewExtensionPurge> SelectedViewsExtension { get; set; } = [];
-    public ObservableCollection<ViewExtensionPurge> AllViewsToDelete { get; set; } = [];
+    public ObservableCollection<ViewExtensionRnv> AllViewsExtension { get; set; } = [];
+    public ObservableCollection<ViewExtensionRnv> SelectedViewsExtension { get; set; } = [];
+    public ObservableCollection<ViewExtensionRnv> AllViewsToDelete { get; set; } = [];
 
     public ViewCleanViewModel(UIApplication uiApplication)
     {
@@ -53,15 +53,15 @@ public class ViewCleanViewModel : ViewModelBase
     {
         try
         {
-            var itemRoot = new ViewExtensionPurge("Views");
-            var types = ViewUtils.GetAllViewsType(Doc, false, SelectedViews);
+            var itemRoot = new ViewExtensionRnv("Views");
+            var types = ViewUtilsRnv.GetAllViewsTypeRnv(Doc, false, SelectedViews);
             foreach (var t in types)
             {
-                itemRoot.ViewItems.Add(new ViewExtensionPurge(t));
+                itemRoot.ViewItems.Add(new ViewExtensionRnv(t));
             }
             foreach (var item in itemRoot.ViewItems)
             {
-                var views = ViewUtils.GetAllViewsWithViewType(Doc, item.ViewType, false, SelectedViews);
+                var views = ViewUtilsRnv.GetAllViewsWithViewTypeRnv(Doc, item.ViewType, false, SelectedViews);
                 var listViews = new List<View>();
                 foreach (var sheet in SheetUtils.GetAllSheets(Doc))
                 {
@@ -82,7 +82,7 @@ public class ViewCleanViewModel : ViewModelBase
                         }
                     }
 
-                    var itemView = new ViewExtensionPurge(view);
+                    var itemView = new ViewExtensionRnv(view);
                     if (string.IsNullOrEmpty(SearchView) && !AllViewsToDelete.Select(v => v.Name).Contains(itemView.Name))
                     {
                         item.ViewItems.Add(itemView);
@@ -109,7 +109,7 @@ public class ViewCleanViewModel : ViewModelBase
                     }
                 }
             }
-            var list = new List<ViewExtensionPurge>(itemRoot.ViewItems);
+            var list = new List<ViewExtensionRnv>(itemRoot.ViewItems);
             foreach (var item in list)
             {
                 if (!item.ViewItems.Any()) itemRoot.ViewItems.Remove(item);
@@ -133,7 +133,7 @@ public class ViewCleanViewModel : ViewModelBase
             var tran = new Transaction(Doc);
             tran.Start("Delete_Progressing");
             var fho = tran.GetFailureHandlingOptions();
-            fho.SetFailuresPreprocessor(new DeleteWarningSuper());
+            fho.SetFailuresPreprocessor(new DeleteWarningSuperTB());
             tran.SetFailureHandlingOptions(fho);
             foreach (var views in AllViewsExtension)
             {
@@ -141,7 +141,7 @@ public class ViewCleanViewModel : ViewModelBase
                 var listChildren = itemView.ViewItems.ToList();
                 foreach (var children in listChildren)
                 {
-                    var listChildren1 = new List<ViewExtensionPurge>(children.ViewItems);
+                    var listChildren1 = new List<ViewExtensionRnv>(children.ViewItems);
                     foreach (var view in listChildren1)
                     {
                         if (view.IsSelected)

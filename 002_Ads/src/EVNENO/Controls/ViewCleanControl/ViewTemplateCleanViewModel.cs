@@ -38,9 +38,9 @@ public class ViewTemplateCleanViewModel : ViewModelBase
     }
     
     public List<View> SelectedViews = [];
-    public ObservableCollection<ViewTemplateExtensionPurge> AllViewTemplatesExtension { get; set; } = [];
-    public ObservableCollection<ViewTemplateExtensionPurge> SelectedViewTemplatesExtension { get; set; } = [];
-    public ObservableCollection<ViewTemplateExtensionPurge> AllViewTemplatesToDelete { get; set; } = [];
+    public ObservableCollection<ViewExtensionRnv> AllViewTemplatesExtension { get; set; } = [];
+    public ObservableCollection<ViewExtensionRnv> SelectedViewTemplatesExtension { get; set; } = [];
+    public ObservableCollection<ViewExtensionRnv> AllViewTemplatesToDelete { get; set; } = [];
 
     public ViewTemplateCleanViewModel(UIApplication uiApplication)
     {
@@ -53,11 +53,11 @@ public class ViewTemplateCleanViewModel : ViewModelBase
     {
         try
         {
-            var itemRoot = new ViewTemplateExtensionPurge("ViewTemplates");
-            var types = ViewUtils.GetAllViewsType(Doc, false, SelectedViews);
+            var itemRoot = new ViewExtensionRnv("ViewTemplates");
+            var types = ViewUtilsRnv.GetAllViewsTypeRnv(Doc, false, SelectedViews);
             foreach (var t in types)
             {
-                itemRoot.ViewItems.Add(new ViewTemplateExtensionPurge(t));
+                itemRoot.ViewItems.Add(new ViewExtensionRnv(t));
             }
             foreach (var item in itemRoot.ViewItems)
             {
@@ -66,14 +66,14 @@ public class ViewTemplateCleanViewModel : ViewModelBase
                 {
                     if (unUsed)
                     {
-                        var viewNotUsed = ViewUtils.GetAllViews(Doc).Where(v => !v.IsTemplate && v.ViewTemplateId.IntegerValue == view.Id.IntegerValue).Select(v => v.Title).ToList();
+                        var viewNotUsed = ViewUtilsRnv.GetAllViewsRnv(Doc).Where(v => !v.IsTemplate && v.ViewTemplateId.IntegerValue == view.Id.IntegerValue).Select(v => v.Title).ToList();
                         if (viewNotUsed.Any())
                         {
                             continue;
                         }
                     }
 
-                    var itemView = new ViewTemplateExtensionPurge(view);
+                    var itemView = new ViewExtensionRnv(view);
                     if (string.IsNullOrEmpty(SearchView) && !AllViewTemplatesToDelete.Select(v => v.Name).Contains(itemView.Name))
                     {
                         item.ViewItems.Add(itemView);
@@ -100,7 +100,7 @@ public class ViewTemplateCleanViewModel : ViewModelBase
                     }
                 }
             }
-            var list = new List<ViewTemplateExtensionPurge>(itemRoot.ViewItems);
+            var list = new List<ViewExtensionRnv>(itemRoot.ViewItems);
             foreach (var item in list)
             {
                 if (!item.ViewItems.Any()) itemRoot.ViewItems.Remove(item);
@@ -124,7 +124,7 @@ public class ViewTemplateCleanViewModel : ViewModelBase
             var tran = new Transaction(Doc);
             tran.Start("Delete_Progressing");
             var fho = tran.GetFailureHandlingOptions();
-            fho.SetFailuresPreprocessor(new DeleteWarningSuper());
+            fho.SetFailuresPreprocessor(new DeleteWarningSuperTB());
             tran.SetFailureHandlingOptions(fho);
             foreach (var views in AllViewTemplatesExtension)
             {
@@ -132,7 +132,7 @@ public class ViewTemplateCleanViewModel : ViewModelBase
                 var listChildren = itemView.ViewItems.ToList();
                 foreach (var children in listChildren)
                 {
-                    var listChildren1 = new List<ViewTemplateExtensionPurge>(children.ViewItems);
+                    var listChildren1 = new List<ViewExtensionRnv>(children.ViewItems);
                     foreach (var view in listChildren1)
                     {
                         if (view.IsSelected)

@@ -24,7 +24,7 @@ namespace Ads
             {
                 if (e.Key == Key.Return)
                 {
-                    ViewModel.LoadView(ViewModel.IsUnUsed);
+                    ViewModel.LoadViews(ViewModel.IsUnUsed);
                 }
             }
         }
@@ -53,7 +53,7 @@ namespace Ads
 
         private void XoaClick(object sender, RoutedEventArgs e)
         {
-            ViewModel.DeleteView();
+            ViewModel.DeleteSelectedViews();
         }
 
         private void ViewCleanControl_OnDataContextChanged(object sender, DependencyPropertyChangedEventArgs e)
@@ -63,7 +63,7 @@ namespace Ads
 
         private void UnUsedCb_OnClick(object sender, RoutedEventArgs e)
         {
-            ViewModel.LoadView(ViewModel.IsUnUsed);
+            ViewModel.LoadViews(ViewModel.IsUnUsed);
         }
     }
 }

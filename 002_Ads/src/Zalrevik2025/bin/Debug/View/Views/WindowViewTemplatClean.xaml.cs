@@ -23,7 +23,7 @@ namespace Ads
             {
                 if (e.Key == Key.Return)
                 {
-                    ViewModel.LoadView(ViewModel.IsUnUsed);
+                    ViewModel.LoadViewTemplates(ViewModel.IsUnUsed);
                 }
             }
         }
@@ -52,7 +52,7 @@ namespace Ads
 
         private void XoaClick(object sender, RoutedEventArgs e)
         {
-            ViewModel.DeleteView();
+            ViewModel.DeleteSelectedViewTemplates();
         }
 
         private void ViewCleanControl_OnDataContextChanged(object sender, DependencyPropertyChangedEventArgs e)
@@ -62,7 +62,7 @@ namespace Ads
 
         private void UnUsedCb_OnClick(object sender, RoutedEventArgs e)
         {
-            ViewModel.LoadView(ViewModel.IsUnUsed);
+            ViewModel.LoadViewTemplates(ViewModel.IsUnUsed);
         }
     }
 }
