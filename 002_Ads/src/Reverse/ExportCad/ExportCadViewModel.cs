@@ -7,7 +7,6 @@ using System.Windows.Forms;
 using System.Windows.Input;
 using System.Windows.Threading;
 using Autodesk.Revit.DB;
-using Autodesk.Revit.DB.ExtensibleStorage;
 using Autodesk.Revit.UI;
 using Application = Autodesk.Revit.ApplicationServices.Application;
 using Binding = System.Windows.Data.Binding;
@@ -45,7 +44,7 @@ public class ExportCadViewModel : ViewModelBase
         {
             if (_progressMaximum == value) return;
             _progressMaximum = value;
-            OnPropertyChanged(UiDoc.Application.GetType().Name);
+            OnPropertyChanged();
         }
     }
 
@@ -57,7 +56,7 @@ public class ExportCadViewModel : ViewModelBase
         set
         {
             _isEnabled = value;
-            OnPropertyChanged(UiDoc.Application.GetType().Name);
+            OnPropertyChanged();
         }
     }
 
@@ -67,7 +66,7 @@ public class ExportCadViewModel : ViewModelBase
         set
         {
             _allSheetSet = value;
-            OnPropertyChanged(UiDoc.Application.GetType().Name);
+            OnPropertyChanged();
         }
     }
 
@@ -78,7 +77,7 @@ public class ExportCadViewModel : ViewModelBase
         {
             if (_selectedSheetSet == value) return;
             _selectedSheetSet = value;
-            OnPropertyChanged(UiDoc.Application.GetType().Name);
+            OnPropertyChanged();
             if (value is {ViewSheetSet: not null})
             {
                 SetChecked(value.ViewSheetSet.Views.OfType<ViewSheet>().Select(v => v.Id).ToList());
@@ -92,7 +91,7 @@ public class ExportCadViewModel : ViewModelBase
         set
         {
             _allExportDwgSettings = value;
-            OnPropertyChanged(UiDoc.Application.GetType().Name);
+            OnPropertyChanged();
         }
     }
 
@@ -102,7 +101,7 @@ public class ExportCadViewModel : ViewModelBase
         set
         {
             _selectedExportDwgSetting = value;
-            OnPropertyChanged(UiDoc.Application.GetType().Name);
+            OnPropertyChanged();
         }
     }
 
@@ -112,7 +111,7 @@ public class ExportCadViewModel : ViewModelBase
         set
         {
             _sheetGroups = value;
-            OnPropertyChanged(UiDoc.Application.GetType().Name);
+            OnPropertyChanged();
         }
     }
 
@@ -125,7 +124,7 @@ public class ExportCadViewModel : ViewModelBase
         set
         {
             _selectedSheetExportExtensions = value;
-            OnPropertyChanged(UiDoc.Application.GetType().Name);
+            OnPropertyChanged();
         }
     }
 
@@ -155,7 +154,7 @@ public class ExportCadViewModel : ViewModelBase
         {
             // Đọc dữ liệu
             ReadSheetBrowser(preSelected);
-            if (preSelected.Any()) OnPropertyChanged(UiDoc.Application.GetType().Name);
+            if (preSelected.Any()) OnPropertyChanged("");
         }
         catch (Exception e)
         {
@@ -293,7 +292,7 @@ public class ExportCadViewModel : ViewModelBase
             }
         }
 
-        OnPropertyChanged(UiDoc.Application.GetType().Name);
+        OnPropertyChanged("");
     }
 
     IEnumerable<SheetExportExtension> GetCheckedSheets()
@@ -328,7 +327,7 @@ public class ExportCadViewModel : ViewModelBase
 
     private void BrowserSheetOnPropertyChanged(object sender, PropertyChangedEventArgs e)
     {
-        if (e.PropertyName == nameof(SheetExportExtension.IsChecked)) OnPropertyChanged(UiDoc.Application.GetType().Name);
+        if (e.PropertyName == nameof(SheetExportExtension.IsChecked)) OnPropertyChanged(nameof(SelectedSheetsCount));
     }
 
     private void SetChecked(List<ElementId> ids)
