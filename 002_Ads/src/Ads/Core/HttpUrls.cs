@@ -26,6 +26,15 @@ namespace Ads
         /// <summary>GET: the licence prices (JSON list of CostInfo).</summary>
         public static string PriceUrl => Server + "/license/prices";
 
+        /// <summary>GET email, info (an InfoEnum name): that field of the account as text.</summary>
+        public static string AccountInfo => Server + "/account/info";
+
+        /// <summary>POST email, password, version: "Success", name and phone on three lines, else a SignInEnum name.</summary>
+        public static string SignIn => Server + "/account/signin";
+
+        /// <summary>POST name, email, phone, password: "Success", else a SignInEnum name.</summary>
+        public static string SignUp => Server + "/account/signup";
+
         public static string CheckBusinessThemeExtension => Server + "/business/check";
 
         public static string UpdateBusinessThemeExtension => Server + "/business/update";
