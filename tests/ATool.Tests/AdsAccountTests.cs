@@ -51,5 +51,34 @@ namespace ATool.Tests
         {
             Assert.Empty(new AToolAccountViewModel().AccountInfos);
         }
+
+        [Fact]
+        public void SigningInSavesTheUserTheServerKnows()
+        {
+            var result = new SignInSignUpViewModel("2025") { Email = "an@example.com", Password = "pw" }.SignIn();
+
+            Assert.Equal(SignInEnum.Success, result);
+            var saved = AConstraint.GetSignInSetting();
+            Assert.Equal(("An", "an@example.com", "0901"), (saved.Name, saved.Email, saved.Phone));
+        }
+
+        [Theory]
+        [InlineData("an@example.com", "wrong", SignInEnum.UnValidPassword)]
+        [InlineData("nobody@example.com", "pw", SignInEnum.AccNotExisted)]
+        public void ARefusedSignInSavesNobody(string email, string password, SignInEnum expected)
+        {
+            Assert.Equal(expected, new SignInSignUpViewModel("2025") { Email = email, Password = password }.SignIn());
+            Assert.False(AConstraint.IsSignedIn());
+        }
+
+        [Fact]
+        public void SigningUpCreatesTheAccountAndSignsIn()
+        {
+            var viewModel = new SignInSignUpViewModel("2025") { Name = "Binh", Email = "binh@example.com", Phone = "0902", Password = "x" };
+
+            Assert.Equal(SignInEnum.Success, viewModel.SignUp());
+            Assert.Equal("Binh", _server.Accounts["binh@example.com"].Name);
+            Assert.Equal("binh@example.com", AConstraint.GetSignInSetting().Email);
+        }
     }
 }
