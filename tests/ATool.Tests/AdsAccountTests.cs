@@ -80,5 +80,38 @@ namespace ATool.Tests
             Assert.Equal("Binh", _server.Accounts["binh@example.com"].Name);
             Assert.Equal("binh@example.com", AConstraint.GetSignInSetting().Email);
         }
+
+        [Fact]
+        public void PlansAreLoadedFromThePriceListAndCostedByMonthsAndUsers()
+        {
+            _server.Prices = "[" + string.Join(",", new[] { 9000, 100, 1000, 150, 1500 }.Select(vnd =>
+                $"{{\"CostVND\":\"{vnd}\",\"CostUSD\":\"{vnd / 100}\",\"HSD\":\"31/12/2099\"}}")) + "]";
+
+            AToolLicense.LoadLicensePrices();
+            var plan = new LicenseTypeExtension("PROFESSIONAL", 1, AToolLicense.GoiBusThang.CostVND, " VND/Tháng", true);
+            plan.GetCost(3, true, 2);
+
+            Assert.Equal((9000.0, 90.0, new DateTime(2099, 12, 31)), (AToolLicense.GoiVinhVien.CostVND, AToolLicense.GoiVinhVien.CostUSD, AToolLicense.GoiVinhVien.HSD));
+            Assert.Equal(("3", " VND/Người/Tháng", 900.0), (plan.Type, plan.Unit, plan.CostNumberQr));
+        }
+
+        [Fact]
+        public void AnUnpaidPriceListLeavesNoPlanToBuy()
+        {
+            AToolLicense.GoiThang = null;
+
+            AToolLicense.LoadLicensePrices();
+
+            Assert.Null(AToolLicense.GoiThang);
+        }
+
+        [Theory]
+        [InlineData("TRIAL", "1")]
+        [InlineData("BASIC", "2")]
+        [InlineData("OPERATION", "99")]
+        public void APlanNameGivesItsLicenceTypeNumber(string plan, string type)
+        {
+            Assert.Equal(type, new LicenseTypeExtension(plan, 1, 100, "").Type);
+        }
     }
 }
