@@ -16,7 +16,7 @@ namespace Ads
             {
                 try
                 {
-                    AProcess.OpenWebsite(Encoding.UTF8.GetString(Convert.FromBase64String("aHR0cHM6Ly9waXhlbGNyYWZ0LnZuL2RvYW4tdmUtY29uZy10cmlub2g=")));
+                    AProcess.OpenWebsite(HttpUrls.DrawingService);
 
                 }
                 catch (Exception ex)

@@ -35,6 +35,12 @@ namespace Ads
         /// <summary>POST name, email, phone, password: "Success", else a SignInEnum name.</summary>
         public static string SignUp => Server + "/account/signup";
 
+        /// <summary>The purchase page (BuyPremiumCmd adds the product and the signed-in user).</summary>
+        public static string BuyPremium => Server + "/pipeline.html";
+
+        /// <summary>The drawing-service page (GiaCongBanVeCmd).</summary>
+        public static string DrawingService => Server + "/doan-ve-cong-trinoh";
+
         public static string CheckBusinessThemeExtension => Server + "/business/check";
 
         public static string UpdateBusinessThemeExtension => Server + "/business/update";
