@@ -3,12 +3,6 @@ using System.ComponentModel;
 using System.IO;
 using System.Windows.Data;
 using System.Xml;
-using Ads.Business;
-using Ads.Models;
-using Ads.Utils;
-using ATools.Business;
-using ATools.Models;
-using ATools.Services;
 using Text = System.Text.Encoding;
 using Convert = System.Convert;
 
@@ -111,7 +105,7 @@ public class AllToolsViewModel : ViewModelBase
                             {
                                 string namePanel = panelXml.Attributes[Text.UTF8.GetString(Convert.FromBase64String("TmFtZQ=="))].Value;
                                 stt++;
-                                AllToolExtension topic = new AllToolExtension(StringUtils.ToRoman(stt), AToolLanguage.GetString(namePanel), aConstraint);
+                                AllToolExtension topic = new AllToolExtension(stt.ToRomanNumeral(), AToolLanguage.GetString(namePanel), aConstraint);
                                 AllToolExtensions.Add(topic);
                                 // ItemRibbonExtension
                                 int sttButton = 0;
