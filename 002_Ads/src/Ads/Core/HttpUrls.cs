@@ -41,6 +41,9 @@ namespace Ads
         /// <summary>The drawing-service page (GiaCongBanVeCmd).</summary>
         public static string DrawingService => Server + "/doan-ve-cong-trinoh";
 
+        /// <summary>POST JSON ApiRequest: the bank-transfer (VietQR) request of a donation; answers an ApiResponse.</summary>
+        public static string BankQr => Server + "/bank/qr";
+
         public static string CheckBusinessThemeExtension => Server + "/business/check";
 
         public static string UpdateBusinessThemeExtension => Server + "/business/update";
