@@ -26,6 +26,24 @@ namespace Ads
         /// <summary>GET: the licence prices (JSON list of CostInfo).</summary>
         public static string PriceUrl => Server + "/license/prices";
 
+        /// <summary>GET email, info (an InfoEnum name): that field of the account as text.</summary>
+        public static string AccountInfo => Server + "/account/info";
+
+        /// <summary>POST email, password, version: "Success", name and phone on three lines, else a SignInEnum name.</summary>
+        public static string SignIn => Server + "/account/signin";
+
+        /// <summary>POST name, email, phone, password: "Success", else a SignInEnum name.</summary>
+        public static string SignUp => Server + "/account/signup";
+
+        /// <summary>The purchase page (BuyPremiumCmd adds the product and the signed-in user).</summary>
+        public static string BuyPremium => Server + "/pipeline.html";
+
+        /// <summary>The drawing-service page (GiaCongBanVeCmd).</summary>
+        public static string DrawingService => Server + "/doan-ve-cong-trinoh";
+
+        /// <summary>POST JSON ApiRequest: the bank-transfer (VietQR) request of a donation; answers an ApiResponse.</summary>
+        public static string BankQr => Server + "/bank/qr";
+
         public static string CheckBusinessThemeExtension => Server + "/business/check";
 
         public static string UpdateBusinessThemeExtension => Server + "/business/update";
