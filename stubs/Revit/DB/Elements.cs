@@ -6,7 +6,7 @@ using System.Linq;
 
 namespace Autodesk.Revit.DB
 {
-    public enum ViewType { Undefined, FloorPlan, CeilingPlan, Elevation, ThreeD, Schedule, DrawingSheet, Section, Detail, Legend, DraftingView, AreaPlan, EngineeringPlan, Walkthrough }
+    public enum ViewType { Undefined, FloorPlan, CeilingPlan, Elevation, ThreeD, Schedule, DrawingSheet, Section, Detail, Legend, DraftingView, AreaPlan, EngineeringPlan, Walkthrough, ColumnSchedule }
 
     public partial class View : Element
     {

@@ -8,7 +8,6 @@ using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Architecture;
 using Autodesk.Revit.UI;
 using Autodesk.Revit.UI.Selection;
-using RevitLookup;
 using static Ads.ViewDepthRoom;
 using Autodesk.Revit.Exceptions;
 using Autodesk.Revit.DB.Structure;
@@ -60,7 +59,7 @@ namespace Ads
 
             using (var ts = new Transaction(doc))
             {
-                ts.Start($"{Encoding.UTF8.GetString(Convert.FromBase64String("VGhheSDEkeG7lWkgxJHhu5kgc8OidSBob-G6t2MgdOG6r3QgLyBixbDhu5tj"))}");
+                ts.Start($"{Encoding.UTF8.GetString(Convert.FromBase64String("VGhheSDEkeG7lWkgxJHhu5kgc8OidSBob+G6t2MgdOG6r3QgLyBixbDhu5tj"))}");
                 ViewDepth(doc, listElements);
                 ts.Commit();
             }
