@@ -1,7 +1,6 @@
 using Autodesk.Revit.Attributes;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Architecture;
-using Autodesk.Revit.DB.Events;
 using Autodesk.Revit.UI;
 using Document = Autodesk.Revit.DB.Document;
 

@@ -1,0 +1,23 @@
+// Revit stand-in (not Revit): AdWindows' ribbon (Autodesk.Windows), a plain list of tabs that Revit and the
+// add-ins fill; the host or a test adds the tabs.
+using System.Collections.Generic;
+
+namespace Autodesk.Windows
+{
+    public static partial class ComponentManager
+    {
+        public static RibbonControl Ribbon { get; set; } = new RibbonControl();
+    }
+
+    public partial class RibbonControl
+    {
+        public List<RibbonTab> Tabs { get; } = new List<RibbonTab>();
+    }
+
+    public partial class RibbonTab
+    {
+        public string Id { get; set; }
+        public string Title { get; set; }
+        public bool IsVisible { get; set; } = true;
+    }
+}
