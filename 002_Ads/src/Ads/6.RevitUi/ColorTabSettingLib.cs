@@ -1,6 +1,5 @@
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
-using AToolLanguages;
 using System;
 using System.IO;
 using System.Text;
@@ -72,7 +71,7 @@ namespace Ads
             var tabName = Encoding.UTF8.GetString(Convert.FromBase64String("QURTIDIwMjU="));
 
             if (LoadTheme.IsLoadTheme)
-                tabName = LoadTheme.TabInformation.CompanyName;
+                tabName = LoadTheme.InfoFromServer.CompanyName;
 
             foreach (var ribbonPanel in uiapp.GetRibbonPanels(tabName))
             {
@@ -162,7 +161,7 @@ namespace Ads
                 var tabName = Encoding.UTF8.GetString(Convert.FromBase64String("QURTIDIwMjU="));
 
                 if (LoadTheme.IsLoadTheme)
-                    tabName = LoadTheme.TabInformation.CompanyName;
+                    tabName = LoadTheme.InfoFromServer.CompanyName;
 
                 foreach (var ribbonPanel in uiApp.GetRibbonPanels(tabName))
                 {
@@ -199,7 +198,7 @@ namespace Ads
                         ColorTabFilesUtils.IsTabActive = true;
                     }
 
-                    ColorTabFilesUtils.RestartRevit(uiApp, doc);
+                    ColorTabFilesUtils.ColorTabFilesEvent(uiApp, doc);
                 }
             }
             catch (Exception ex)

@@ -17,7 +17,7 @@ namespace Ads
                 }
 
                 UIApplication uiapp = commandData.Application;
-                ColorTabSettingLib.ShowWindow(uiapp);
+                ColorTabSettingLib.ChangeColorTabOnClick(uiapp);
                 LicenseUtils.CheckCountCmd(GetType().Name);
                 return Result.Succeeded;
             }

@@ -115,7 +115,7 @@ namespace Ads
                                     {
                                         viewTitle = sheetView.SheetNumber;
                                     }
-                                    if (!string.IsNullOrEmpty(view.get_Parameter(BuiltInParameter.SHEET_NAME).AsString()))
+                                    if (!string.IsNullOrEmpty(view.get_Parameter(BuiltInParameter.SHEET_NAME)?.AsString()))
                                     {
                                         viewTitle = view.get_Parameter(BuiltInParameter.SHEET_NAME).AsString();
                                     }

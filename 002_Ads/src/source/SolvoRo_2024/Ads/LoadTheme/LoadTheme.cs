@@ -312,6 +312,8 @@ public static class LoadTheme
     /// Load custom thành công
     /// </summary>
     public static bool IsLoadTheme { get; set; } = false;
+    /// <summary>The folder of the theme in use, where ColorTabSettingLib looks for the ADS button images.</summary>
+    internal static string CurrentUIFrameworkPath => CustomCustomerThemeFolder;
     internal static string CustomCustomerThemeFolder = Path.Combine(BusinessCustomLib.BusinessCustomSolvoroTool, Encoding.UTF8.GetString(Convert.FromBase64String("Q3VzdG9tQ29ycG9yYXRl")));
     internal static string BusinessCustomSolvoroTools = Encoding.UTF8.GetString(Convert.FromBase64String("aHR0cDovL2F0b29sLnZuOjMwMDEvVGhlbWVDdXN0b20v"));
 }
