@@ -4,6 +4,7 @@ using System.Windows;
 using System.Windows.Media;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
+using Ads.SettingViews.SettingBusinessThemeViews;
 using Color = Autodesk.Revit.DB.Color;
 using MessageBox = System.Windows.MessageBox;
 
@@ -29,7 +30,7 @@ public partial class SettingBusinessThemeWindow
 
     private void Button_Click(object sender, RoutedEventArgs e)
     {
-        _viewModel.CloseWindow(this);
+        _viewModel.SaveToServerAndLocalSetting(this);
     }
 
     private void SelectColor(object sender, RoutedEventArgs e)
@@ -71,7 +72,7 @@ public partial class SettingBusinessThemeWindow
     private void SelectPathLogo1_OnClick(object sender, RoutedEventArgs e)
     {
         var path = OfficeUtils.GetPathDialog(
-            $"{AToolLanguage.GetString("L_ChooseAFile")} - {AToolLanguage.GetString("L_OnlySupportTypeImage")}", "*.png",
+            $"{AToolLanguage.GetString("L_ChooseAFile")} - {AToolLanguage.GetString("L_OnlySupportTypeImage")}", "PNG|*.png",
             false);
         if (!string.IsNullOrEmpty(path)) _viewModel.Logo1 = path;
     }
@@ -80,7 +81,7 @@ public partial class SettingBusinessThemeWindow
     {
         var path = OfficeUtils.GetPathDialog(
             $"{AToolLanguage.GetString("L_ChooseAFile")} - {AToolLanguage.GetString("L_OnlySupportTypeImage")}",
-            typeFile: "*.png", multipe: false);
+            "PNG|*.png", false);
         if (!string.IsNullOrEmpty(path)) _viewModel.Logo2 = path;
     }
 
@@ -88,7 +89,7 @@ public partial class SettingBusinessThemeWindow
     {
         var path = OfficeUtils.GetPathDialog(
             $"{AToolLanguage.GetString("L_ChooseAFile")} - {AToolLanguage.GetString("L_OnlySupportTypeImage")}",
-            "*.png", false);
+            "PNG|*.png", false);
         if (!string.IsNullOrEmpty(path)) _viewModel.Logo3 = path;
     }
 }

@@ -28,8 +28,9 @@ namespace Ads
         public const string c068 = "SecondaryHueDarkBrush";
         public const string c069 = "SecondaryAccentBrush";
 
-        public const string c070 = "BusinessTheme";
-        public const string c071 = "BusinessTheme.zip";
+        // The theme folder the business window fills (Business\Server) and its zip, uploaded as Server.zip.
+        public const string c070 = "Server";
+        public const string c071 = "Server.zip";
         public const string c072 = "ImagesHexTone";
 
         // Logo files: 16x16, 32x32 and 200x200 at 96 dpi, panel logo, about logo.
@@ -44,6 +45,8 @@ namespace Ads
 
         /// <summary>Default theme colour.</summary>
         public const string c170 = "#1E88E5";
+        /// <summary>A hex colour, "#" optional.</summary>
+        public const string c171 = "^#?[0-9A-Fa-f]{6}$";
         public const string c172 = "Không tìm thấy thư mục ảnh!";
 
         // Form fields of the business-theme requests.
@@ -53,6 +56,8 @@ namespace Ads
         public const string c179 = "&codeUpdate=";
         public const string c180 = "&active=";
 
+        /// <summary>The icons that are toned.</summary>
+        public const string c181 = "*.png";
         public const string c182 = "Không đổi được màu ảnh ";
         public const string c186 = ": ";
 

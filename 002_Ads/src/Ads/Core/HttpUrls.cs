@@ -33,5 +33,14 @@ namespace Ads
         public static string UpdateNewCompanyUi => Server + "/business/update-ui";
 
         public static string UploadBusinessThemeExtension => Server + "/business/upload";
+
+        /// <summary>GET {this}/{company id}/{file}: the company's theme zip.</summary>
+        public static string BusinessThemeDownload => Server + "/business/theme/";
+
+        /// <summary>POST email: the business account of an e-mail (JSON of BusinessInfoExtension).</summary>
+        public static string AccountEmailExisted => Server + "/account/email-existed";
+
+        /// <summary>POST email, info: one field of an account (NumberOfUsed: "tool;x;count|…").</summary>
+        public static string AccountInfo => Server + "/account/info";
     }
 }

@@ -15,7 +15,7 @@ namespace Ads
     {
         internal static bool IsHexColor(this string hex)
         {
-            return System.Text.RegularExpressions.Regex.IsMatch(hex, AText.c170);
+            return System.Text.RegularExpressions.Regex.IsMatch(hex, AText.c171);
         }
 
         /// <summary>
@@ -43,7 +43,7 @@ namespace Ads
 
             Color targetColor = ColorTranslator.FromHtml(hexColor);
 
-            string[] pngFiles = Directory.GetFiles(inputFolder, AText.c180, SearchOption.TopDirectoryOnly);//chỉ lấy theo cấp cha
+            string[] pngFiles = Directory.GetFiles(inputFolder, AText.c181, SearchOption.TopDirectoryOnly);//chỉ lấy theo cấp cha
             foreach (string file in pngFiles)
             {
                 try

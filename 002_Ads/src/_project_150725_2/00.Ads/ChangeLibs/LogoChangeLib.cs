@@ -38,15 +38,15 @@ namespace Ads
                 string sourceLogoBy200x200_17dpi = Path.Combine(tempFolderPath, AText.c076);
                 string sourceLogoBy200x200_72dpi = Path.Combine(tempFolderPath, AText.c077);
 
+                // 1. Tạo thư mục ImagesHexTone nếu chưa có
+                string imagesHexToneFolder = Path.Combine(tempFolderPath, AText.c072);
+                Directory.CreateDirectory(imagesHexToneFolder);
+
                 LogoRessizer(logo1, sourceLogoBy16x16_96dpi, 16, 16, 96);
                 LogoRessizer(logo1, sourceLogoBy32x32_96dpi, 32, 32, 96);
                 LogoRessizer(logo1, sourceLogoBy200x200_96dpi, 200, 200, 96);
                 LogoRessizer(logo2, sourceLogoBy200x200_17dpi, 200, 200, 17);
                 LogoRessizer(logo3, sourceLogoBy200x200_72dpi, 200, 200, 72);
-
-                // 1. Tạo thư mục ImagesHexTone nếu chưa có
-                string imagesHexToneFolder = Path.Combine(tempFolderPath, AText.c072);
-                Directory.CreateDirectory(imagesHexToneFolder);
 
                 // 2. Ghi đè từng file vào thư mục gốc
                 MoveFileOverwrite(sourceLogoBy16x16_96dpi, Path.Combine(imagesHexToneFolder, AText.c073));

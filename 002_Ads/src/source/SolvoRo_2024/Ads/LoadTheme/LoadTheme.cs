@@ -3,7 +3,6 @@ using System.Net;
 using System.Text;
 using System.Windows;
 using Ads.SettingViews.SettingBusinessThemeViews;
-using SolvoRoSupports.Languages;
 
 namespace Ads;
 
@@ -178,13 +177,13 @@ public static class LoadTheme
                 return false;
             }
 
-            InfoFromServer = HttpBusinessLib.GetCompanyInfo(emailExisted.ID);
-            if (InfoFromServer == null || !HttpBusinessLib.IsConnected)
+            InfoFromServer = HttpBusinessLib.CheckBusinessThemeExtension(emailExisted.ID);
+            if (InfoFromServer == null || !HttpBusinessLib.boolGetInfoFromSever)
             {
                 return false;
             }
 
-            if (!BusinessCustomLib.CheckCustomBusinessTool(InfoFromServer.Active))
+            if (!InfoFromServer.Active.IsEqual())
             {
                 return false;
             }
@@ -314,6 +313,6 @@ public static class LoadTheme
     public static bool IsLoadTheme { get; set; } = false;
     /// <summary>The folder of the theme in use, where ColorTabSettingLib looks for the ADS button images.</summary>
     internal static string CurrentUIFrameworkPath => CustomCustomerThemeFolder;
-    internal static string CustomCustomerThemeFolder = Path.Combine(BusinessCustomLib.BusinessCustomSolvoroTool, Encoding.UTF8.GetString(Convert.FromBase64String("Q3VzdG9tQ29ycG9yYXRl")));
-    internal static string BusinessCustomSolvoroTools = Encoding.UTF8.GetString(Convert.FromBase64String("aHR0cDovL2F0b29sLnZuOjMwMDEvVGhlbWVDdXN0b20v"));
+    internal static string CustomCustomerThemeFolder = Path.Combine(BusinessCustomLib._consBusinessPath, Encoding.UTF8.GetString(Convert.FromBase64String("Q3VzdG9tQ29ycG9yYXRl")));
+    internal static string BusinessCustomSolvoroTools = HttpUrls.BusinessThemeDownload;
 }

@@ -2,7 +2,6 @@ using System.IO;
 using System.Text;
 using System.Windows.Forms;
 using System.Windows.Media;
-using SolvoRoSupports.Languages;
 using UserControl = System.Windows.Controls.UserControl;
 
 namespace Ads.SettingViews.SettingBusinessThemeViews;
@@ -18,7 +17,7 @@ public class SettingBusinessThemeViewModel : ViewModelBase
     private string _logo2;
     private string _logo3;
     internal static string SettingBusinessThemeLink { get; set; } = Path.Combine(BusinessCustomLib
-        .BusinessCustomSolvoroTool, Encoding.UTF8.GetString(Convert.FromBase64String("c2V0dGluZy5qc29u")));
+        ._consBusinessPath, Encoding.UTF8.GetString(Convert.FromBase64String("c2V0dGluZy5qc29u")));
 
     
     public bool IsSolvoRo
@@ -86,7 +85,7 @@ public class SettingBusinessThemeViewModel : ViewModelBase
     private SettingToSaveTheme Setting { get; set; }
     // Thông tin từ InfoFromServer
     public BusinessThemeExtension InfoFromServer { get; set; }
-    public SolvoRoAccountWindow SolvoRoAccountWindow { get; set; }
+    public System.Windows.Window AToolAccountWindow { get; set; }
 
     public string Logo1
     {
@@ -128,11 +127,11 @@ public class SettingBusinessThemeViewModel : ViewModelBase
         public string BusinessToolName14 { get; set; } = SolvoRoLanguage.GetString(Encoding.UTF8.GetString(Convert.FromBase64String("QnVzaW5lc3NUb29sTmFtZTE0")));
         public string BusinessToolName15 { get; set; } = SolvoRoLanguage.GetString(Encoding.UTF8.GetString(Convert.FromBase64String("QnVzaW5lc3NUb29sTmFtZTE1")));
     public AConstraint AConstraint { get; } = new AConstraint();
-    public SettingBusinessThemeViewModel(BusinessInfoExtension viewModelBusinessInfo, SolvoRoAccountWindow solvoRoAccountWindow)
+    public SettingBusinessThemeViewModel(BusinessInfoExtension viewModelBusinessInfo, System.Windows.Window solvoRoAccountWindow)
     {
         IsSolvoRo = true;
         IsCustom = false;
-        this.SolvoRoAccountWindow = solvoRoAccountWindow;
+        this.AToolAccountWindow = solvoRoAccountWindow;
         BusinessInfo = viewModelBusinessInfo;
         LoadFromSettingAndViewModel();
     }
@@ -154,7 +153,7 @@ public class SettingBusinessThemeViewModel : ViewModelBase
             {
                 this.ForegroundColor = Encoding.UTF8.GetString(Convert.FromBase64String("I0ZGRkZGRg=="));
             }
-            this.ColorRgb = Encoding.UTF8.GetString(Convert.FromBase64String("UiA")) + newColorR + Encoding.UTF8.GetString(Convert.FromBase64String("LQ==")) + newColorG + Encoding.UTF8.GetString(Convert.FromBase64String("LQ==")) + newColorB;
+            this.ColorRgb = Encoding.UTF8.GetString(Convert.FromBase64String("UiA=")) + newColorR + Encoding.UTF8.GetString(Convert.FromBase64String("LQ==")) + newColorG + Encoding.UTF8.GetString(Convert.FromBase64String("LQ==")) + newColorB;
         }
         catch
         {
@@ -167,7 +166,7 @@ public class SettingBusinessThemeViewModel : ViewModelBase
     /// </summary>
     internal void LoadFromSettingAndViewModel()
     {
-        InfoFromServer = HttpBusinessLib.GetCompanyInfo(BusinessInfo.ID);
+        InfoFromServer = HttpBusinessLib.CheckBusinessThemeExtension(BusinessInfo.ID);
        
         var repository = new SettingRepository<SettingToSaveTheme>();
         Setting = repository.GetSetting(SettingBusinessThemeLink);
@@ -210,7 +209,7 @@ public class SettingBusinessThemeViewModel : ViewModelBase
             if (IsSolvoRo)
             {
                 // Cập nhật iTOOL từ server
-                if (InfoFromServer != null && HttpBusinessLib.IsConnected)
+                if (InfoFromServer != null && HttpBusinessLib.boolGetInfoFromSever)
                 {
                     HttpBusinessLib.UpdateNewCompanyUi(BusinessInfo.ID, InfoFromServer.CompanyName, InfoFromServer.Color, InfoFromServer.CodeUpdate, IsCustom);
                 }
@@ -230,7 +229,7 @@ public class SettingBusinessThemeViewModel : ViewModelBase
                     return;
                 }
 
-                if (!IconColorLib.CheckColorHexColor(ColorHex))
+                if (!IconColorLib.IsHexColor(ColorHex))
                 {
                     MessageBox.Show(SolvoRoLanguage.GetString(Encoding.UTF8.GetString(Convert.FromBase64String("QnVzaW5lc3NUb29sTmFtZTE="))),
                         // Mã màu phải là hệ 16
@@ -271,27 +270,27 @@ public class SettingBusinessThemeViewModel : ViewModelBase
                 }
                 
                 // Xóa folder Server cũ nếu tồn tại
-                if (Directory.Exists(Path.Combine(BusinessCustomLib.BusinessCustomSolvoroTool, Encoding.UTF8.GetString(Convert.FromBase64String("U2VydmVy")))))
+                if (Directory.Exists(Path.Combine(BusinessCustomLib._consBusinessPath, Encoding.UTF8.GetString(Convert.FromBase64String("U2VydmVy")))))
                 {
-                    DirUtils.DeleteDirectory(Path.Combine(BusinessCustomLib.BusinessCustomSolvoroTool, Encoding.UTF8.GetString(Convert.FromBase64String("U2VydmVy"))));
+                    DirUtils.DeleteDirectory(Path.Combine(BusinessCustomLib._consBusinessPath, Encoding.UTF8.GetString(Convert.FromBase64String("U2VydmVy"))));
                 }
 
                 // Tạo folder Server mới rồi tạo folder Languages trong đó
-                DirUtils.CreateDirectory(Path.Combine(BusinessCustomLib.BusinessCustomSolvoroTool, Encoding.UTF8.GetString(Convert.FromBase64String("U2VydmVy")), Encoding.UTF8.GetString(Convert.FromBase64String("TGFuZ3VhZ2Vz"))));
+                DirUtils.CreateDirectory(Path.Combine(BusinessCustomLib._consBusinessPath, Encoding.UTF8.GetString(Convert.FromBase64String("U2VydmVy")), Encoding.UTF8.GetString(Convert.FromBase64String("TGFuZ3VhZ2Vz"))));
                 
                 BusinessCustomLib.CopyAndReplaceToolName(
                     Path.Combine(AConstraint.ResourcesFolder, Encoding.UTF8.GetString(Convert.FromBase64String("TGFuZ3VhZ2Vz"))),
-                    Path.Combine(BusinessCustomLib.BusinessCustomSolvoroTool, Encoding.UTF8.GetString(Convert.FromBase64String("U2VydmVy"))),
+                    Path.Combine(BusinessCustomLib._consBusinessPath, Encoding.UTF8.GetString(Convert.FromBase64String("U2VydmVy"))),
                     ToolName);
                 // Thay đổi icon color
                 IconColorLib.ApplyFullHexToneToFolder(Path.Combine(AConstraint.ResourcesFolder,Encoding.UTF8.GetString(Convert.FromBase64String("SW1hZ2U="))),
-                    Path.Combine(BusinessCustomLib.BusinessCustomSolvoroTool, Encoding.UTF8.GetString(Convert.FromBase64String("U2VydmVy")), Encoding.UTF8.GetString(Convert.FromBase64String("SW1hZ2U="))), ColorHex);
+                    Path.Combine(BusinessCustomLib._consBusinessPath, Encoding.UTF8.GetString(Convert.FromBase64String("U2VydmVy")), Encoding.UTF8.GetString(Convert.FromBase64String("SW1hZ2U="))), ColorHex);
                 // Thay đổi logo
-                LogoChangeLib.ChangeLogoInRootFolder(Logo1, Logo2, Logo3);
+                LogoChangeLib.ChangeManyLogo(Logo1, Logo2, Logo3);
                 
                 // Compress ảnh và di chuyển file đến thư mục zip.
                 // Đóng gói thành file zip gửi lên server.
-	            var desktopWebpPath = CompressLib.CreateZipToFolder();
+	            var desktopWebpPath = CompressLib.CompressBusinessFolderInResources();
 
                 // Đóng gói OK rồi thì lần lượt upto FTP, báo thất bại thì thông cho Admin
                 if (!File.Exists(desktopWebpPath))
@@ -300,7 +299,7 @@ public class SettingBusinessThemeViewModel : ViewModelBase
                     return;
                 }
                 
-                var uploadOk = await UploadServer.UploadToFtp(desktopWebpPath, BusinessInfo.ID);
+                var uploadOk = await UploadServer.UploadFolder(desktopWebpPath, BusinessInfo.ID);
 
                 if (!uploadOk)
                 {
@@ -316,9 +315,9 @@ public class SettingBusinessThemeViewModel : ViewModelBase
                 bool isServerOk = false;
                 var logo1Random = Guid.NewGuid().ToString();
 
-                if (InfoFromServer == null && !HttpBusinessLib.IsConnected)
+                if (InfoFromServer == null && !HttpBusinessLib.boolGetInfoFromSever)
                 {
-                    isServerOk = HttpBusinessLib.InitializeComanyTheme(BusinessInfo.ID, ToolName, ColorHex, logo1Random, IsCustom);
+                    isServerOk = HttpBusinessLib.UpdateBusinessThemeExtension(BusinessInfo.ID, ToolName, ColorHex, logo1Random, IsCustom);
                 }
                 else
                 {

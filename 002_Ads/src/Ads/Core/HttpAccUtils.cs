@@ -1,0 +1,30 @@
+using Newtonsoft.Json;
+
+namespace Ads
+{
+    /// <summary>Queries of the account service (HttpUrls); a failed query answers null or "".</summary>
+    public static class HttpAccUtils
+    {
+        /// <summary>The business account the e-mail belongs to; null when the service does not answer.</summary>
+        public static BusinessInfoExtension EmailExisted(string email)
+        {
+            var answer = HttpUtils.HttpPost(HttpUrls.AccountEmailExisted, "email=" + Uri.EscapeDataString(email ?? ""), 15);
+            if (string.IsNullOrEmpty(answer)) return null;
+            try
+            {
+                return JsonConvert.DeserializeObject<BusinessInfoExtension>(answer);
+            }
+            catch (JsonException)
+            {
+                return null;
+            }
+        }
+
+        /// <summary>One field of the account's record, as the service's text.</summary>
+        public static string GetAccountInfo(string email, InfoEnum info)
+        {
+            return HttpUtils.HttpPost(HttpUrls.AccountInfo,
+                "email=" + Uri.EscapeDataString(email ?? "") + "&info=" + info, 15);
+        }
+    }
+}
