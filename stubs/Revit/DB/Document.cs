@@ -115,8 +115,11 @@ namespace Autodesk.Revit.DB
 
         public static Category GetCategory(Document document, BuiltInCategory category)
         {
-            if (!Known.TryGetValue(category, out var known)) Known[category] = known = new Category(category);
-            return known;
+            lock (Known)
+            {
+                if (!Known.TryGetValue(category, out var known)) Known[category] = known = new Category(category);
+                return known;
+            }
         }
     }
 

@@ -9,11 +9,13 @@ namespace Autodesk.Revit.DB
         public Color ProjectionLineColor { get; private set; }
         public int ProjectionLineWeight { get; private set; } = -1;
         public bool Halftone { get; private set; }
+        public Color CutLineColor { get; private set; }
 
         public OverrideGraphicSettings SetProjectionLinePatternId(ElementId id) { ProjectionLinePatternId = id; return this; }
         public OverrideGraphicSettings SetProjectionLineColor(Color color) { ProjectionLineColor = color; return this; }
         public OverrideGraphicSettings SetProjectionLineWeight(int weight) { ProjectionLineWeight = weight; return this; }
         public OverrideGraphicSettings SetHalftone(bool halftone) { Halftone = halftone; return this; }
+        public OverrideGraphicSettings SetCutLineColor(Color color) { CutLineColor = color; return this; }
     }
 
     public partial class View

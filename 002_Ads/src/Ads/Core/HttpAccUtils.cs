@@ -1,10 +1,26 @@
 using System;
+using Newtonsoft.Json;
 
 namespace Ads
 {
-    /// <summary>Requests to the ATool account server (HttpUrls); a failed request answers "".</summary>
+    /// <summary>Queries of the account service (HttpUrls); a failed query answers null or "".</summary>
     public static class HttpAccUtils
     {
+        /// <summary>The business account the e-mail belongs to; null when the service does not answer.</summary>
+        public static BusinessInfoExtension EmailExisted(string email)
+        {
+            var answer = HttpUtils.HttpPost(HttpUrls.AccountEmailExisted, "email=" + Uri.EscapeDataString(email ?? ""), 15);
+            if (string.IsNullOrEmpty(answer)) return null;
+            try
+            {
+                return JsonConvert.DeserializeObject<BusinessInfoExtension>(answer);
+            }
+            catch (JsonException)
+            {
+                return null;
+            }
+        }
+
         /// <summary>One field of the account of this e-mail.</summary>
         public static string GetAccountInfo(string email, InfoEnum info)
         {
