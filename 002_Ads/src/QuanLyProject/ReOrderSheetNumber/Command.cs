@@ -27,8 +27,8 @@ public class ReOrderCmd : IExternalCommand
             if (selectElementIds.Count != 1)
             {
                 MessageBox.Show(
-                    SSUEncoding.AToolsConvert(""),
-                    AToolLanguage.GetString(SSUEncoding.AToolsConvert("")),
+                    EncodeHelper.Base64DecryptFromString(""),
+                    AToolLanguage.GetString(EncodeHelper.Base64DecryptFromString("")),
                     MessageBoxButton.OK, MessageBoxImage.Error);
                 return Result.Succeeded;
             }

@@ -20,12 +20,12 @@ public class ElementSelectExtension : ViewModelBase
     public Category Category
     {
         get => _category;
-        set { _category = value; OnPropertyChanged(SSUEncoding.AToolsConvert("Q2F0ZWdvcnk=")); }
+        set { _category = value; OnPropertyChanged(EncodeHelper.Base64DecryptFromString("Q2F0ZWdvcnk=")); }
     }
     public string CategoryName
     {
         get => _categoryName;
-        set { _categoryName = value; OnPropertyChanged(SSUEncoding.AToolsConvert("Q2F0ZWdvcnlOYW1l")); }
+        set { _categoryName = value; OnPropertyChanged(EncodeHelper.Base64DecryptFromString("Q2F0ZWdvcnlOYW1l")); }
     }
     public ObservableCollection<Parameter> AllParameter { get; set; } = new();
 }

@@ -41,7 +41,7 @@ namespace Ads
             {
                 Transaction transaction = new Transaction(ViewModel.Doc);
                 FailureHandlingOptions failOpt = transaction.GetFailureHandlingOptions();
-                failOpt.SetFailuresPreprocessor(new DeleteWarningSuper());
+                failOpt.SetFailuresPreprocessor(new DeleteWarningSuperTB());
                 transaction.SetFailureHandlingOptions(failOpt);
                 ViewModel.IsEnable = false;
                 ViewModel.Opacity = 0.5;
