@@ -34,7 +34,7 @@ namespace Ads
 
         public CfViewTypeExtension()
         {
-            Name = System.Text.Encoding.UTF8.GetString(Convert.FromBase64String(""));
+            Name = "Tất cả";
             ImagePath = System.IO.Path.Combine(GdConstraint.ImageFolder, System.Text.Encoding.UTF8.GetString(Convert.FromBase64String("")));
         }
         public CfViewTypeExtension(string name, ViewType viewType)

@@ -30,7 +30,7 @@ namespace Ads
             {
                 CopyFiltersLib.ViewActivated = (s, e) =>
                 {
-                    if (IsLoaded && Visibility == Visibility.Visible)
+                    if (IsLoaded && Visibility == System.Windows.Visibility.Visible)
                     {
                         UiAppOnViewActivated(s, e);
                     }
@@ -124,7 +124,7 @@ namespace Ads
 
         private void DataGridFilter_OnPreviewMouseMove(object sender, MouseEventArgs e)
         {
-            _viewModel.UpdateView();
+            _viewModel.RefreshView();
         }
 
         private void XoaFilter(object sender, RoutedEventArgs e)
@@ -407,13 +407,13 @@ namespace Ads
                 switch (ViewModel.CopyFilterExcute)
                 {
                     case CopyFilterExcute.RunCopy:
-                        ViewModel.RunCommand();
+                        ViewModel.CopyFilterToViews();
                         break;
                     case CopyFilterExcute.RemoveFilter:
-                        ViewModel.RunCommandRemove();
+                        ViewModel.RemoveSelectedFilter();
                         break;
                     case CopyFilterExcute.Visibility:
-                        ViewModel.RunCommandSetVisibility();
+                        ViewModel.EditFilterVisibility();
                         break;
                     case CopyFilterExcute.Enabled:
                         ViewModel.RunCommandSetEnabled();
@@ -483,7 +483,7 @@ namespace Ads
             }
             else
             {
-                List<CfViewTypeExtension> listViewTypeAText = ViewUtils.GetAllViewsType(doc, excludeUnsupportedTypes: false, viewTypes: null)
+                List<CfViewTypeExtension> listViewTypeAText = ViewUtilsAv.GetAllViewsTypeAv(doc, false, null)
                     .Where(vt => vt != ViewType.Schedule)
                     .Select(vt => new CfViewTypeExtension(vt.ToString(), vt))
                     .ToList();

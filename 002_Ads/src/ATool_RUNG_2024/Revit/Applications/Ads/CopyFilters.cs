@@ -46,8 +46,8 @@ namespace Ads
                         }
                         AllFiltersOfView = new ObservableCollection<CopyFiltersExtension>();
                         if (SelectedViewTemplateFrom != null) 
-                            AllFiltersOfView = CopyFiltersLib.GetAllFilterExtensionFromView(SelectedViewTemplateFrom, RevitVer);
-                        else AllFiltersOfView = CopyFiltersLib.GetAllFilterExtensionFromView(SelectedViewFrom, RevitVer);
+                            AllFiltersOfView = CopyFiltersLib.GetFilters(SelectedViewTemplateFrom, RevitVer);
+                        else AllFiltersOfView = CopyFiltersLib.GetFilters(SelectedViewFrom, RevitVer);
                         OnPropertyChanged("");
                     }
                 }
@@ -160,7 +160,7 @@ namespace Ads
                     }
                     else
                     {
-                        var plans = ViewUtils.GetAllViews(Doc).OrderBy(v => v.Name).Select(vt => new ViewToCopyFiltersExtension(vt)).ToList();
+                        var plans = ViewUtilsAv.GetAllViewsAv(Doc).OrderBy(v => v.Name).Select(vt => new ViewToCopyFiltersExtension(vt)).ToList();
                         var sheets = SheetUtils.GetAllSheets(Doc).OrderBy(s => s.SheetNumber).Select(sh => new ViewToCopyFiltersExtension(sh)).ToList();
                         var all = new List<ViewToCopyFiltersExtension>();
                         all.AddRange(plans);
@@ -205,8 +205,8 @@ namespace Ads
             ExEvent = ExternalEvent.Create(handler);
             handler.ViewModel = this;
             RevitVer = UiApp.Application.VersionNumber;
-            ListViewTemplates = CopyFiltersLib.GetAllViewTemplateType(Doc, true);
-            ListViewSheets = CopyFiltersLib.GetAllViewTemplateType(Doc, false);
+            ListViewTemplates = CopyFiltersLib.GetViewTypes(Doc, true);
+            ListViewSheets = CopyFiltersLib.GetViewTypes(Doc, false);
             SelectedViewFrom = Doc.ActiveView;
             IsViewTemplate = true;
         }
@@ -268,7 +268,7 @@ namespace Ads
         }
         internal void RefreshView()
         {
-            if (CopyFiltersLib.GetAllFilterExtensionFromView(SelectedViewFrom, RevitVer).Count != AllFiltersOfView.Count)
+            if (CopyFiltersLib.GetFilters(SelectedViewFrom, RevitVer).Count != AllFiltersOfView.Count)
             {
                 SelectedViewFrom = null;
                 SelectedViewFrom = Doc.ActiveView;
