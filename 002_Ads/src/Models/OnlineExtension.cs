@@ -8,11 +8,9 @@ using System.IO;
 using System.Net;
 using System.Globalization;
 using System.Windows.Controls.Primitives;
-using ATAPI.LanguageModels;
 using System.Windows.Media;
 using Microsoft.Win32;
 using System.Windows.Media.TextFormatting;
-using ATAPI.Common.Helpers;
 
 namespace Ads
 {
@@ -244,7 +242,7 @@ namespace Ads
         private string _tag;
         private string _linkDown;
         private string _menuIds;
-        private string _urlFolder = @"";
+        private string _urlFolder = OnlineFamilyLib.FamilyStore;
         private int _countShare;
         private int _countDown;
         private int _countLike;
@@ -289,7 +287,7 @@ namespace Ads
                 CountShare = Convert.ToInt32(countShare);
                 CountLike = Convert.ToInt32(countLike);
                 CountDown = Convert.ToInt32(countDown);
-                CountDownString = OnlineFamilyConverter.ConvertNumberToString(CountDown);
+                CountDownString = OnlineFamilyConverter.FormatCount(CountDown);
                 SetFavourite();
                 IsProgressVisible = Visibility.Hidden;
 

@@ -3,8 +3,6 @@ using System.Windows;
 using Autodesk.Revit.DB;
 using System.Windows.Media.Imaging;
 using System.Windows.Media;
-using Global;
-using SettingSave;
 using System.Timers;
 using System.Drawing.Imaging;
 using System.Drawing;

@@ -4,7 +4,6 @@ using Autodesk.Revit.UI;
 using Autodesk.Revit.DB;
 using System.Drawing.Imaging;
 using System.Data.Common;
-using SettingSave;
 using System.Windows.Controls;
 
 namespace Ads

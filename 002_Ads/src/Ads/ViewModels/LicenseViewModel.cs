@@ -3,9 +3,7 @@ using Autodesk.Revit.UI;
 using Autodesk.Revit.DB;
 using System.Drawing.Imaging;
 using System.Data.Common;
-using SettingSave;
 using System.Windows.Controls;
-using Global;
 
 namespace Ads
 {

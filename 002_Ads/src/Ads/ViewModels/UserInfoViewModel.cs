@@ -1,5 +1,3 @@
-using Global;
-using SettingSave;
 
 namespace Ads
 {

@@ -1,10 +1,8 @@
 using System;
-using Autodesk.Revit.DB.Plumbing;
 using OfficeOpenXml;
 using Rectangle = System.Drawing.Rectangle;
 using System.Collections.Generic;
 using System.Drawing;
-using KAutoHelper;
 using System.Windows;
 using Autodesk.Revit.DB;
 
