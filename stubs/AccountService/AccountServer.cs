@@ -19,7 +19,7 @@ namespace AToolAccountService
         public string LicenseStatus = "TRIAL", ExpirationDate = "", NumberOfUsed = "0";
     }
 
-    public class AccountServer : IDisposable
+    public partial class AccountServer : IDisposable
     {
         private readonly HttpListener _listener = new HttpListener();
 
@@ -54,11 +54,13 @@ namespace AToolAccountService
                 HttpListenerContext context;
                 try { context = _listener.GetContext(); }
                 catch (Exception) { return; }
-                string body;
-                using (var reader = new StreamReader(context.Request.InputStream, Encoding.UTF8)) body = reader.ReadToEnd();
-                var form = HttpUtility.ParseQueryString(body);
+                var raw = new MemoryStream();
+                context.Request.InputStream.CopyTo(raw);
+                var form = HttpUtility.ParseQueryString(Encoding.UTF8.GetString(raw.ToArray()));
                 form.Add(HttpUtility.ParseQueryString(context.Request.Url.Query));
-                var answer = Answer(context.Request.Url.AbsolutePath, form.AllKeys.Where(k => k != null).ToDictionary(k => k, k => form[k]));
+                var fields = form.AllKeys.Where(k => k != null).ToDictionary(k => k, k => form[k]);
+                var answer = Answer(context.Request.Url.AbsolutePath, fields)
+                             ?? BusinessAnswer(context.Request.Url.AbsolutePath, fields, context.Request.ContentType, raw.ToArray());
                 context.Response.StatusCode = answer == null ? 404 : 200;
                 var bytes = Encoding.UTF8.GetBytes(answer ?? "");
                 context.Response.OutputStream.Write(bytes, 0, bytes.Length);

@@ -28,14 +28,14 @@ namespace Ads
         private void TextBoxSearch_OnTextChanged(object sender, TextChangedEventArgs e)
         {
             TextBox textBox = sender as TextBox;
-            _viewModel.SearchText(textBox?.Text);
+            _viewModel.FilterAccounts(textBox?.Text);
         }
         
         private void BusinessDataGrid_OnSelectionChanged(object sender, SelectionChangedEventArgs e)
         {
             try
             {
-                Task task = _viewModel.CheckAndSelectItems(PersonalKeyUser);
+                Task task = _viewModel.LoadToolExtensionsAsync(PersonalKeyUser);
             }
             catch (Exception)
             {
