@@ -60,7 +60,7 @@ namespace Ads
             {
                 ts.Start("fsjv");
                 var failOpt = ts.GetFailureHandlingOptions();
-                failOpt.SetFailuresPreprocessor(new DeleteWarningSuper());
+                failOpt.SetFailuresPreprocessor(new DeleteWarningSuperTB());
                 ts.SetFailureHandlingOptions(failOpt);
 
                 foreach (var element in lstElement)

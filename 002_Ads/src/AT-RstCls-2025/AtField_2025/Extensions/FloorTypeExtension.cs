@@ -75,7 +75,7 @@ public class FloorTypeExtension : ViewModelBase
         {
             var directoryPath = Path.Combine(new AConstraint(null).SettingFolder,Encoding.UTF8.GetString(Convert.FromBase64String("QXNzZXRz")), Encoding.UTF8.GetString(Convert.FromBase64String("UGhvdG9z")));
             DirUtils.Create(directoryPath);
-            var bitImage = GetImageFamilyType.GetBitmapImage(doc, FloorType, 60, directoryPath);
+            var bitImage = GetImageFamilyType.LoadImagePreviewBitmapFrame(doc, FloorType, 60, directoryPath);
             if (bitImage is not null)
             {
                 BitmapImage = bitImage;

@@ -74,7 +74,7 @@ public class WallTypeExtension : ViewModelBase
         {
             var directoryPath = Path.Combine(new AConstraint(null).SettingFolder,Encoding.UTF8.GetString(Convert.FromBase64String("QXNzZXRz")) , Encoding.UTF8.GetString(Convert.FromBase64String("UGhvdG9z")));
             DirUtils.Create(directoryPath);
-            var bitImage = GetImageFamilyType.GetBitmapImage(doc, WallType, 60, directoryPath);
+            var bitImage = GetImageFamilyType.LoadImagePreviewBitmapFrame(doc, WallType, 60, directoryPath);
             if (bitImage is not null)
             {
                 BitmapImage = bitImage;
