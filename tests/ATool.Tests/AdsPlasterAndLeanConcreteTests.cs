@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using Ads;
 using Autodesk.Revit.DB;
@@ -11,6 +12,28 @@ namespace ATool.Tests
     {
         private readonly RevitDocument _revit = new RevitDocument();
         private Document Doc => _revit.Document;
+
+        [Fact]
+        public void PlasterParametersAreCheckedOnlyWhenBothAreProjectParameters()
+        {
+            var wall = Doc.AddElement(new Wall { Category = Category.GetCategory(Doc, BuiltInCategory.OST_Walls) });
+            var file = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+            var categories = new List<Category> { Category.GetCategory(Doc, BuiltInCategory.OST_Walls) };
+            var checks = new List<bool> { TaoVuaTratLib.CheckParam(Doc) };
+            using (var t = new Transaction(Doc))
+            {
+                t.Start("Plaster parameters");
+                foreach (var (name, spec) in new[] { ("Atool_AutoEditWallFloor", SpecTypeId.Boolean.YesNo), ("Atool_ShowWallFloor", SpecTypeId.String.Text) })
+                {
+                    ParameterUtils.CreateSharedParamater(Doc, Doc.Application, file, name, "Plaster", spec, new ForgeTypeId(""), "", categories, true, true, true);
+                    checks.Add(TaoVuaTratLib.CheckParam(Doc));
+                }
+                t.Commit();
+            }
+
+            Assert.Equal(new[] { false, false, true }, checks);
+            Assert.NotNull(wall.LookupParameter("Atool_ShowWallFloor"));
+        }
 
         [Fact]
         public void LeanConcreteOffersFloorTypesByNameAt100MmAndFindsTheFoundationsBottomFace()

@@ -50,5 +50,38 @@ namespace Ads
             if (withType && element.Document?.GetElement(element.GetTypeId()) is Element type) parameters.AddRange(type.Parameters);
             return parameters;
         }
+
+        /// <summary>The project parameters of the document (its parameter bindings).</summary>
+        public static List<ProjectParameterData> GetProjectParameterData(Document doc)
+        {
+            var parameters = new List<ProjectParameterData>();
+            var iterator = doc.ParameterBindings.ForwardIterator();
+            while (iterator.MoveNext()) parameters.Add(new ProjectParameterData { Name = iterator.Key.Name });
+            return parameters;
+        }
+
+        /// <summary>Takes the parameter from the shared parameter file (made, with its group and definition, where missing)
+        /// and binds it to the categories, per instance or per type, as a project parameter in the parameter group.</summary>
+        public static void CreateSharedParamater(Document doc, Autodesk.Revit.ApplicationServices.Application app, string sharedFilePath,
+            string name, string groupName, ForgeTypeId specType, ForgeTypeId groupType, string tooltip, List<Category> categories,
+            bool isInstance, bool visible, bool userModifiable)
+        {
+            if (!System.IO.File.Exists(sharedFilePath)) System.IO.File.WriteAllText(sharedFilePath, "");
+            app.SharedParametersFilename = sharedFilePath;
+            var group = app.OpenSharedParameterFile().Groups;
+            var definitions = (group.get_Item(groupName) ?? group.Create(groupName)).Definitions;
+            var definition = definitions.get_Item(name) ?? definitions.Create(new ExternalDefinitionCreationOptions(name, specType)
+                { Description = tooltip, Visible = visible, UserModifiable = userModifiable });
+            var categorySet = app.Create.NewCategorySet();
+            foreach (var category in categories) categorySet.Insert(category);
+            Binding binding = isInstance ? app.Create.NewInstanceBinding(categorySet) : app.Create.NewTypeBinding(categorySet);
+            doc.ParameterBindings.Insert(definition, binding, groupType);
+        }
+    }
+
+    /// <summary>A project parameter of a document.</summary>
+    public class ProjectParameterData
+    {
+        public string Name { get; set; }
     }
 }
