@@ -150,7 +150,7 @@ namespace Ads
           CopyPasteOptions options2 = options1;
           ElementTransformUtils.CopyElements(document, (ICollection <ElementId>) elementIdList1, doc, Transform.Identity, options2);
           FailureHandlingOptions failureHandlingOptions = transaction.GetFailureHandlingOptions();
-          failureHandlingOptions.SetFailuresPreprocessor((IFailuresPreprocessor) new HidePasteDuplicateTypesPreprocessor());
+          failureHandlingOptions.SetFailuresPreprocessor((IFailuresPreprocessor) new DeleteWarningSuperTB());
           transaction.Commit(failureHandlingOptions);
         }
         List <ElementId> elementIdList2 = LegendUtils.ObtenerVistasId(doc, document, ViewType.Legend, DraftingViewName.DoorLegend);
@@ -162,7 +162,7 @@ namespace Ads
           CopyPasteOptions options4 = options3;
           ElementTransformUtils.CopyElements(document, (ICollection <ElementId>) elementIdList2, doc, Transform.Identity, options4);
           FailureHandlingOptions failureHandlingOptions = transaction.GetFailureHandlingOptions();
-          failureHandlingOptions.SetFailuresPreprocessor((IFailuresPreprocessor) new HidePasteDuplicateTypesPreprocessor());
+          failureHandlingOptions.SetFailuresPreprocessor((IFailuresPreprocessor) new DeleteWarningSuperTB());
           doc.Delete(linkLoadResult.ElementId);
           transaction.Commit(failureHandlingOptions);
         }

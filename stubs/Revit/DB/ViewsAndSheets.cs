@@ -53,6 +53,9 @@ namespace Autodesk.Revit.DB
             if (option == ViewDuplicateOption.WithDetailing)
                 foreach (var note in new FilteredElementCollector(Document, Id).OfType<TextNote>().Where(n => n.OwnerViewId == Id).ToList())
                     Document.AddElement(new TextNote { OwnerViewId = copy.Id, Coord = note.Coord, TypeId = note.TypeId }).Text = note.Text;
+            if (option == ViewDuplicateOption.WithDetailing)
+                foreach (var element in new FilteredElementCollector(Document, Id).Where(e => e.OwnerViewId == Id && !(e is TextNote)).ToList())
+                    element.CopyInto(Document, copy.Id);
             return copy.Id;
         }
     }

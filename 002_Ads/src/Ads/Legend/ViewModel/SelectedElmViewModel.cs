@@ -3,7 +3,6 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
-using ATool2025;
 
 namespace Ads
 {

@@ -6,7 +6,6 @@ using System.Linq;
 using System.Windows.Data;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
-using ATool2025;
 
 namespace Ads
 {

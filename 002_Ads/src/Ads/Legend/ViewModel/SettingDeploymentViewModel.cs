@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
+using Visibility = System.Windows.Visibility;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using System.IO;

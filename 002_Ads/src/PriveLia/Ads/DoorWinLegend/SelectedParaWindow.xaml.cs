@@ -51,17 +51,19 @@ public partial class SelectedParaWindow : UserControl
 
     private void btnRemoveParas_Click(object sender, RoutedEventArgs e)
     {
-        _viewModel.RemoveParameters();
+        _viewModel.SelectedParameterToAdd = new System.Collections.ObjectModel.ObservableCollection<DoorWinParaExtension>(AllParaToAddGrid.SelectedItems.Cast<DoorWinParaExtension>());
+        _viewModel.RemoveFromAddBar();
     }
 
     private void btnAddParas_Click(object sender, RoutedEventArgs e)
     {
-        _viewModel.AddParameters();
+        _viewModel.SelectedParameter = new System.Collections.ObjectModel.ObservableCollection<DoorWinParaExtension>(AllParaGrid.SelectedItems.Cast<DoorWinParaExtension>());
+        _viewModel.AddToAddBar();
     }
 
     private void SearchText_OnKeyUp(object sender, KeyEventArgs e)
     {
-        _viewModel.FilterParameters();
+        _viewModel.FilteredList();
     }
 
     private void SearchFamily_OnClick(object sender, RoutedEventArgs e)
