@@ -34,6 +34,9 @@ namespace Ads
             }
         }
 
+        /// <summary>The legend's parameter search calls the accent remover by this name.</summary>
+        public static string NormalizeText(string text) => RemoveAccents(text);
+
         public static string RemoveAccents(string text)
         {
             var decomposed = (text ?? "").Replace('đ', 'd').Replace('Đ', 'D').Normalize(NormalizationForm.FormD);
