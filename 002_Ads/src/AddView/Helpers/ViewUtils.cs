@@ -15,6 +15,28 @@ namespace Ads
             return templates;
         }
 
+        /// <summary>The names of the view templates of one view type, with "" (no template) first when withNone.</summary>
+        public static List<string> GetAllViewTemplatesWithViewType(Document doc, ViewType viewType, bool withNone)
+        {
+            var names = GetAllViewTemplatesWithViewType(doc, viewType, false, null).Select(v => v.Name).ToList();
+            if (withNone) names.Insert(0, "");
+            return names;
+        }
+
+        public static View GetViewTemplateByName(Document doc, string name) =>
+            GetAllViewTemplates(doc).FirstOrDefault(v => v.Name == name);
+
+        /// <summary>A new isometric 3D view of the first 3D view type, named, with the template of that name when one is given.</summary>
+        public static View3D CreateNew3DView(Document doc, string name, string templateName)
+        {
+            var type = new FilteredElementCollector(doc).OfClass(typeof(ViewFamilyType)).Cast<ViewFamilyType>()
+                .First(t => t.ViewFamily == ViewFamily.ThreeDimensional);
+            var view = View3D.CreateIsometric(doc, type.Id);
+            view.Name = name;
+            if (!string.IsNullOrEmpty(templateName)) view.ViewTemplateId = GetViewTemplateByName(doc, templateName).Id;
+            return view;
+        }
+
         public static List<View> GetAllViewTemplates(Document doc) =>
             new FilteredElementCollector(doc).OfClass(typeof(View)).Cast<View>().Where(v => v.IsTemplate).ToList();
 

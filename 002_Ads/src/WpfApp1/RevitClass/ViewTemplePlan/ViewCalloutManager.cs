@@ -1050,7 +1050,7 @@ namespace Ads
         }
         internal bool CheckNameViewSameProject()
         {
-            var listAllViewInProject = ViewUtils.GetAllViews(Doc).Select(v => v.Name).ToList();
+            var listAllViewInProject = ViewUtilsRnv.GetAllViewsRnv(Doc).Select(v => v.Name).ToList();
             bool flag = true;
             foreach (var item in AllViewCalloutExtensions)
             {
@@ -1079,7 +1079,7 @@ namespace Ads
                         UiDoc.ActiveView = viewCallout.ViewCallout;
                         FailureHandlingOptions failureHandlingOptions = transaction.GetFailureHandlingOptions();
                         transaction.Start("Start rename and view template");
-                        failureHandlingOptions.SetFailuresPreprocessor(new DeleteWarningSuper());
+                        failureHandlingOptions.SetFailuresPreprocessor(new DeleteWarningSuperTB());
                         transaction.SetFailureHandlingOptions(failureHandlingOptions);
 
                         ViewToAddExtension viewToAdd = new ViewToAddExtension();
@@ -1088,7 +1088,7 @@ namespace Ads
                         transaction.Commit();
 
                         transaction.Start("Start place views 1");
-                        failureHandlingOptions.SetFailuresPreprocessor(new DeleteWarningSuper());
+                        failureHandlingOptions.SetFailuresPreprocessor(new DeleteWarningSuperTB());
                         transaction.SetFailureHandlingOptions(failureHandlingOptions);
                         {
                             //Start place Left view

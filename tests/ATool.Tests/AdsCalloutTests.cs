@@ -1,0 +1,121 @@
+using System.Linq;
+using Ads;
+using Autodesk.Revit.DB;
+using Xunit;
+
+namespace ATool.Tests
+{
+    public class AdsCalloutTests
+    {
+        private readonly RevitDocument _revit = new RevitDocument();
+        private Document Doc => _revit.Document;
+        private readonly ViewPlan _callout;
+        private readonly Element _calloutMark;
+
+        /// <summary>Levels at 0 and 3000 mm, a callout "P-M1" on level L1 with a 10 x 8 ft crop box.</summary>
+        public AdsCalloutTests()
+        {
+            Doc.AddElement(new Level { Name = "L1", Elevation = 0 });
+            Doc.AddElement(new Level { Name = "L2", Elevation = AUnitUtils.MmToFeet(3000) });
+            var planType = Doc.AddElement(new ViewFamilyType { Name = "Callout", ViewFamily = ViewFamily.FloorPlan });
+            Doc.AddElement(new ViewFamilyType { Name = "Interior Elevation", ViewFamily = ViewFamily.Elevation });
+            Doc.AddElement(new ViewFamilyType { Name = "3D View", ViewFamily = ViewFamily.ThreeDimensional });
+            _callout = Doc.AddElement(new ViewPlan { Name = "P-M1", CropBox = new BoundingBoxXYZ(XYZ.Zero, new XYZ(10, 8, 0)) });
+            _callout.AddParameter("Associated Level", StorageType.String, "L1", BuiltInParameter.PLAN_VIEW_LEVEL);
+            _calloutMark = Doc.AddElement(new Element
+                { Name = "P-M1", TypeId = planType.Id, Category = Category.GetCategory(Doc, BuiltInCategory.OST_Viewers) });
+        }
+
+        private ViewCalloutViewModel PickCallout(params Element[] picks)
+        {
+            var viewModel = new ViewCalloutViewModel(_revit.CommandData.Application);
+            foreach (var pick in picks) _revit.UiDoc.Selection.Picks.Enqueue(pick);
+            viewModel.SelectObject();
+            return viewModel;
+        }
+
+        [Fact]
+        public void CalloutGetsFourCroppedElevationsTheir3DViewsA3DPlanAndItsSheet()
+        {
+            var template = Doc.AddElement(new View { Name = "Elev", ViewType = ViewType.Elevation, IsTemplate = true });
+            var pattern = Doc.AddElement(new LinePatternElement { LinePattern = new LinePattern("Aligning Line") });
+            var sheet = Doc.AddElement(new ViewSheet { Name = "Details", SheetNumber = "A101" });
+            var viewModel = PickCallout(_calloutMark);
+            var callout = viewModel.AllViewCalloutExtensions.Single();
+            // what PickPoint and the settings would give
+            callout.CheckElevationPoint = true;
+            callout.PointElevation = new XYZ(4, 3, 0);
+            callout.BoolLeftView = callout.BoolLeft3DView = callout.BoolTopView = callout.BoolRightView = callout.BoolBottomView = true;
+            (callout.NameTopView, callout.NameRightView, callout.NameBottomView) = ("P-M2", "P-M3", "P-M4");
+            callout.TopAndBaseOffsetLeft = callout.TopAndBaseOffsetTop = callout.TopAndBaseOffsetRight = callout.TopAndBaseOffsetBottom = "500:0";
+            callout.ViewTemplateLeftView = "Elev";
+            callout.ViewSheetLeftView = viewModel.AllSheets[1];
+            var added = new ViewToAddExtension();
+
+            using (var t = new Transaction(Doc, "callout"))
+            {
+                t.Start();
+                _revit.UiDoc.ActiveView = callout.ViewCallout;
+                viewModel.StartRenameAndViewTemplate(callout, added);
+                viewModel.PlaceViewOnSheet(added.ViewLeft, callout.ViewSheetLeftView);
+                viewModel.UpdateLineCut(added.ViewLeft);
+                t.Commit();
+            }
+
+            Assert.Equal(new[] { "P-M", "P-M2", "P-M3", "P-M4" }, new[] { added.ViewLeft, added.ViewTop, added.ViewRight, added.ViewBottom }.Select(v => v.Name));
+            Assert.Equal(template.Id, added.ViewLeft.ViewTemplateId);
+            var top = AUnitUtils.MmToFeet(3500);
+            var leftCrop = added.ViewLeft.GetCropRegionShapeManager().GetCropShape().Single().Select(c => c.GetEndPoint(0)).ToList();
+            Assert.All(leftCrop, p => Assert.Equal(4, p.X));
+            Assert.Equal(new[] { 0.0, 8 }, leftCrop.Select(p => p.Y).Distinct().OrderBy(y => y));
+            Assert.Equal(top, leftCrop.Max(p => p.Z), 9);
+            Assert.Equal("P-3-1", added.View3dLeft.Name);
+            Assert.Equal(new XYZ(4, 8, top).ToString(), ((View3D)added.View3dLeft).GetSectionBox().Max.ToString());
+            Assert.Null(added.View3dTop);
+            Assert.Equal("P-M#-3", added.View3dPlan.Name);
+            Assert.Equal(AUnitUtils.MmToFeet(17957), ((View3D)added.View3dPlan).GetSectionBox().Max.Z, 9);
+            Assert.Equal(new[] { added.ViewLeft.Id }, sheet.GetAllPlacedViews());
+            var lines = added.ViewLeft.GetElementOverrides(ViewUtils.GetCropBox(added.ViewLeft));
+            Assert.Equal((5, pattern.Id), (lines.ProjectionLineWeight, lines.ProjectionLinePatternId));
+        }
+
+        [Fact]
+        public void OnlyViewersArePickedAndClashingNamesAreFound()
+        {
+            var wall = Doc.AddElement(new Wall());
+            Assert.Null(PickCallout(wall).AllViewCalloutExtensions);
+
+            var viewModel = PickCallout(_calloutMark);
+            Assert.Equal(new[] { "P-M#-3", "P-M", "P-3-1" }, new[] { viewModel.Name3dPlan, viewModel.NameLeftView, viewModel.Name3DLeftView });
+            Assert.False(viewModel.CheckNameView()); // the four elevations start with one name
+            Assert.True(viewModel.CheckNameViewSameProject());
+            Doc.AddElement(new ViewPlan { Name = "P-M" });
+            Assert.False(viewModel.CheckNameViewSameProject());
+        }
+
+        [Theory]
+        [InlineData("L1", 3000 + 500)]
+        [InlineData("L2", 3000 + 3600 + 500)]
+        public void ElevationTopIsTheNextLevelOrTheTopLevelPlus3600(string level, double topMm)
+        {
+            var viewModel = PickCallout(_calloutMark);
+            var callout = viewModel.AllViewCalloutExtensions.Single();
+            callout.CheckElevationPoint = callout.BoolLeftView = true;
+            callout.PointElevation = new XYZ(4, 3, 0);
+            callout.TopAndBaseOffsetLeft = "500:0";
+            var added = new ViewToAddExtension();
+
+            using (var t = new Transaction(Doc, "callout"))
+            {
+                t.Start();
+                _callout.get_Parameter(BuiltInParameter.PLAN_VIEW_LEVEL).Set(level);
+                _revit.UiDoc.ActiveView = callout.ViewCallout;
+                viewModel.StartRenameAndViewTemplate(callout, added);
+                t.Commit();
+            }
+
+            var crop = added.ViewLeft.GetCropRegionShapeManager().GetCropShape().Single().Select(c => c.GetEndPoint(0)).ToList();
+            Assert.Equal(AUnitUtils.MmToFeet(topMm), crop.Max(p => p.Z), 9);
+        }
+    }
+}
