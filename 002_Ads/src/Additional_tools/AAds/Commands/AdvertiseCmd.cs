@@ -2,10 +2,6 @@ using System;
 using Autodesk.Revit.Attributes;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
-using Ads.Utils;
-using ATools.Business;
-using ATools.Models;
-using ATools.Services;
 
 namespace Ads;
 
