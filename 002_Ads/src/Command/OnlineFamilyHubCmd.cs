@@ -1,6 +1,5 @@
 #region Namespaces
 
-using AToolUILib;
 using Autodesk.Revit.Attributes;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
@@ -12,7 +11,6 @@ using System.Text;
 using System.Windows;
 using System.Windows.Controls;
 
-using WindowHelper2015.Modules;
 
 using Application = Autodesk.Revit.ApplicationServices.Application;
 #endregion

@@ -137,7 +137,7 @@ namespace Ads
                     {
                         // Update the property in the data object (replace previous image)
                         data.ImagePath = result;
-                        data.BitmapImage = GetImageFamilyType.LoadBitmap(result);
+                        data.BitmapImage = GetImageFamilyType.LoadBitmapImage(result);
                     }
                 }
             } catch {

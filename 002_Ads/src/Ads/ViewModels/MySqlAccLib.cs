@@ -45,6 +45,12 @@ namespace Ads
             }
         }
 
+        /// <summary>Whether an account of this e-mail exists on the account service (HttpAccUtils).</summary>
+        public static SignInEnum CheckUserExist(string email)
+        {
+            return string.IsNullOrEmpty(HttpAccUtils.GetAccountInfo(email, InfoEnum.Email)) ? SignInEnum.AccNotExisted : SignInEnum.Success;
+        }
+
         private static List<string> Split(string text)
         {
             return text.Split('|').Select(t => t.Trim()).Where(t => t.Length > 0).Distinct().ToList();

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.ObjectModel;
 using System.Data;
 using MySql.Data.MySqlClient;
@@ -91,6 +92,54 @@ namespace Ads
         public static bool UpdateMenuFamilies(string menuId, IEnumerable<string> familyIds)
         {
             return Run("UPDATE menus SET IP = @p0 WHERE ID = @p1", string.Concat(familyIds.Select(i => "|" + i)), menuId) == 1;
+        }
+
+        /// <summary>Renames a menu (RenameMenuWindow): refused when another menu has that name already.</summary>
+        public static bool EditFolderName(string connectionString, string keyColumn, string id, string column, string name)
+        {
+            using (var connection = new MySqlConnection(connectionString))
+            {
+                connection.Open();
+                using (var cmd = new MySqlCommand("SELECT COUNT(*) FROM menus WHERE " + column + " = @p0 AND " + keyColumn + " <> @p1", connection))
+                {
+                    cmd.Parameters.AddWithValue("@p0", name);
+                    cmd.Parameters.AddWithValue("@p1", id);
+                    if (Convert.ToInt32(cmd.ExecuteScalar()) > 0) return false;
+                }
+                return Execute(connection, "UPDATE menus SET " + column + " = @p0 WHERE " + keyColumn + " = @p1", name, id) == 1;
+            }
+        }
+
+        /// <summary>Writes one column of a row (EditUserMenuViewModels: a menu's users "|email;permission").</summary>
+        public static bool UpdateAdmin(string table, string keyColumn, string id, string column, string value)
+        {
+            return Run("UPDATE " + table + " SET " + column + " = @p0 WHERE " + keyColumn + " = @p1", value, id) == 1;
+        }
+
+        /// <summary>Saves the hub's admin e-mails and tags ("|a|b") in its settings row (SettingOnlineFamilyHubWindow).</summary>
+        public static bool UpdateOnlineFamilyHubAdminTags(string connectionString, string keyColumn, string emails, string tagColumn, string tags)
+        {
+            using (var connection = new MySqlConnection(connectionString))
+            {
+                connection.Open();
+                Execute(connection, "UPDATE software SET AdminEmails = @p0, Tags = @p1 WHERE " + keyColumn + " = 1", emails, tags);
+                return true;
+            }
+        }
+
+        /// <summary>Adds an uploaded family, awaiting approval.</summary>
+        public static bool AddFamily(string id, string name, string owner, string size, string category, string revitVersion,
+            string copyright, string tag, string menuIds)
+        {
+            return Run("INSERT INTO families (ID, Name, Owner, Size, Category, RevitVersion, Copyright, Tag, MenuIds, IsApproved) " +
+                       "VALUES (@p0, @p1, @p2, @p3, @p4, @p5, @p6, @p7, @p8, '0')",
+                id, name, owner, size, category, revitVersion, copyright, tag, menuIds) == 1;
+        }
+
+        /// <summary>Writes a family's name, copyright and tags (EditFamilyWindow).</summary>
+        public static bool UpdateFamily(string id, string name, string copyright, string tag)
+        {
+            return Run("UPDATE families SET Name = @p0, Copyright = @p1, Tag = @p2 WHERE ID = @p3", name, copyright, tag, id) == 1;
         }
 
         private static int Run(string sql, params object[] values)

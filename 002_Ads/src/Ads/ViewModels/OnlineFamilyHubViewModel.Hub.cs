@@ -22,6 +22,8 @@ namespace Ads
         public RaiseEnum EventRaise { get; set; }
         public ExternalEvent ExEvent { get; }
         public ExternalEvent ExEventService { get; }
+        public ExternalEvent ExEventUpload { get; }
+        internal UploadFamilyHubHandler UploadHandler { get; } = new UploadFamilyHubHandler();
         public List<string> AllAdminEmails => MySqlAccLib.AllAdminEmails;
         public List<string> AllTags => MySqlAccLib.AllTags;
         public List<string> CheckedTags { get; } = new List<string>();
@@ -51,6 +53,7 @@ namespace Ads
             Doc = uiapp.ActiveUIDocument.Document;
             ExEvent = ExternalEvent.Create(new LoadFamilyHandler { ViewModel = this });
             ExEventService = ExternalEvent.Create(new OnlineFamilyHubHandler { ViewModel = this });
+            ExEventUpload = ExternalEvent.Create(UploadHandler);
         }
 
         private bool IsAdmin => OnlineFamilyLib.IsAdmin(UserInfo.Email, AllAdminEmails);
@@ -67,6 +70,11 @@ namespace Ads
         public void ShowLoading()
         {
             if (_progressBar != null) _progressBar.IsIndeterminate = true;
+        }
+
+        public void HideLoading()
+        {
+            if (_progressBar != null) _progressBar.IsIndeterminate = false;
         }
 
         /// <summary>Reads menus, families and the user's favourites, and lists the menus the user sees.</summary>
@@ -92,7 +100,7 @@ namespace Ads
                 AllRevitVersions.Add(new RevitVersionExtension(version.Key, version.Count()));
             }
             SelectedMenu = AllMenus.FirstOrDefault(m => m.Id == selectedId) ?? AllMenus[0];
-            if (_progressBar != null) _progressBar.IsIndeterminate = false;
+            HideLoading();
         }
 
         /// <summary>Filters the selected menu's families and shows the first page.</summary>
@@ -130,6 +138,80 @@ namespace Ads
         {
             OnlineFamilyLib.LoadIntoProject(Doc, SelectedFamily.Id, SelectedFamily.Name);
             SelectedFamily.CountDown++;
+        }
+
+        /// <summary>The upload window's add button: shows the hub loading while the families are read.</summary>
+        public void PrepareAddFamily()
+        {
+            ShowLoading();
+        }
+
+        /// <summary>Opens the selected family for editing (name, copyright, tags).</summary>
+        public void UnLockFamily()
+        {
+            new EditFamilyWindow(new EditFamilyViewModel(this)).ShowDialog();
+        }
+
+        /// <summary>Chooses the user menus that hold the selected family.</summary>
+        public void AddFamilyToMenu(Snackbar snackbar)
+        {
+            new AddFamilyToMenuWindow(new AddFamilyToMenuViewModel(SelectedFamily, AllMenus, this, snackbar)).ShowDialog();
+            Search();
+        }
+
+        /// <summary>Deletes the selected family from the hub (its row, favourites and files).</summary>
+        public void RemoveFamily(Snackbar snackbar)
+        {
+            if (!MySqlConnectionLib.RemoveFamily(SelectedFamily.Id)) return;
+            DirUtils.DeleteDirectory(Path.Combine(OnlineFamilyLib.FamilyStore, SelectedFamily.Id));
+            snackbar.MessageQueue?.Enqueue(SelectedFamily.Name);
+            LoadAToolService();
+        }
+
+        public void ApprovedFamily(Snackbar snackbar)
+        {
+            if (!MySqlConnectionLib.ApproveFamily(SelectedFamily.Id)) return;
+            snackbar.MessageQueue?.Enqueue(SelectedFamily.Name);
+            LoadAToolService();
+        }
+
+        /// <summary>Takes the selected family out of the selected user menu.</summary>
+        public void RemoveFamilyFromMenu(Snackbar snackbar)
+        {
+            SelectedMenu.IdFamilies.Remove(SelectedFamily.Id);
+            MySqlConnectionLib.UpdateMenuFamilies(SelectedMenu.Id, SelectedMenu.IdFamilies);
+            snackbar.MessageQueue?.Enqueue(SelectedFamily.Name);
+            LoadAToolService();
+        }
+
+        /// <summary>Admins delete the families from the hub; other users take them out of the selected menu.</summary>
+        public async Task RemoveAllFamilyAsync(Snackbar snackbar, List<FamilyExtension> families)
+        {
+            bool admin = IsAdmin;
+            await Task.Run(() =>
+            {
+                foreach (var family in families)
+                {
+                    if (admin)
+                    {
+                        MySqlConnectionLib.RemoveFamily(family.Id);
+                        DirUtils.DeleteDirectory(Path.Combine(OnlineFamilyLib.FamilyStore, family.Id));
+                    }
+                    else SelectedMenu.IdFamilies.Remove(family.Id);
+                }
+                if (!admin) MySqlConnectionLib.UpdateMenuFamilies(SelectedMenu.Id, SelectedMenu.IdFamilies);
+            });
+            snackbar.MessageQueue?.Enqueue(families.Count.ToString());
+            LoadAToolService();
+        }
+
+        /// <summary>Admins approve the families; the others are left as they are.</summary>
+        public async Task ApprovedAllFamilyAsync(Snackbar snackbar, List<FamilyExtension> families)
+        {
+            if (!IsAdmin) return;
+            await Task.Run(() => families.ForEach(f => MySqlConnectionLib.ApproveFamily(f.Id)));
+            snackbar.MessageQueue?.Enqueue(families.Count.ToString());
+            LoadAToolService();
         }
 
         public void Download(Snackbar snackbar)

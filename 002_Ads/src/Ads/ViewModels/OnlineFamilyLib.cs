@@ -128,6 +128,35 @@ namespace Ads
             return families.Skip((int)page.StartItem).Take(PageExtension.Count).ToList();
         }
 
+        /// <summary>Whether a menu's user list still holds its owner (the read-only first row of EditUserMenuViewModels).</summary>
+        public static bool CheckExistedAdmin(List<UserPermissionExtension> users)
+        {
+            return users.Any(u => u.IsReadOnly);
+        }
+
+        /// <summary>Saves a family of the project as a family file in the folder given (what is uploaded).</summary>
+        public static string ExportFamily(Document doc, Family family, string folder)
+        {
+            Directory.CreateDirectory(folder);
+            var path = Path.Combine(folder, family.Name + ".rfa");
+            var familyDoc = doc.EditFamily(family);
+            familyDoc.SaveAs(path, new SaveAsOptions { OverwriteExistingFile = true });
+            familyDoc.Close(false);
+            return path;
+        }
+
+        /// <summary>Uploads a family: its file and image into the store (&lt;id&gt;/&lt;id&gt;.rfa, .png) and its row, awaiting
+        /// approval.</summary>
+        public static bool UploadFamily(string id, string name, string owner, string size, string category, string revitVersion,
+            string copyright, string tag, string menuIds, string familyPath, string imagePath)
+        {
+            var folder = Path.Combine(FamilyStore, id);
+            Directory.CreateDirectory(folder);
+            File.Copy(familyPath, Path.Combine(folder, id + ".rfa"), true);
+            if (File.Exists(imagePath)) File.Copy(imagePath, Path.Combine(folder, id + ".png"), true);
+            return MySqlConnectionLib.AddFamily(id, name, owner, size, category, revitVersion, copyright, tag, menuIds);
+        }
+
         /// <summary>Copies a family's file from the store to the file given and counts the download.</summary>
         public static string SaveFamily(string familyId, string fileName)
         {

@@ -29,7 +29,7 @@ namespace Ads
             ViewModel = viewModel;
             Message01 = message01;
             AllMenues = allMenus;
-            AllMenuesShow = new ObservableCollection<FamilyMenuExtension>(AllMenues.Where(m => (!m.Id.Equals("ALL") && !m.Id.Equals("FAV") && !m.Id.Equals("QTV"))).ToList());
+            AllMenuesShow = new ObservableCollection<FamilyMenuExtension>(AllMenues.Where(m => (!m.Id.Equals(OnlineFamilyLib.MenuAll) && !m.Id.Equals(OnlineFamilyLib.MenuFavorite) && !m.Id.Equals(OnlineFamilyLib.MenuAdmin))).ToList());
             foreach (FamilyMenuExtension menu in AllMenuesShow)
             {
                 try
@@ -51,7 +51,7 @@ namespace Ads
         {
             try
             {
-                using (MySqlConnection conn = new MySqlConnection(MySqlAccLib.stringConnect))
+                using (MySqlConnection conn = new MySqlConnection(MySqlAccLib.conncecting))
                 {
                     conn.Open();
                     foreach (FamilyMenuExtension menu in AllMenuesShow)
@@ -74,11 +74,11 @@ namespace Ads
                             {
                                 idFamilies += Encoding.UTF8.GetString(Convert.FromBase64String("fA==")) + id;
                             }
-                            string query = Encoding.UTF8.GetString(Convert.FromBase64String(""));
+                            string query = "UPDATE menus SET IP = @ip WHERE ID = @id";
                             using (MySqlCommand cmd = new MySqlCommand(query, conn))
                             {
-                                cmd.Parameters.AddWithValue(Encoding.UTF8.GetString(Convert.FromBase64String("")), idFamilies);
-                                cmd.Parameters.AddWithValue(Encoding.UTF8.GetString(Convert.FromBase64String("")), menu.Id);
+                                cmd.Parameters.AddWithValue("@ip", idFamilies);
+                                cmd.Parameters.AddWithValue("@id", menu.Id);
                                 int result = cmd.ExecuteNonQuery();
                             }
                         }
@@ -91,7 +91,7 @@ namespace Ads
                 }
                 foreach (FamilyMenuExtension menu2 in AllMenuesShow)
                 {
-                    foreach(FamilyMenuExtension menu  in ViewModel.AllMenues)
+                    foreach(FamilyMenuExtension menu  in ViewModel.AllMenus)
                     {
                         if(menu.Id.Equals(menu2.Id))
                         {

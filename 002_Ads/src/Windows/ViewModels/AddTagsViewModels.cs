@@ -10,7 +10,6 @@ using System.Text;
 using System.Windows.Controls;
 using System.Windows.Data;
 
-using AToolUILib;
 using UIFramework;
 using MaterialDesignThemes.Wpf;
 
@@ -57,8 +56,8 @@ namespace Ads
                 view.Filter = (item) =>
                 {
                     TagsExtension tag = item as TagsExtension;
-                    return ((tag != null) && ((OnlineFamilyLib.RemoveDiacriticsAndSpecialCharacters(tag.TagName).ToLowerInvariant().StartsWith(OnlineFamilyLib.RemoveDiacriticsAndSpecialCharacters(SearchText).ToLowerInvariant())) || 
-                    (OnlineFamilyLib.RemoveDiacriticsAndSpecialCharacters(tag.TagName).ToLowerInvariant().Contains(OnlineFamilyLib.RemoveDiacriticsAndSpecialCharacters(SearchText).ToLowerInvariant()))));
+                    return ((tag != null) && ((OnlineFamilyLib.RemoveAccents(tag.TagName).ToLowerInvariant().StartsWith(OnlineFamilyLib.RemoveAccents(SearchText).ToLowerInvariant())) || 
+                    (OnlineFamilyLib.RemoveAccents(tag.TagName).ToLowerInvariant().Contains(OnlineFamilyLib.RemoveAccents(SearchText).ToLowerInvariant()))));
                 };
                 view.Refresh();
             }

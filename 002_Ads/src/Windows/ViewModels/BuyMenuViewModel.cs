@@ -111,7 +111,7 @@ namespace Ads
         {
             try
             {
-                Code = RandomNumberGenerator.GetInt32(100000, 999999);
+                Code = new Random().Next(100000, 999999);
                 AllMenues = new ObservableCollection<FamilyMenuExtension>();
                 AllMenues.Add(new FamilyMenuExtension(FamilyMenuIcon.AllFamily));
                 AllMenues.Add(new FamilyMenuExtension(FamilyMenuIcon.Favorite));

@@ -1,4 +1,3 @@
-using AToolUILib;
 using MySql.Data.MySqlClient;
 using System;
 using System.Collections.Generic;
@@ -103,7 +102,7 @@ namespace Ads
                         }
                         else
                         {
-                            if (MySqlAccLib.CheckUserInformation(item.UserEmail) == SignInEnum.AccNotExisted)
+                            if (MySqlAccLib.CheckUserExist(item.UserEmail) == SignInEnum.AccNotExisted)
                             {
                                 isCorrectInfo = false;
                                 listEmailNotRegister += Encoding.UTF8.GetString(Convert.FromBase64String("Cg==")) + item.UserEmail;
@@ -116,12 +115,12 @@ namespace Ads
                     string users = Encoding.UTF8.GetString(Convert.FromBase64String(""));
                     foreach (var item in AllEmails)
                     {
-                        if (!item.Permission.Equals(Encoding.UTF8.GetString(Convert.FromBase64String(""))))
+                        if (!item.UserEmail.Equals(Menu.Owner))
                         {
                             users += Encoding.UTF8.GetString(Convert.FromBase64String("fA==")) + item.UserEmail + Encoding.UTF8.GetString(Convert.FromBase64String("Ow==")) + item.Permission;
                         }
                     }
-                    bool isUpdateAdmin = MySqlConnectionLib.UpdateAdmin(Encoding.UTF8.GetString(Convert.FromBase64String("")), Encoding.UTF8.GetString(Convert.FromBase64String("SUQ=")), Menu.Id, Encoding.UTF8.GetString(Convert.FromBase64String("")), users);
+                    bool isUpdateAdmin = MySqlConnectionLib.UpdateAdmin("menus", Encoding.UTF8.GetString(Convert.FromBase64String("SUQ=")), Menu.Id, "Domain", users);
                     if (isUpdateAdmin)
                     {
                         MessageBox.Show(Encoding.UTF8.GetString(Convert.FromBase64String("")), AToolLanguage.GetString(Encoding.UTF8.GetString(Convert.FromBase64String(""))), MessageBoxButton.OK, MessageBoxImage.Information);

@@ -1,7 +1,5 @@
 using System.Windows;
 using System.Windows.Input;
-using AToolsNew.Models;
-using AToolsRevitNewUI2026.ModelsViews;
 
 namespace Ads
 {
@@ -35,7 +33,7 @@ namespace Ads
                     MessageBox.Show("Nhập tên không dài hơn 15 ký tự", AToolLanguage.GetString("people_000091"), MessageBoxButton.OK, MessageBoxImage.Error);
                     return;
                 }
-                var edited = MySqlConnectionLib.EditFolderName(Creator.ConnectionString, "ID", _menu.Id, "Name", TextBoxName.Text);
+                var edited = MySqlConnectionLib.EditFolderName(MySqlAccLib.conncecting, "ID", _menu.Id, "Name", TextBoxName.Text);
                 if (edited == true)
                 {
                     _menu.Name = TextBoxName.Text;

@@ -1,7 +1,5 @@
 using System.Windows;
 using System.Windows.Input;
-using AToolsNew.Models;
-using AToolsRevitNewUI2026.ModelsViews;
 
 namespace Ads
 {

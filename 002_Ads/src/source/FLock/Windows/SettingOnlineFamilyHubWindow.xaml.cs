@@ -3,8 +3,6 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using AToolsNew.Models;
-using AToolsRevitNewUI2026.ModelsViews;
 
 namespace Ads;
 
@@ -41,7 +39,7 @@ public partial class SettingOnlineFamilyHubWindow : Window
                 tags += "|" + tag.Tag;
             }
 
-            var result = MySqlConnectionLib.UpdateOnlineFamilyHubAdminTags(Creator.ConnectionString, "ID", emails, "Tag", tags);
+            var result = MySqlConnectionLib.UpdateOnlineFamilyHubAdminTags(MySqlAccLib.conncecting, "ID", emails, "Tag", tags);
             if (result)
             {
                 MessageBox.Show("Save settings successfully..!", AToolLanguage.GetString("people_000091"),
