@@ -1,4 +1,5 @@
-// Business accounts on the account stand-in: the business an e-mail belongs to, and the upload of a business theme zip.
+// Business accounts on the account stand-in: the business an e-mail belongs to, the company themes registered and
+// read back, and the upload of a business theme zip.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -18,6 +19,12 @@ namespace AToolAccountService
     {
         public List<Business> Businesses { get; } = new List<Business>();
 
+        /// <summary>The registered company themes (/business/update, /business/update-ui) by company id.</summary>
+        public Dictionary<string, Dictionary<string, string>> Themes { get; } = new Dictionary<string, Dictionary<string, string>>();
+
+        /// <summary>What /business/check answers for a company with no theme.</summary>
+        public string NoTheme { get; set; } = "#1E88E5";
+
         /// <summary>The uploaded theme zips (/business/upload) by company id.</summary>
         public Dictionary<string, byte[]> Uploads { get; } = new Dictionary<string, byte[]>();
 
@@ -33,6 +40,20 @@ namespace AToolAccountService
                     return $"{{\"ID\":{Json(business.ID)},\"EmailAdmin\":{Json(business.EmailAdmin)},\"UserCount\":{Json(business.UserCount)}," +
                            $"\"DateExpired\":{Json(business.DateExpired)},\"AllUsers\":{Json(string.Join("|", business.Emails))}," +
                            $"\"AllEmails\":[{string.Join(",", business.Emails.Select(Json))}],\"IsExisted\":true}}";
+                case "/business/check":
+                    form.TryGetValue("id", out var companyId);
+                    if (!Themes.TryGetValue(companyId ?? "", out var theme)) return NoTheme;
+                    return "{" + string.Join(",", theme.Select(t => $"{HttpUtility.JavaScriptStringEncode(t.Key, true)}:{HttpUtility.JavaScriptStringEncode(t.Value, true)}")) + "}";
+                case "/business/update":
+                case "/business/update-ui":
+                    if (!form.TryGetValue("id", out var themeId) || string.IsNullOrEmpty(themeId)) return "0";
+                    form.TryGetValue("companyName", out var name);
+                    form.TryGetValue("color", out var color);
+                    form.TryGetValue("codeUpdate", out var code);
+                    form.TryGetValue("active", out var active);
+                    Themes[themeId] = new Dictionary<string, string>
+                        { ["ID"] = themeId, ["CompanyName"] = name, ["Color"] = color, ["CodeUpdate"] = code, ["Active"] = active };
+                    return "1";
                 case "/business/upload":
                     // multipart/form-data: the field IdCompany and the file zip_file
                     var boundary = "--" + Regex.Match(contentType ?? "", "boundary=\"?([^\";]+)").Groups[1].Value;
