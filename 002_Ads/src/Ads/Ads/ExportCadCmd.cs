@@ -21,7 +21,7 @@ namespace Ads
                 var uiapp = commandData.Application;
                 var uidoc = uiapp.ActiveUIDocument;
                 var doc = uidoc.Document;
-                var sheets = SheetUtils.GetAllSheets(doc);
+                var sheets = SheetUtilsAv.GetAllSheetsAv(doc);
                 if (!sheets.Any())
                 {
                     MessageBox.Show("", AToolLanguage.GetString(""), 

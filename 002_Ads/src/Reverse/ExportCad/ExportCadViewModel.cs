@@ -176,7 +176,7 @@ public class ExportCadViewModel : ViewModelBase
         Dictionary<int, List<SheetGroupExtension>> folderDic = new Dictionary<int, List<SheetGroupExtension>>();
 
         // Toàn bộ sheet
-        List<ElementId> ids = SheetUtils.GetAllSheets(Doc)
+        List<ElementId> ids = SheetUtilsAv.GetAllSheetsAv(Doc)
             .Select(s => s.Id).ToList();
 
         // Toàn bộ sheet không nằm trong thư mục nào

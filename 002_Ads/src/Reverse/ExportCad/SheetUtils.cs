@@ -4,12 +4,9 @@ namespace Ads;
 
 public static class SheetUtils
 {
-    public static List<ViewSheet> GetAllSheets(Document doc) =>
-        new FilteredElementCollector(doc).OfClass(typeof(ViewSheet)).Cast<ViewSheet>().Where(s => !s.IsTemplate).ToList();
-
     /// <summary>The sheet listed as "Number - Name".</summary>
     public static ViewSheet GetSheetByFullName(Document doc, string fullName) =>
-        GetAllSheets(doc).FirstOrDefault(s => s.SheetNumber + " - " + s.Name == fullName);
+        SheetUtilsAv.GetAllSheetsAv(doc).FirstOrDefault(s => s.SheetNumber + " - " + s.Name == fullName);
 
     public static IEnumerable<ViewSheetSet> GetAllSheetSets(Document doc) =>
         new FilteredElementCollector(doc).OfClass(typeof(ViewSheetSet)).Cast<ViewSheetSet>();

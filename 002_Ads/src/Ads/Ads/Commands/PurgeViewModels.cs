@@ -202,7 +202,7 @@ public class SheetCleanViewModel : PurgeViewModel<ElementExtensionPurge>
     public ObservableCollection<ElementExtensionPurge> SelectedSheetsExtension { get; set; } = [];
     public void UpdateLists() => Load(false);
 
-    protected override IEnumerable<Element> GetElements(bool unUsed) => SheetUtils.GetAllSheets(Doc);
+    protected override IEnumerable<Element> GetElements(bool unUsed) => SheetUtilsAv.GetAllSheetsAv(Doc);
     protected override ElementExtensionPurge NewItem(Element element) => new(element);
     protected override void Refresh() => UpdateLists();
 }

@@ -63,7 +63,7 @@ public class ViewCleanViewModel : ViewModelBase
             {
                 var views = ViewUtilsRnv.GetAllViewsWithViewTypeRnv(Doc, item.ViewType, false, SelectedViews);
                 var listViews = new List<View>();
-                foreach (var sheet in SheetUtils.GetAllSheets(Doc))
+                foreach (var sheet in SheetUtilsAv.GetAllSheetsAv(Doc))
                 {
                     foreach (var id in sheet.GetAllPlacedViews())
                     {

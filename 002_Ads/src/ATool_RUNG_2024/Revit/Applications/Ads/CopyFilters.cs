@@ -161,7 +161,7 @@ namespace Ads
                     else
                     {
                         var plans = ViewUtilsAv.GetAllViewsAv(Doc).OrderBy(v => v.Name).Select(vt => new ViewToCopyFiltersExtension(vt)).ToList();
-                        var sheets = SheetUtils.GetAllSheets(Doc).OrderBy(s => s.SheetNumber).Select(sh => new ViewToCopyFiltersExtension(sh)).ToList();
+                        var sheets = SheetUtilsAv.GetAllSheetsAv(Doc).OrderBy(s => s.SheetNumber).Select(sh => new ViewToCopyFiltersExtension(sh)).ToList();
                         var all = new List<ViewToCopyFiltersExtension>();
                         all.AddRange(plans);
                         all.AddRange(sheets);

@@ -547,7 +547,7 @@ namespace Ads
             AllViewTemplates3D = ViewUtils.GetAllViewTemplatesWithViewType(doc, ViewType.ThreeD, true);
             ViewTemplate3dPlan = Encoding.UTF8.GetString(Convert.FromBase64String(""));
 
-            AllSheets = SheetUtils.GetAllSheets(doc).OrderBy(s => s.SheetNumber).Select(s => s.SheetNumber + " - " + s.Name).ToList();
+            AllSheets = SheetUtilsAv.GetAllSheetsAv(doc).OrderBy(s => s.SheetNumber).Select(s => s.SheetNumber + " - " + s.Name).ToList();
             AllSheets.Insert(0, "");
             ViewSheetPlanName = Encoding.UTF8.GetString(Convert.FromBase64String(""));
 
