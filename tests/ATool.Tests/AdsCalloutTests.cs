@@ -1,6 +1,7 @@
 using System.Linq;
 using Ads;
 using Autodesk.Revit.DB;
+using Autodesk.Revit.UI;
 using Xunit;
 
 namespace ATool.Tests
@@ -77,6 +78,15 @@ namespace ATool.Tests
             Assert.Equal(new[] { added.ViewLeft.Id }, sheet.GetAllPlacedViews());
             var lines = added.ViewLeft.GetElementOverrides(ViewUtils.GetCropBox(added.ViewLeft));
             Assert.Equal((5, pattern.Id), (lines.ProjectionLineWeight, lines.ProjectionLinePatternId));
+        }
+
+        [Fact]
+        public void CommandStopsAtTheLicenceCheckBeforeThePick()
+        {
+            _revit.UiDoc.Selection.Picks.Enqueue(_calloutMark);
+            var message = "";
+            Assert.Equal(Result.Cancelled, new ViewCalloutCmd().Execute(_revit.CommandData, ref message, new ElementSet()));
+            Assert.Single(_revit.UiDoc.Selection.Picks);
         }
 
         [Fact]

@@ -10,7 +10,9 @@ namespace Ads
     {
         public Result Execute(ExternalCommandData commandData, ref string message, ElementSet elements)
         {
+            if (!LicenseUtils.IsValidCommandDateWriteLog(GetType().Name)) return Result.Cancelled;
             new CreateFloorFinishesWindow(new CreateFloorFinishesViewModel(commandData.Application.ActiveUIDocument)).ShowDialog();
+            LicenseUtils.IsValidCommandDateWriteLog(GetType().Name, true);
             return Result.Succeeded;
         }
     }

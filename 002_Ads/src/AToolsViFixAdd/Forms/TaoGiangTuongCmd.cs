@@ -9,7 +9,9 @@ namespace Ads
     {
         public Result Execute(ExternalCommandData commandData, ref string message, ElementSet elements)
         {
+            if (!LicenseUtils.CheckRemainingTime(GetType().Name)) return Result.Cancelled;
             new TaoGiangTuongWindow(new TaoGiangTuongViewModel(commandData.Application.ActiveUIDocument)).ShowDialog();
+            LicenseUtils.UpdateExecutionStat(GetType().Name);
             return Result.Succeeded;
         }
     }

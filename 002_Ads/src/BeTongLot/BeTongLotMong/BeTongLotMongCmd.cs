@@ -10,9 +10,11 @@ namespace Ads
     {
         public Result Execute(ExternalCommandData commandData, ref string message, ElementSet elements)
         {
+            if (!LicenseUtils.CheckRemainingTime(GetType().Name)) return Result.Cancelled;
             var viewModel = new BeTongLotMongViewModel(commandData.Application.ActiveUIDocument);
             if (new BeTongLotMongWindow(viewModel).ShowDialog() != true) return Result.Cancelled;
             new BeTongLotMongProcess(viewModel);
+            LicenseUtils.UpdateExecutionStat(GetType().Name);
             return Result.Succeeded;
         }
     }

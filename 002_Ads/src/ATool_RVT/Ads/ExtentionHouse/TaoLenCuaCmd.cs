@@ -9,7 +9,9 @@ namespace Ads
     {
         public Result Execute(ExternalCommandData commandData, ref string message, ElementSet elements)
         {
+            if (!LicenseUtils.CheckRemainingTime(GetType().Name)) return Result.Cancelled;
             new TaoLenCuaWindow(new TaoLenCuaViewModel(commandData.Application.ActiveUIDocument)).Show();
+            LicenseUtils.UpdateExecutionStat(GetType().Name);
             return Result.Succeeded;
         }
     }

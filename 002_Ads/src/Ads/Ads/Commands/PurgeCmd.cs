@@ -10,7 +10,9 @@ namespace Ads
     {
         public Result Execute(ExternalCommandData commandData, ref string message, ElementSet elements)
         {
+            if (!LicenseUtils.CheckLicense(GetType().Name)) return Result.Cancelled;
             new PurgeWindow(commandData.Application).ShowDialog();
+            LicenseUtils.RecordUsage(GetType().Name);
             return Result.Succeeded;
         }
     }

@@ -10,7 +10,9 @@ namespace Ads
     {
         public Result Execute(ExternalCommandData commandData, ref string message, ElementSet elements)
         {
+            if (!LicenseUtils.CheckRemainingTime(GetType().Name)) return Result.Cancelled;
             new CopyFiltersWindow(new CopyFiltersViewModel(commandData.Application)).Show();
+            LicenseUtils.UpdateExecutionStat(GetType().Name);
             return Result.Succeeded;
         }
     }

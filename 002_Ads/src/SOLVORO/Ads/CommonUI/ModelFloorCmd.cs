@@ -9,7 +9,9 @@ namespace Ads
     {
         public Result Execute(ExternalCommandData commandData, ref string message, ElementSet elements)
         {
+            if (!LicenseUtils.CheckRun(GetType().Name)) return Result.Cancelled;
             new ModelFloorWindow(new ModelFloorViewModel(commandData.Application.ActiveUIDocument)).ShowDialog();
+            LicenseUtils.NumberCommandRun(GetType().Name);
             return Result.Succeeded;
         }
     }

@@ -10,9 +10,11 @@ namespace Ads
     {
         public Result Execute(ExternalCommandData commandData, ref string message, ElementSet elements)
         {
+            if (!LicenseUtils.CheckRemainingTime(GetType().Name)) return Result.Cancelled;
             var viewModel = new ViewCalloutViewModel(commandData.Application);
             viewModel.SelectObject();
             viewModel.StartCreateViewCallout();
+            LicenseUtils.UpdateExecutionStat(GetType().Name);
             return Result.Succeeded;
         }
     }

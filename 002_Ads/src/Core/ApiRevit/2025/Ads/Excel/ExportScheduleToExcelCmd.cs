@@ -10,8 +10,10 @@ namespace Ads
     {
         public Result Execute(ExternalCommandData commandData, ref string message, ElementSet elements)
         {
+            if (!LicenseUtils.CheckRemainingTime(GetType().Name)) return Result.Cancelled;
             var viewModel = new ExportScheduleToExcelViewModel(commandData.Application.ActiveUIDocument);
             new ExportScheduleToExcelWindow(viewModel).ShowDialog();
+            LicenseUtils.UpdateExecutionStat(GetType().Name);
             return Result.Succeeded;
         }
     }
