@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.IO;
 using System.Linq;
+using System.Runtime.Serialization;
 using System.Text;
 using OpenMcdf;
 using TELRANOR;
@@ -136,6 +137,30 @@ namespace ATool.Tests
             Assert.True(File.Exists(rows[1].FilePath));
             Assert.True(File.Exists(rows[2].FilePath));
             Assert.False(File.Exists(Path.Combine(_folder, "Same.rvt")));
+        }
+
+        [Fact]
+        public void FilesAreListedWithoutButtonsWhenTheAutodeskFolderIsMissing()
+        {
+            GDConstraint.CreateFolderIfNotExisted(SettingInfoViewModel.FolderSetting);
+            new SettingInfoViewModel().Repository.SaveSetting(new SettingRvtInfo(Path.Combine(_folder, "Autodesk")), SettingInfoViewModel.PathSetting);
+            try
+            {
+                // The constructor opens a WPF DialogHost (no WPF on Mono); the rows start empty as its initializer leaves them.
+                var viewModel = (RvtInfoViewModel)FormatterServices.GetUninitializedObject(typeof(RvtInfoViewModel));
+                viewModel.AllFileExtensions = new ObservableCollection<RvtInfoExtension>();
+                viewModel.GetFile(new FileInfo(WriteRevitFile(_folder, "A.rvt", "2023", Guid.NewGuid().ToString())));
+                viewModel.GetFile(new FileInfo(WriteRevitFile(_folder, "B.rfa", "2024", Guid.NewGuid().ToString())));
+                viewModel.Reload();
+
+                Assert.Equal(new[] { "A.rvt", "B.rfa" }, viewModel.AllFileExtensions.Select(f => f.FileName));
+                Assert.Equal("ATool - Revit Info (0 Opened | 2 Closed)", viewModel.CountFiles);
+                Assert.All(viewModel.AllFileExtensions, f => Assert.Empty(f.RevitVersions));
+            }
+            finally
+            {
+                File.Delete(SettingInfoViewModel.PathSetting);
+            }
         }
 
         [Fact]

@@ -72,7 +72,7 @@ namespace Ads
         /// <summary>The folder where the Revit installs are looked for.</summary>
         public string RvtFileName => @"C:\Program Files\Autodesk";
 
-        /// <summary>The folder holding RvtInfo.exe.</summary>
+        /// <summary>The folder holding AToolRvt.exe.</summary>
         public string RevitInfo => DllFolder;
 
         /// <summary>"2025" for Revit 2025 (RevitAPI 25.x); "" when no RevitAPI is loaded.</summary>

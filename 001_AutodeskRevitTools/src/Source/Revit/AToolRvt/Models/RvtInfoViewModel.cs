@@ -94,7 +94,7 @@ public class RvtInfoViewModel : ViewModelBase
             }
             catch 
             {
-                return null;
+                return listRevits;
             }
         }
 

@@ -77,7 +77,7 @@ namespace Ads
                 WshShell wshShell = (WshShell)Activator.CreateInstance(Type.GetTypeFromCLSID(new Guid("72C24DD5-D70A-438B-8A42-98424B88AFB8")));
                 IWshShortcut shortcut = (IWshShortcut)wshShell.CreateShortcut(shortcutPath);
                 shortcut.Description = "Rvt File Information";
-                shortcut.TargetPath = Path.Combine(_AdsConstraint.RevitInfo, "RvtInfo.exe");
+                shortcut.TargetPath = Path.Combine(_AdsConstraint.RevitInfo, "AToolRvt.exe");
                 shortcut.Save();
 
                 MessageBox.Show("Create shortcut successfully!", AToolLanguage.GetString("Title"), MessageBoxButton.OK, MessageBoxImage.Information);
