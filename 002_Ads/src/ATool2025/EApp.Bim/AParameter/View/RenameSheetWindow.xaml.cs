@@ -168,6 +168,12 @@ namespace Ads
             _viewModel.AddToPrintsSelected();
         }
 
+        private void ViewSheets_OnSelectionChanged(object sender, System.Windows.Controls.SelectionChangedEventArgs e)
+        {
+            foreach (SheetExtensionRns item in e.RemovedItems) _viewModel.SelectedSheetsToRename.Remove(item);
+            foreach (SheetExtensionRns item in e.AddedItems) _viewModel.SelectedSheetsToRename.Add(item);
+        }
+
 
     
 

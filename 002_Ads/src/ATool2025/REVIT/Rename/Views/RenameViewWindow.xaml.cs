@@ -63,6 +63,12 @@ namespace Ads
             _renameViewModel.RemoveViews();
         }
 
+        private void ViewsToRename_OnSelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            foreach (ViewExtensionRnv item in e.RemovedItems) _renameViewModel.SelectedViewsToRename.Remove(item);
+            foreach (ViewExtensionRnv item in e.AddedItems) _renameViewModel.SelectedViewsToRename.Add(item);
+        }
+
         private void TreeView_OnClickRNV(object sender, RoutedEventArgs e)
         {
             if (_renameViewModel.SelectedViewsExtension != null)
