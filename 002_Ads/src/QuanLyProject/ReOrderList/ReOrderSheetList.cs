@@ -69,8 +69,8 @@ public class ReOrderSheetListViewModel : ViewModelBase
                         if (!ViewSchedule.Definition.GetField(fieldid).IsHidden)
                         {
                             var name = ViewSchedule.Definition.GetField(fieldid).GetName();
-                            if (!name.Equals(EncodeHelper.Base64DecryptFromString("")) &&
-                                !name.Equals(EncodeHelper.Base64DecryptFromString("")))
+                            if (!name.Equals(EncodeHelper.Base64DecryptFromString("U2hlZXQgTnVtYmVy")) &&
+                                !name.Equals(EncodeHelper.Base64DecryptFromString("U2hlZXQgTmFtZQ==")))
                             {
                                 AllColumns.Add(name);
                             }
@@ -132,7 +132,7 @@ public class ReOrderSheetListViewModel : ViewModelBase
                 {
                     targetColumn = columnIndex;
                 }
-                else if (ViewSchedule.Definition.GetField(fieldid).GetName().Equals(EncodeHelper.Base64DecryptFromString("")))
+                else if (ViewSchedule.Definition.GetField(fieldid).GetName().Equals(EncodeHelper.Base64DecryptFromString("U2hlZXQgTnVtYmVy")))
                 {
                     numberColumn = columnIndex;
                 }
