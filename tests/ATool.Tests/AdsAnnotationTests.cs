@@ -29,6 +29,30 @@ namespace ATool.Tests
             Assert.True(inSelection.IsCurrentSelection && !inSelection.IsCurrentView);
         }
 
+        [Fact]
+        public void TransfersALengthToANumberParameterAsItsValueAndToATextParameterAsItsShownText()
+        {
+            var revit = new RevitDocument();
+            var walls = new[] { 3.0, 10.0 }.Select(length =>
+            {
+                var wall = revit.Document.AddElement(new Wall());
+                wall.AddParameter("Length", StorageType.Double, length);
+                wall.AddParameter("Width", StorageType.Double);
+                wall.AddParameter("Mark", StorageType.String);
+                return wall;
+            }).ToList();
+            var viewModel = new TransferParameterViewModel(revit.UiDoc) { SelectedSourceParameter = "Length" };
+
+            foreach (var target in new[] { "Width", "Mark" })
+            {
+                viewModel.SelectedTargetParameter = target;
+                viewModel.TransferParameter();
+            }
+
+            Assert.Equal(new[] { 3.0, 10.0 }, walls.Select(w => w.LookupParameter("Width").AsDouble()));
+            Assert.Equal(new[] { "914.4", "3048" }, walls.Select(w => w.LookupParameter("Mark").AsString()));
+        }
+
         [Theory]
         [InlineData(1, new[] { false, true })]
         [InlineData(9, new[] { true, false })]

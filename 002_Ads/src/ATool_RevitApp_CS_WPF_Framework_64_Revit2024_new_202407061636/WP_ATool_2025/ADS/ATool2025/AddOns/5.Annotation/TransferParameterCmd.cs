@@ -117,9 +117,9 @@ namespace Ads
                         {
                             var parameterSource = element.LookupParameter(SelectedSourceParameter);
                             if (parameterSource == null) continue;
-                            var valueSource = ParameterUtils.GetValue(parameterSource, true);
                             var parameterTarget = element.LookupParameter(SelectedTargetParameter);
                             if (parameterTarget == null) continue;
+                            var valueSource = ParameterUtils.GetValue(parameterSource, parameterTarget.StorageType == StorageType.String);
                             if(SelectedSourceParameter == "TransferParameter.NameLevelIdName")
                             {
                                 if (parameterTarget.IsShared)
