@@ -8,13 +8,15 @@ namespace ATool.Tests
     public class AdsTitleBlockTests
     {
         [Fact]
-        public void OffersTheTitleBlockTypesAndMovesTheTickedSheetsFoundToTheSwapList()
+        public void OffersTheTitleBlockTypesMovesTheTickedSheetsFoundToTheSwapListAndGivesThemTheChosenTitleBlock()
         {
             var revit = new RevitDocument();
-            foreach (var name in new[] { "A1", "A3" })
-                revit.Document.AddElement(new FamilySymbol { Name = name, Category = Category.GetCategory(revit.Document, BuiltInCategory.OST_TitleBlocks) });
-            foreach (var (number, name) in new[] { ("A101", "Plan"), ("A102", "Section"), ("A103", "Detail") })
-                revit.Document.AddElement(new ViewSheet { SheetNumber = number, Name = name });
+            var category = Category.GetCategory(revit.Document, BuiltInCategory.OST_TitleBlocks);
+            var a1 = revit.Document.AddElement(new FamilySymbol { Name = "A1", Category = category });
+            revit.Document.AddElement(new FamilySymbol { Name = "A3", Category = category });
+            var titleBlocks = new[] { ("A101", "Plan"), ("A102", "Section"), ("A103", "Detail") }.Select(s =>
+                revit.Document.AddElement(new FamilyInstance { Category = category, TypeId = a1.Id,
+                    OwnerViewId = revit.Document.AddElement(new ViewSheet { SheetNumber = s.Item1, Name = s.Item2 }).Id })).ToList();
             var viewModel = new DoiKhoGiayViewModel(revit.UiDoc) { SearchSheet = "Sec" };
             viewModel.UpdateAllSheetsExtensions();
 
@@ -24,6 +26,13 @@ namespace ATool.Tests
             Assert.Equal(new[] { "A1", "A3" }, viewModel.AllTitleBlocksSource);
             Assert.Equal("A1", viewModel.SelectedTitleBlock);
             Assert.Equal(new[] { "A102" }, viewModel.AllSheetsToAdd.Select(r => r.Number));
+            viewModel.SelectedTitleBlock = "A3";
+            // ChangeTitleBlock ends in a WinForms message box, which throws where there is no X display.
+            System.Environment.SetEnvironmentVariable("DISPLAY", null);
+            Assert.Throws<System.TypeInitializationException>(viewModel.ChangeTitleBlock);
+
+            Assert.Equal(new[] { "A1", "A3", "A1" }, titleBlocks.Select(t => t.Symbol.Name));
+            Assert.Empty(viewModel.AllSheetsToAdd);
         }
     }
 }
