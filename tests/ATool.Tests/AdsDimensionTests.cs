@@ -113,19 +113,46 @@ namespace ATool.Tests
             Assert.Equal(400.0, System.Math.Round(AUnitUtils.FeetToMm(dimension.Value.Value), 6));
         }
 
+        [Fact]
+        public void DimColumnPlanStandsTheLeftDimensionsAtTheOffsetBesideEachColumn()
+        {
+            var revit = Plan(6000);
+            foreach (var y in new[] { 0.0, 5000 })
+                revit.Document.AddElement(new Grid { Curve = Line.CreateBound(new XYZ(-1, Mm(y), 0), new XYZ(30, Mm(y), 0)) });
+
+            var dimensions = DimColumns(revit, true, true, 300, AddColumn(revit, 1000, 1000, 400), AddColumn(revit, 4000, 3000, 400));
+
+            Assert.Equal(new[] { 700.0, 3700 }, dimensions.Select(d => System.Math.Round(AUnitUtils.FeetToMm(((Line)d.Curve).Origin.X), 6)));
+            Assert.Equal(new[] { 1000.0, 400 }, SegmentsMm(dimensions[0]));
+            Assert.Equal(new[] { 400.0, 1600 }, SegmentsMm(dimensions[1]));
+        }
+
         private static Dimension DimColumn(bool toGrid)
+        {
+            var revit = Plan(3000);
+            return Assert.Single(DimColumns(revit, toGrid, false, 500, AddColumn(revit, 1800, 1000, 400)));
+        }
+
+        /// <summary>A plan with a dimension type and vertical grids at x 0 and x2 (mm).</summary>
+        private static RevitDocument Plan(double x2Mm)
         {
             var revit = new RevitDocument();
             AddDimensionType(revit);
             AddGrid(revit, 0);
-            AddGrid(revit, Mm(3000));
-            var column = AddColumn(revit, 1800, 1000, 400);
-            var viewModel = new DimColumnPlanViewModel(revit.UiDoc, new List<Element> { column });
-            viewModel.Setting.IsBottom = true;
-            viewModel.Setting.IsTop = viewModel.Setting.IsLeft = viewModel.Setting.IsRight = false;
+            AddGrid(revit, Mm(x2Mm));
+            return revit;
+        }
+
+        /// <summary>Dimensions the columns on their left side, or else below them.</summary>
+        private static List<Dimension> DimColumns(RevitDocument revit, bool toGrid, bool left, double offsetMm, params Element[] columns)
+        {
+            var viewModel = new DimColumnPlanViewModel(revit.UiDoc, columns.ToList());
+            viewModel.Setting.IsLeft = left;
+            viewModel.Setting.IsBottom = !left;
+            viewModel.Setting.IsTop = viewModel.Setting.IsRight = false;
             viewModel.Setting.IsDimGrid = toGrid;
-            viewModel.Setting.DimOffset = 500;
-            return Assert.Single(viewModel.Run());
+            viewModel.Setting.DimOffset = offsetMm;
+            return viewModel.Run();
         }
 
         [Fact]

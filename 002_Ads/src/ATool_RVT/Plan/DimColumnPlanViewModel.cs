@@ -66,7 +66,7 @@ namespace Ads
             places = places.OrderBy(p => p.Place).ToList();
             var references = new ReferenceArray();
             foreach (var place in places) references.Append(place.Reference);
-            XYZ Point(double place) => across * place + along * at;
+            XYZ Point(double place) => across * place + (XYZ.BasisX + XYZ.BasisY - across) * at;
             var line = Line.CreateBound(Point(places.First().Place), Point(places.Last().Place));
             return Doc.Create.NewDimension(Doc.ActiveView, line, references, SelectedDimType);
         }
