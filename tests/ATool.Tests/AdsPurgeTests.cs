@@ -98,6 +98,14 @@ namespace ATool.Tests
         }
 
         [Fact]
+        public void SearchBoxKeepsOnlyTheNamesHoldingItsText()
+        {
+            var filters = new FilterCleanViewModel(Project().CommandData.Application) { SearchView = "wal" };
+            filters.GetAllFilters();
+            Assert.Equal(new[] { "Walls" }, Names(filters.AllFiltersExtension));
+        }
+
+        [Fact]
         public void ViewsNotOnSheetsAndTemplatesNotInUseAreListedAsUnused()
         {
             var revit = Project();

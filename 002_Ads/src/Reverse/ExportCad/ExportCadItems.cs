@@ -143,7 +143,11 @@ public class ViewportData
 
 public class RelayCommand<T>(Action<T> execute, Predicate<T> canExecute) : ICommand
 {
-    public event EventHandler CanExecuteChanged;
+    public event EventHandler CanExecuteChanged
+    {
+        add => CommandManager.RequerySuggested += value;
+        remove => CommandManager.RequerySuggested -= value;
+    }
 
     public bool CanExecute(object parameter) => canExecute((T)parameter);
     public void Execute(object parameter) => execute((T)parameter);

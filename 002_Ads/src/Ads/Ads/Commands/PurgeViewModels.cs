@@ -57,6 +57,9 @@ public abstract class PurgeViewModel<T> : ViewModelBase where T : ElementExtensi
         }
     }
 
+    /// <summary>The pane's search box: a reload lists only the names that hold it.</summary>
+    public string SearchView { get; set; } = "";
+
     protected ObservableCollection<T> Items { get; private set; } = [];
 
     protected abstract IEnumerable<Element> GetElements(bool unUsed);
@@ -65,7 +68,8 @@ public abstract class PurgeViewModel<T> : ViewModelBase where T : ElementExtensi
 
     protected void Load(bool unUsed)
     {
-        Items = new ObservableCollection<T>(GetElements(unUsed).OrderBy(e => e.Name).Select(NewItem));
+        Items = new ObservableCollection<T>(GetElements(unUsed)
+            .Where(e => e.Name.IndexOf(SearchView ?? "", StringComparison.OrdinalIgnoreCase) >= 0).OrderBy(e => e.Name).Select(NewItem));
         OnPropertyChanged("");
     }
 
