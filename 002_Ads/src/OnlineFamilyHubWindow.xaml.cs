@@ -90,6 +90,11 @@ namespace Ads
             }
         }
 
+        private void ListViewFamilies_OnMouseDoubleClick(object sender, MouseButtonEventArgs e)
+        {
+            LoadFamily(ListViewFamilies.SelectedItem as FamilyExtension);
+        }
+
         private void ButtonReload_OnClick(object sender, RoutedEventArgs e)
         {
             _viewModel.LoadFamilyBD(ListViewFamilies, LoadingProgressBar);
@@ -190,6 +195,7 @@ namespace Ads
 
         private void Order_OnSelectionChanged(object sender, SelectionChangedEventArgs e)
         {
+            _viewModel.OrderBy = (string)((ComboBox)sender).SelectedItem;
             _viewModel.OrderByFamilies(true);
             Scroll.ScrollToTop();
         }
@@ -220,7 +226,8 @@ namespace Ads
 
                 var contextMenu = listBox?.FindResource("CombinedMenu") as ContextMenu;
                 if (contextMenu != null &&
-                    !_viewModel.SelectedMenu.Id.Equals("menu_history") &&
+                    !_viewModel.SelectedMenu.Id.Equals(OnlineFamilyLib.MenuAll) &&
+                    !_viewModel.SelectedMenu.Id.Equals(OnlineFamilyLib.MenuAdmin) &&
                     !_viewModel.SelectedMenu.Id.Equals("menu_favorite") &&
                     !_viewModel.SelectedMenu.Id.Equals("menu_personal"))
                 {
@@ -293,7 +300,8 @@ namespace Ads
                 ListViewItem item = dep as ListViewItem;
                 item.IsSelected = true;
                 ContextMenu contextMenu = null;
-                if (_viewModel.SelectedMenu.Id.Equals("menu_history") ||
+                if (_viewModel.SelectedMenu.Id.Equals(OnlineFamilyLib.MenuAll) ||
+                    _viewModel.SelectedMenu.Id.Equals(OnlineFamilyLib.MenuAdmin) ||
                     _viewModel.SelectedMenu.Id.Equals("menu_favorite") ||
                     _viewModel.SelectedMenu.Id.Equals("menu_personal"))
                 {
@@ -498,6 +506,9 @@ namespace Ads
         {
             try
             {
+                _viewModel.CheckedTags.Clear();
+                _viewModel.CheckedTags.AddRange(((ListBox)sender).SelectedItems.Cast<string>());
+                _viewModel.Search();
                 Scroll.ScrollToTop();
             }
             catch

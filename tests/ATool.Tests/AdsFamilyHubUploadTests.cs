@@ -48,9 +48,12 @@ namespace ATool.Tests
         private static DataRow Row(string table, string id) =>
             MySqlConnectionLib.GetTable(table).Rows.Cast<DataRow>().Single(r => (string)r["ID"] == id);
 
-        [Fact]
-        public void UploadsAFamilyOfTheProjectAwaitingApproval()
+        [Theory]
+        [InlineData("m1", "|f0|u1")] // the user menu it was uploaded into lists it
+        [InlineData(OnlineFamilyLib.MenuAll, "|f0")]
+        public void UploadsAFamilyOfTheProjectAwaitingApproval(string menuId, string m1Families)
         {
+            Sql("UPDATE menus SET IP = '|f0' WHERE ID = 'm1'");
             var doc = new RevitDocument().Document;
             Directory.CreateDirectory(_temp);
             File.WriteAllText(Path.Combine(_temp, "Door D9.rfa"), "");
@@ -63,12 +66,13 @@ namespace ATool.Tests
             }
 
             var file = OnlineFamilyLib.ExportFamily(doc, family, Path.Combine(_temp, "upload"));
-            Assert.True(OnlineFamilyLib.UploadFamily("u1", "Door D9", "Me", "0.01 Mb", "Doors", "2025", "Studio", "go", "m1", file, null));
+            Assert.True(OnlineFamilyLib.UploadFamily("u1", "Door D9", "Me", "0.01 Mb", "Doors", "2025", "Studio", "go", menuId, file, null));
 
             var row = Row("families", "u1");
-            Assert.Equal(new[] { "Door D9", "Me", "Doors", "2025", "go", "m1", "0" },
+            Assert.Equal(new[] { "Door D9", "Me", "Doors", "2025", "go", menuId, "0" },
                 new[] { "Name", "Owner", "Category", "RevitVersion", "Tag", "MenuIds", "IsApproved" }.Select(c => row[c].ToString()));
             Assert.Equal("Door D9", File.ReadAllText(Path.Combine(_temp, "store", "u1", "u1.rfa")));
+            Assert.Equal(m1Families, Row("menus", "m1")["IP"].ToString());
         }
 
         [Fact]
@@ -91,6 +95,14 @@ namespace ATool.Tests
             Assert.Equal(new[] { "m1" }, OnlineFamilyLib.MenusOfUser(menus, "new@mail.example").Select(r => r["ID"].ToString()));
             var m1 = Row("menus", "m1");
             Assert.Equal("3/3", new FamilyMenuExtension("m1", "Doors", "boss@mail.example", m1["Domain"].ToString(), "", m1["CountUser"].ToString(), "31/12/2099").CountUser);
+        }
+
+        [Fact]
+        public void ChangingAMenusUserCountSavesIt()
+        {
+            Assert.True(MySqlConnectionLib.UpdateAdmin("menus", "ID", "m1", "CountUser", "5")); // RenameUserCountWindow
+
+            Assert.Equal("2/5", new MenuManagerViewModel(null).AllMenuesShow.Single(m => m.Id == "m1").CountUser);
         }
 
         [Theory]
@@ -135,13 +147,18 @@ namespace ATool.Tests
         [Fact]
         public void BuyingAPrivateMenuPricesPlansTimesUsersAndStaysUnpaid()
         {
-            var buy = new BuyMenuViewModel(new UserInfoExtension { Email = "me@mail.example" }) { UserCount = 2 };
+            var buy = new BuyMenuViewModel(new UserInfoExtension { Email = "me@mail.example" }) { MenuName = "Team", UserCount = 2 };
             buy.SelectedPlan = buy.AllPlans.Last();
 
-            Assert.Equal(new[] { 3, 6, 12 }, buy.AllPlans.Select(p => p.Month));
+            Assert.Equal(new[] { "Gói 3 tháng", "Gói 6 tháng", "Gói 12 tháng" }, buy.AllPlans.Select(p => p.Name));
             Assert.Contains("600000", buy.Info);
-            Assert.Equal(DateTimeUtils.Today.AddMonths(12).ToString(""), buy.DateExpired);
             Assert.Equal(2, MySqlConnectionLib.GetTable("menus").Rows.Count); // no menu until it is paid
+
+            var manager = new MenuManagerViewModel(null) { Info = buy.Info }; // paid: the admin pastes the buyer's info
+            manager.AddNew();
+            var menu = Row("menus", buy.Guid);
+            Assert.Equal(new[] { "Team", "me@mail.example", "2" }, new[] { menu["Name"], menu["Owner"], menu["CountUser"] }.Select(v => v.ToString()));
+            Assert.Equal(DateTimeUtils.Today.AddMonths(12), DateTimeUtils.ParseDate(menu["Date"].ToString()));
         }
     }
 }

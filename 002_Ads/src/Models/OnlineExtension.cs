@@ -509,7 +509,7 @@ namespace Ads
 
         public UserPermissionExtension(string email, string permission)
         {
-            AllPermissions = new List<string>() { "Chỉnh sửa", "Chỉ đọc" };
+            AllPermissions = new List<string>() { "Management", "Edit", "Read" };
             UserEmail = email;
             Permission = permission;
             IsChecked = false;
@@ -517,7 +517,7 @@ namespace Ads
         }
         public UserPermissionExtension(string email)
         {
-            AllPermissions = new List<string>() { "Chỉ đọc" };
+            AllPermissions = new List<string>() { "Management" };
             UserEmail = email;
             Permission = AllPermissions.FirstOrDefault();
             IsChecked = false;

@@ -149,7 +149,7 @@ namespace Ads
         }
 
         /// <summary>Uploads a family: its file and image into the store (&lt;id&gt;/&lt;id&gt;.rfa, .png) and its row, awaiting
-        /// approval.</summary>
+        /// approval, and adds it to the families of the user menu it was uploaded into.</summary>
         public static bool UploadFamily(string id, string name, string owner, string size, string category, string revitVersion,
             string copyright, string tag, string menuIds, string familyPath, string imagePath)
         {
@@ -157,7 +157,9 @@ namespace Ads
             Directory.CreateDirectory(folder);
             File.Copy(familyPath, Path.Combine(folder, id + ".rfa"), true);
             if (File.Exists(imagePath)) File.Copy(imagePath, Path.Combine(folder, id + ".png"), true);
-            return MySqlConnectionLib.AddFamily(id, name, owner, size, category, revitVersion, copyright, tag, menuIds);
+            if (!MySqlConnectionLib.AddFamily(id, name, owner, size, category, revitVersion, copyright, tag, menuIds)) return false;
+            var menu = MySqlConnectionLib.GetTable("menus").Rows.Cast<DataRow>().FirstOrDefault(m => m["ID"].ToString() == menuIds);
+            return menu == null || MySqlConnectionLib.UpdateMenuFamilies(menuIds, menu["IP"].ToString().Split('|').Where(i => i != "").Append(id));
         }
 
         /// <summary>Copies a family's file from the store to the file given and counts the download.</summary>

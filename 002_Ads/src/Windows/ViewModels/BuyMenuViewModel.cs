@@ -59,7 +59,7 @@ namespace Ads
                 _selectedPlan = value;
                 DateTime dateTime = Today;
                 dateTime = dateTime.AddMonths(SelectedPlan.Month);
-                DateExpired = dateTime.ToString(Encoding.UTF8.GetString(Convert.FromBase64String("")));
+                DateExpired = dateTime.ToString("dd/MM/yyyy", System.Globalization.CultureInfo.InvariantCulture);
                 LoadInfo();
                 OnPropertyChanged(Encoding.UTF8.GetString(Convert.FromBase64String("")));
             }
@@ -122,12 +122,12 @@ namespace Ads
                 Guid = System.Guid.NewGuid().ToString().ToUpperInvariant();
                 Owner = viewModelUserInfo.Email;
                 AllPlans = new List<LicenseExtension>();
-                AllPlans.Add(new LicenseExtension(Encoding.UTF8.GetString(Convert.FromBase64String("")), 3, 100000));
-                AllPlans.Add(new LicenseExtension(Encoding.UTF8.GetString(Convert.FromBase64String("")), 6, 180000));
-                AllPlans.Add(new LicenseExtension(Encoding.UTF8.GetString(Convert.FromBase64String("")), 12, 300000));
+                AllPlans.Add(new LicenseExtension("Gói 3 tháng", 3, 100000));
+                AllPlans.Add(new LicenseExtension("Gói 6 tháng", 6, 180000));
+                AllPlans.Add(new LicenseExtension("Gói 12 tháng", 12, 300000));
                 SelectedPlan = AllPlans.FirstOrDefault();
                 UserCount = 1;
-                InfoPay = Encoding.UTF8.GetString(Convert.FromBase64String("")) + Code.ToString();
+                InfoPay = "Nội dung chuyển khoản: " + Code.ToString();
             }
             catch { }
         }
@@ -136,11 +136,10 @@ namespace Ads
         {
             if (SelectedPlan != null)
             {
-                Info = Encoding.UTF8.GetString(Convert.FromBase64String("")) + Code.ToString() + Encoding.UTF8.GetString(Convert.FromBase64String("")) + MenuName + Encoding.UTF8.GetString(Convert.FromBase64String("")) + Guid +
-                 Encoding.UTF8.GetString(Convert.FromBase64String("")) + Owner + Encoding.UTF8.GetString(Convert.FromBase64String("")) + DateExpired + Encoding.UTF8.GetString(Convert.FromBase64String("Cg==")) + SelectedPlan.Name +
-                Encoding.UTF8.GetString(Convert.FromBase64String("")) + UserCount.ToString() + Encoding.UTF8.GetString(Convert.FromBase64String("")) + SelectedPlan.Cost.ToString(Encoding.UTF8.GetString(Convert.FromBase64String(""))) + 
-                Encoding.UTF8.GetString(Convert.FromBase64String("")) + UserCount.ToString() + Encoding.UTF8.GetString(Convert.FromBase64String("")) + SelectedPlan.Cost.ToString() + Encoding.UTF8.GetString(Convert.FromBase64String("")) +
-                (UserCount * SelectedPlan.Cost).ToString(Encoding.UTF8.GetString(Convert.FromBase64String(""))) + Encoding.UTF8.GetString(Convert.FromBase64String(""));
+                Info = "Mã giao dịch: " + Code.ToString() + "\nTên nhóm menu: " + MenuName + "\nMã nhóm menu: " + Guid +
+                 "\nChủ sở hữu: " + Owner + "\nHạn sử dụng: " + DateExpired + "\n" + SelectedPlan.Name +
+                "\nTài khoản: " + UserCount.ToString() + " (" + SelectedPlan.Cost.ToString() + " đ/tài khoản)" +
+                "\nThành tiền: " + UserCount.ToString() + " x " + SelectedPlan.Cost.ToString() + " = " + (UserCount * SelectedPlan.Cost).ToString() + " đ";
             }
         }
     }

@@ -40,7 +40,7 @@ namespace Ads
                         break;
                     }
                 }
-                if (menuWantChange != null)
+                if (menuWantChange != null && MySqlConnectionLib.UpdateAdmin("menus", "ID", menuWantChange.Id, "CountUser", value.ToString()))
                 {
                     menuWantChange.MaxUser = value;
                     menuWantChange.UpdateCountUser();
