@@ -40,9 +40,9 @@ namespace ATool.Tests
             return wall;
         }
 
-        private FamilyInstance AddDoor(Wall wall)
+        private FamilyInstance AddDoor(Wall wall, BuiltInCategory category = BuiltInCategory.OST_Doors)
         {
-            var symbol = Doc.AddElement(new FamilySymbol { Name = "Door 900", Category = Category.GetCategory(Doc, BuiltInCategory.OST_Doors) });
+            var symbol = Doc.AddElement(new FamilySymbol { Name = "Door 900", Category = Category.GetCategory(Doc, category) });
             symbol.AddParameter("Width", StorageType.Double, Ft(900));
             symbol.AddParameter("Height", StorageType.Double, Ft(2100));
             var door = Doc.AddElement(new FamilyInstance { TypeId = symbol.Id, Host = wall, LevelId = _level.Id,
@@ -68,6 +68,24 @@ namespace ATool.Tests
             Assert.Equal(Ft(900 + 2 * 200), ((LocationCurve)lintel.Location).Curve.Length, 9);
             Assert.Equal(Ft(2100), lintel.get_Parameter(BuiltInParameter.Z_OFFSET_VALUE).AsDouble(), 9);
             Assert.True(JoinGeometryUtils.AreElementsJoined(Doc, lintel, wall));
+        }
+
+        [Fact]
+        public void ADoorAndAWindowPickedGetLintelsOfTheirWallsCoreWidthsAndOtherElementsNone()
+        {
+            var b200 = AddBeamType("200x300", 200);
+            var b300 = AddBeamType("300x300", 300);
+            var door = AddDoor(AddWall((200, MaterialFunctionAssignment.Structure)));
+            var window = AddDoor(AddWall((20, MaterialFunctionAssignment.Finish1), (300, MaterialFunctionAssignment.Structure)),
+                BuiltInCategory.OST_Windows);
+            var other = AddDoor(AddWall((200, MaterialFunctionAssignment.Structure)), BuiltInCategory.OST_GenericModel);
+            _revit.UiDoc.Selection.Picks.Enqueue(new Element[] { door, other, window });
+
+            new TaoLanhToViewModel(_revit.UiDoc).Run();
+
+            var lintels = new FilteredElementCollector(Doc).OfClass(typeof(FamilyInstance)).Cast<FamilyInstance>()
+                .Where(f => f.StructuralType == StructuralType.Beam).ToList();
+            Assert.Equal(new[] { b200, b300 }, lintels.Select(l => l.Symbol));
         }
 
         [Fact]
