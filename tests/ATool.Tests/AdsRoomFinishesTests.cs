@@ -58,18 +58,21 @@ namespace ATool.Tests
         }
 
         [Fact]
-        public void FinishesOnlyPlacedBoundedRoomsWithTheParameterValueAtTheRoomHeightWhenNoneIsGiven()
+        public void ARuleRowFinishesOnlyPlacedBoundedRoomsWithItsParameterValueAtTheRoomHeightWhenNoneIsGiven()
         {
             var level = AddLevel(0);
-            var matching = AddRoom(level, 0, 0, 4, 4, 9, "K-01");
-            AddRoom(level, 10, 0, 14, 4, 9, "K-02");
-            AddRoom(level, 20, 0, 24, 4, 0, "K-01");
-            var noBoundary = AddRoom(level, 30, 0, 34, 4, 9, "K-01");
+            var matching = AddRoom(level, 0, 0, 4, 4, 9, "P-201");
+            AddRoom(level, 10, 0, 14, 4, 9, "P-202");
+            AddRoom(level, 20, 0, 24, 4, 0, "P-201");
+            var noBoundary = AddRoom(level, 30, 0, 34, 4, 9, "P-201");
             noBoundary.Boundary.Clear();
+            AddWallType("Finish", 0);
+            var row = new WallFinishParameterExtension(Doc) { SelectedParameter = "Number", ParameterValue = "P-201" };
             var lib = new CreateWallFinishesLib(Doc);
 
-            var rooms = CreateWallFinishesLib.RoomsByParameter(Doc, "Number", "K-01");
-            lib.CreateWallFinishesByRooms(rooms, AddWallType("Finish", 0), "", "0");
+            var rooms = CreateWallFinishesLib.RoomsByParameter(Doc, row.SelectedParameter, row.ParameterValue);
+            lib.CreateWallFinishesByRooms(rooms, row.AllWallType.First(t => t.IsSelected).WallType, row.WallHeightValue,
+                row.WallBaseOffsetValue);
 
             Assert.Equal(3, rooms.Count);
             Assert.Equal((4, 1), (lib.SuccessWall, lib.FailWall));

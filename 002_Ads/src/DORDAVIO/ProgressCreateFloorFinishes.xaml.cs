@@ -305,6 +305,15 @@ namespace Ads
                 OnPropertyChanged();
             }
         }
+        public FloorFinishFloorTypeExtension SelectedFloorType
+        {
+            get => AllFloorType.FirstOrDefault(t => t.IsSelected);
+            set
+            {
+                foreach (var floorType in AllFloorType) floorType.IsSelected = floorType == value;
+                OnPropertyChanged();
+            }
+        }
     }
 
     public class FloorFinishFloorTypeExtension : ViewModelBase

@@ -8,6 +8,7 @@ namespace Ads
     {
         private bool _isHatch = true;
         private bool _isLine;
+        private ImportInstance _selectedCadLink;
         public UIDocument UiDoc;
         public Document Doc;
 
@@ -15,13 +16,34 @@ namespace Ads
         {
             UiDoc = uiDoc;
             Doc = uiDoc.Document;
-            SelectedCadLink = new FilteredElementCollector(Doc).OfClass(typeof(ImportInstance)).Cast<ImportInstance>().FirstOrDefault();
-            SelectedLayer = SelectedCadLink == null ? null : CadUtils.GetLayerNames(SelectedCadLink).FirstOrDefault();
-            SelectedFloorType = new FilteredElementCollector(Doc).OfClass(typeof(FloorType)).Cast<FloorType>().FirstOrDefault();
-            SelectedLevel = Doc.ActiveView?.GenLevel ?? new FilteredElementCollector(Doc).OfClass(typeof(Level)).Cast<Level>().FirstOrDefault();
+            AllCadLinks = new FilteredElementCollector(Doc).OfClass(typeof(ImportInstance)).Cast<ImportInstance>().ToList();
+            SelectedCadLink = AllCadLinks.FirstOrDefault();
+            AllFloorTypes = new FilteredElementCollector(Doc).OfClass(typeof(FloorType)).Cast<FloorType>().ToList();
+            SelectedFloorType = AllFloorTypes.FirstOrDefault();
+            AllLevels = new FilteredElementCollector(Doc).OfClass(typeof(Level)).Cast<Level>().ToList();
+            SelectedLevel = AllLevels.FirstOrDefault(l => l.Id == Doc.ActiveView?.GenLevel?.Id) ?? AllLevels.FirstOrDefault();
         }
 
-        public ImportInstance SelectedCadLink { get; set; }
+        public List<ImportInstance> AllCadLinks { get; }
+        public List<string> AllLayers { get; private set; }
+        public List<FloorType> AllFloorTypes { get; }
+        public List<Level> AllLevels { get; }
+
+        /// <summary>Choosing the CAD import lists its layers and selects the first.</summary>
+        public ImportInstance SelectedCadLink
+        {
+            get => _selectedCadLink;
+            set
+            {
+                _selectedCadLink = value;
+                AllLayers = value == null ? new List<string>() : CadUtils.GetLayerNames(value);
+                SelectedLayer = AllLayers.FirstOrDefault();
+                OnPropertyChanged();
+                OnPropertyChanged(nameof(AllLayers));
+                OnPropertyChanged(nameof(SelectedLayer));
+            }
+        }
+
         public string SelectedLayer { get; set; }
         public FloorType SelectedFloorType { get; set; }
         public Level SelectedLevel { get; set; }
