@@ -103,6 +103,15 @@ namespace ATool.Tests
             Assert.False(viewModel.CheckNameViewSameProject());
         }
 
+        [Fact]
+        public void EscAtThePickReportsNoCalloutSoTheCommandCancelsBeforeTheWindow()
+        {
+            var viewModel = new ViewCalloutViewModel(_revit.CommandData.Application);
+            Assert.False(viewModel.SelectObject()); // nothing picked: Esc
+            _revit.UiDoc.Selection.Picks.Enqueue(_calloutMark);
+            Assert.True(viewModel.SelectObject());
+        }
+
         [Theory]
         [InlineData("L1", 3000 + 500)]
         [InlineData("L2", 3000 + 3600 + 500)]

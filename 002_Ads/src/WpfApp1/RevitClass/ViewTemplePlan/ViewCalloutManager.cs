@@ -523,7 +523,8 @@ namespace Ads
             LinkViewTemplate3D = true;
             LinkTopBaseOffset = true;
         }
-        internal void SelectObject()
+        /// <returns>whether a callout was picked (false after Esc or a viewer that is not a callout)</returns>
+        internal bool SelectObject()
         {
             try
             {
@@ -535,7 +536,7 @@ namespace Ads
                     if (elementType == null || elementType.ViewFamily != ViewFamily.FloorPlan)
                     {
                         System.Windows.Forms.MessageBox.Show("Chào bạn,công cụ này chỉ áp dụng cho drawing view Elevation nhé!!", "Thông báo", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error);
-                        return;
+                        return false;
                     }
 
                     var viewCallout = new ViewCalloutExtension(Doc, element);
@@ -596,6 +597,7 @@ namespace Ads
             catch
             {
             }
+            return AllViewCalloutExtensions != null;
         }
         internal void PickPoint()
         {
