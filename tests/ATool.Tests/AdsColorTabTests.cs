@@ -28,6 +28,22 @@ namespace ATool.Tests
         }
 
         [Fact]
+        public void ClickSwitchesWhatTheSettingFileHoldsAndSavesIt()
+        {
+            var path = UseTempSettingFolder();
+            ColorTabSettingLib.SaveAppSettingReturnComplete(true);
+            ColorTabFilesUtils.IsTabActive = false;
+
+            ColorTabSettingLib.ToggleColorTabSetting();
+            Assert.False(ColorTabFilesUtils.IsTabActive);
+            Assert.Contains("\"ColorTabStatus\": false", File.ReadAllText(path));
+
+            ColorTabSettingLib.ToggleColorTabSetting();
+            Assert.True(ColorTabFilesUtils.IsTabActive);
+            Assert.Contains("\"ColorTabStatus\": true", File.ReadAllText(path));
+        }
+
+        [Fact]
         public void WithoutASettingFileColouringIsOffAndTheFileIsWritten()
         {
             var path = UseTempSettingFolder();

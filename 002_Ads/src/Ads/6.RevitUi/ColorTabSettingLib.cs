@@ -63,9 +63,9 @@ namespace Ads
             return new BitmapImage(uri);
         }
 
-        internal static void ChangeIconOnLoaded(UIApplication uiapp)
+        /// <summary>The ribbon's ADS button; null when its tab is missing (the commands stand under External Tools) or it holds no such button.</summary>
+        private static PushButton GetAdsButton(UIApplication uiapp)
         {
-            var language = new AToolLanguage(new AConstraint());
             PushButton myButton = null;
 
             var tabName = Encoding.UTF8.GetString(Convert.FromBase64String("QURTIDIwMjU="));
@@ -73,21 +73,36 @@ namespace Ads
             if (LoadTheme.IsLoadTheme)
                 tabName = LoadTheme.InfoFromServer.CompanyName;
 
-            foreach (var ribbonPanel in uiapp.GetRibbonPanels(tabName))
+            try
             {
-                var isTargetPanel = ribbonPanel.Name == AToolLanguage.GetString("ADS");
-                if (isTargetPanel)
-                    foreach (var item in ribbonPanel.GetItems())
-                    {
-                        var button = item as PushButton;
-                        var isTargetButton = button != null && button.Name == "ADS";
-                        if (isTargetButton)
+                foreach (var ribbonPanel in uiapp.GetRibbonPanels(tabName))
+                {
+                    var isTargetPanel = ribbonPanel.Name == AToolLanguage.GetString("ADS");
+                    if (isTargetPanel)
+                        foreach (var item in ribbonPanel.GetItems())
                         {
-                            myButton = button;
-                            break;
+                            var button = item as PushButton;
+                            var isTargetButton = button != null && button.Name == "ADS";
+                            if (isTargetButton)
+                            {
+                                myButton = button;
+                                break;
+                            }
                         }
-                    }
+                }
             }
+            catch (Autodesk.Revit.Exceptions.ArgumentException)
+            {
+                // no such tab
+            }
+
+            return myButton;
+        }
+
+        internal static void ChangeIconOnLoaded(UIApplication uiapp)
+        {
+            var language = new AToolLanguage(new AConstraint());
+            PushButton myButton = GetAdsButton(uiapp);
 
             if (LoadTheme.IsLoadTheme)
                 imageFolderClass.ImageFolder = Path.Combine(LoadTheme.CurrentUIFrameworkPath,
@@ -150,55 +165,37 @@ namespace Ads
             }
         }
 
+        /// <summary>Switches the tab colouring from what ColorTab.setting holds and saves it.</summary>
+        internal static void ToggleColorTabSetting()
+        {
+            GetAppSetting();
+            SaveAppSettingReturnComplete(!ColorTabFilesUtils.IsTabActive);
+            ColorTabFilesUtils.IsTabActive = !ColorTabFilesUtils.IsTabActive;
+        }
+
         internal static void ChangeColorTabOnClick(UIApplication uiApp)
         {
             try
             {
                 var language = new AToolLanguage(new AConstraint());
                 var doc = uiApp.ActiveUIDocument.Document;
-                PushButton myButton = null;
+                var myButton = GetAdsButton(uiApp);
 
-                var tabName = Encoding.UTF8.GetString(Convert.FromBase64String("QURTIDIwMjU="));
-
-                if (LoadTheme.IsLoadTheme)
-                    tabName = LoadTheme.InfoFromServer.CompanyName;
-
-                foreach (var ribbonPanel in uiApp.GetRibbonPanels(tabName))
-                {
-                    var isTargetPanel = ribbonPanel.Name == AToolLanguage.GetString("ADS");
-                    if (isTargetPanel)
-                        foreach (var item in ribbonPanel.GetItems())
-                        {
-                            var button = item as PushButton;
-                            var isTargetButton = button != null && button.Name == "ADS";
-                            if (isTargetButton)
-                            {
-                                myButton = button;
-                                break;
-                            }
-                        }
-                }
-
+                ToggleColorTabSetting();
+                ColorTabFilesUtils.ColorTabFilesEvent(uiApp, doc);
 
                 if (myButton != null)
                 {
-                    GetAppSetting();
-                    if (ColorTabFilesUtils.IsTabActive)
+                    if (!ColorTabFilesUtils.IsTabActive)
                     {
-                        SaveAppSettingReturnComplete();
                         myButton.LargeImage = CreateBitmapImage(imageFolderClass.ImageFolder, "ADS_OFF.jpg");
                         myButton.Image = CreateBitmapImage(imageFolderClass.ImageFolder, "ADS_Image.PNG");
-                        ColorTabFilesUtils.IsTabActive = false;
                     }
                     else
                     {
-                        SaveAppSettingReturnComplete(true);
                         myButton.LargeImage = CreateBitmapImage(imageFolderClass.ImageFolder, "ADS_ON.jpg");
                         myButton.Image = CreateBitmapImage(imageFolderClass.ImageFolder, "ADS_Image_ON.PNG");
-                        ColorTabFilesUtils.IsTabActive = true;
                     }
-
-                    ColorTabFilesUtils.ColorTabFilesEvent(uiApp, doc);
                 }
             }
             catch (Exception ex)
