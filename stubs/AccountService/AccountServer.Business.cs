@@ -1,5 +1,5 @@
 // Business accounts on the account stand-in: the business an e-mail belongs to, the company themes registered and
-// read back, and the upload of a business theme zip.
+// read back, and the upload of a business theme zip and its download.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -67,6 +67,13 @@ namespace AToolAccountService
                 default:
                     return null;
             }
+        }
+
+        /// <summary>GET /business/theme/{company id}/{file}: the company's uploaded theme zip (LoadTheme.DownloadThemeData).</summary>
+        private byte[] ThemeDownload(string path)
+        {
+            var parts = path.Split('/');
+            return parts.Length == 5 && path.StartsWith("/business/theme/") && Uploads.TryGetValue(parts[3], out var zip) ? zip : null;
         }
     }
 }

@@ -59,11 +59,14 @@ namespace AToolAccountService
                 var form = HttpUtility.ParseQueryString(Encoding.UTF8.GetString(raw.ToArray()));
                 form.Add(HttpUtility.ParseQueryString(context.Request.Url.Query));
                 var fields = form.AllKeys.Where(k => k != null).ToDictionary(k => k, k => form[k]);
-                var answer = Answer(context.Request.Url.AbsolutePath, fields)
-                             ?? BusinessAnswer(context.Request.Url.AbsolutePath, fields, context.Request.ContentType, raw.ToArray());
-                context.Response.StatusCode = answer == null ? 404 : 200;
-                var bytes = Encoding.UTF8.GetBytes(answer ?? "");
-                context.Response.OutputStream.Write(bytes, 0, bytes.Length);
+                var path = context.Request.Url.AbsolutePath;
+                var answer = Answer(path, fields)
+                             ?? BusinessAnswer(path, fields, context.Request.ContentType, raw.ToArray())
+                             ?? BankQrAnswer(path, raw.ToArray());
+                var bytes = ThemeDownload(path) ?? (answer == null ? null : Encoding.UTF8.GetBytes(answer));
+                context.Response.StatusCode = bytes == null ? 404 : 200;
+                if (answer != null && answer.StartsWith("{")) context.Response.ContentType = "application/json";
+                context.Response.OutputStream.Write(bytes ?? new byte[0], 0, bytes?.Length ?? 0);
                 context.Response.Close();
             }
         }

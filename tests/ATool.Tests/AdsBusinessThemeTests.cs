@@ -1,15 +1,33 @@
+using System;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
+using System.Threading.Tasks;
 using Ads;
+using AToolAccountService;
 using Xunit;
 
 namespace ATool.Tests
 {
-    public class AdsBusinessThemeTests
+    [Collection("Account server")]
+    public class AdsBusinessThemeTests : IDisposable
     {
+        private readonly AccountServer _server = new AccountServer();
+
+        public AdsBusinessThemeTests()
+        {
+            Environment.SetEnvironmentVariable("ATOOL_SERVER", _server.Url);
+            LoadTheme.BusinessCustomSolvoroTools = HttpUrls.BusinessThemeDownload;
+        }
+
+        public void Dispose()
+        {
+            Environment.SetEnvironmentVariable("ATOOL_SERVER", null);
+            _server.Dispose();
+        }
+
         private static string Png(string folder, string name, int size, Color color)
         {
             Directory.CreateDirectory(folder);
@@ -22,9 +40,13 @@ namespace ATool.Tests
             return path;
         }
 
+        /// <summary>The steps of SettingBusinessThemeViewModel.SaveToServerAndLocalSetting (its window is WPF), then what
+        /// LoadTheme.CheckCustomTheme does once its internet, sign-in and licence checks have passed.</summary>
         [Fact]
-        public void TextsTakeTheToolNameLogosAreResizedAndTheThemeFolderIsZipped()
+        public async Task ASavedThemeIsZippedUploadedAndDownloadedWithItsNameColourAndLogos()
         {
+            _server.Businesses.Add(new Business { ID = "C9", EmailAdmin = "an@example.com", DateExpired = "31/12/2099",
+                Emails = { "an@example.com", "binh@example.com", "chi@example.com", "dung@example.com" } });
             var business = BusinessCustomLib._consBusinessPath;
             if (Directory.Exists(business)) Directory.Delete(business, true);
             var source = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
@@ -34,26 +56,41 @@ namespace ATool.Tests
             var logo = Png(source, "logo.png", 64, Color.Green);
             var server = Path.Combine(business, "Server");
 
+            var info = HttpAccUtils.EmailExisted("binh@example.com");
+            Assert.Equal((AToolLanguage.GetString("BBB1"), 4), (info.Status, info.AllEmails.Count));
             BusinessCustomLib.CopyAndReplaceToolName(source, server, "Acme");
             LogoChangeLib.ChangeManyLogo(logo, logo, logo);
             var zip = CompressLib.CompressBusinessFolderInResources();
-
-            var logos = Path.Combine(business, AText.c064, AText.c072);
-            using (var small = Image.FromFile(Path.Combine(logos, AText.c073)))
-            using (var panel = Image.FromFile(Path.Combine(logos, AText.c076)))
-            {
-                Assert.Equal(16, small.Width);
-                Assert.Equal(200, panel.Height);
-            }
             using (var archive = ZipFile.OpenRead(zip))
             {
                 var names = archive.Entries.Select(e => e.FullName.Replace('\\', '/')).ToList();
+                Assert.Contains("Server/" + AText.c076, names);
                 Assert.Contains("Languages/vi.xml", names);
                 Assert.DoesNotContain("Languages/" + AText.c058, names);
-                using (var reader = new StreamReader(archive.Entries.First(e => e.Name == "vi.xml").Open()))
-                    Assert.Contains("Acme - Căn chỉnh", reader.ReadToEnd());
             }
             Assert.False(Directory.Exists(server));
+            Assert.True(await UploadServer.UploadFolder(zip, info.ID));
+            Assert.True(HttpBusinessLib.UpdateBusinessThemeExtension(info.ID, "Acme", "#FF5722", "7", true));
+
+            LoadTheme.InfoFromServer = HttpBusinessLib.CheckBusinessThemeExtension(info.ID);
+            Assert.True(LoadTheme.DownloadThemeData());
+            Assert.True(LoadTheme.ExportCustomTheme());
+
+            var folder = LoadTheme.CustomCustomerThemeFolder;
+            Assert.True(LoadTheme.IsCustomThemeValid(folder));
+            Assert.Equal(("Acme", "#FF5722"), (LoadTheme.InfoFromServer.CompanyName, LoadTheme.InfoFromServer.Color));
+            Assert.Contains("Acme - Căn chỉnh", File.ReadAllText(Path.Combine(folder, "Languages", "vi.xml")));
+            using (var small = Image.FromFile(Path.Combine(folder, "Server", AText.c073)))
+            using (var panel = Image.FromFile(Path.Combine(folder, "Server", AText.c076)))
+                Assert.Equal((16, 200), (small.Width, panel.Height));
+        }
+
+        [Fact]
+        public void AnExpiredBusinessHasTheStatusThatLoadThemeRefuses()
+        {
+            _server.Businesses.Add(new Business { ID = "C8", EmailAdmin = "old@example.com", DateExpired = "31/12/2020" });
+
+            Assert.Equal(AToolLanguage.GetString("BBB2"), HttpAccUtils.EmailExisted("old@example.com").Status);
         }
 
         [Theory]

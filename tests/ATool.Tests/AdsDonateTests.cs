@@ -1,5 +1,8 @@
+using System;
 using System.Linq;
 using Ads;
+using AToolAccountService;
+using RestSharp;
 using Xunit;
 
 namespace ATool.Tests
@@ -16,6 +19,16 @@ namespace ATool.Tests
 
             Assert.Equal((111122223333L, "TRAN VAN MINH", 50000, "Cam on"), (request.accountNo, request.accountName, request.amount, request.addInfo));
             Assert.Equal("Menu", viewModel.Banks.First().Name);
+
+            // what SendInfo (its Snackbar is WPF) asks the QR service and shows
+            using (var server = new AccountServer())
+            {
+                Environment.SetEnvironmentVariable("ATOOL_SERVER", server.Url);
+                var answer = new RestClient(HttpUrls.BankQr).Execute<ApiResponse>(new RestRequest(Method.POST).AddJsonBody(request)).Data;
+                Environment.SetEnvironmentVariable("ATOOL_SERVER", null);
+                Assert.Equal("VietQR: 50000 VND to TRAN VAN MINH (111122223333), \"Cam on\"", answer.desc);
+                Assert.Contains("540550000", answer.data.qrCode);
+            }
         }
     }
 }

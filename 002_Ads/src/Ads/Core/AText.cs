@@ -19,7 +19,7 @@ namespace Ads
         /// <summary>Business folder in Resources.</summary>
         public const string c062 = "Business";
 
-        // Brush keys that take the theme colour (c064 also names the logo work folder in Business).
+        // Brush keys that take the theme colour.
         public const string c063 = "PrimaryHueLightBrush";
         public const string c064 = "PrimaryHueMidBrush";
         public const string c065 = "PrimaryHueDarkBrush";
@@ -28,10 +28,11 @@ namespace Ads
         public const string c068 = "SecondaryHueDarkBrush";
         public const string c069 = "SecondaryAccentBrush";
 
-        // The theme folder the business window fills (Business\Server) and its zip, uploaded as Server.zip.
+        // The theme folder the business window fills (Business\Server: Languages and, in c072, the recoloured icons and
+        // the logos) and its zip, uploaded as Server.zip and unpacked by LoadTheme as Server\ and Languages\.
         public const string c070 = "Server";
         public const string c071 = "Server.zip";
-        public const string c072 = "ImagesHexTone";
+        public const string c072 = "Server";
 
         // Logo files: 16x16, 32x32 and 200x200 at 96 dpi, panel logo, about logo.
         public const string c073 = "ATool16px.png";

@@ -6,14 +6,16 @@ namespace Ads
     /// <summary>Queries of the account service (HttpUrls); a failed query answers null or "".</summary>
     public static class HttpAccUtils
     {
-        /// <summary>The business account the e-mail belongs to; null when the service does not answer.</summary>
+        /// <summary>The business account the e-mail belongs to (built by its full constructor, which sets its
+        /// status and counts); null when the service does not answer.</summary>
         public static BusinessInfoExtension EmailExisted(string email)
         {
             var answer = HttpUtils.HttpPost(HttpUrls.AccountEmailExisted, "email=" + Uri.EscapeDataString(email ?? ""), 15);
             if (string.IsNullOrEmpty(answer)) return null;
             try
             {
-                return JsonConvert.DeserializeObject<BusinessInfoExtension>(answer);
+                var info = JsonConvert.DeserializeObject<BusinessInfoExtension>(answer);
+                return info == null || !info.IsExisted ? info : new BusinessInfoExtension(info.EmailAdmin, info.UserCount, info.DateExpired, info.AllUsers, info.ID);
             }
             catch (JsonException)
             {

@@ -57,13 +57,14 @@ public class BusinessInfoExtension
             AllEmails = new List<string>();
         }
         DateTime date = DateTimeUtils.Today.Date;
+        // BBB1: active (the business window saves the theme as licensed); BBB2: expired (LoadTheme refuses it).
         if (date <= DateTimeExpired)
         {
-            Status = AToolLanguage.GetString(Encoding.UTF8.GetString(Convert.FromBase64String("")));
+            Status = AToolLanguage.GetString(Encoding.UTF8.GetString(Convert.FromBase64String("QkJCMQ==")));
         }
         else
         {
-            Status = AToolLanguage.GetString(Encoding.UTF8.GetString(Convert.FromBase64String("")));
+            Status = AToolLanguage.GetString(Encoding.UTF8.GetString(Convert.FromBase64String("QkJCMg==")));
         }
         IsExisted = true;
     }

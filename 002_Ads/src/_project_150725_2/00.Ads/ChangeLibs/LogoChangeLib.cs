@@ -30,7 +30,7 @@ namespace Ads
         {
             try
             {
-                string tempFolderPath = Path.Combine(BusinessCustomLib._consBusinessPath, AText.c064);
+                string tempFolderPath = Path.Combine(BusinessCustomLib._consBusinessPath, AText.c070);
 
                 string sourceLogoBy16x16_96dpi = Path.Combine(tempFolderPath, AText.c073);
                 string sourceLogoBy32x32_96dpi = Path.Combine(tempFolderPath, AText.c074);
