@@ -87,6 +87,38 @@ namespace ATool.Tests
             Assert.Equal(2, viewModel.AllViewsToCopy.Single().FilterCount);
         }
 
+        [Fact]
+        public void CopyFromAViewWhoseTemplateHoldsTheFiltersGivesAPlainViewTheirOverridesAndVisibility()
+        {
+            var revit = new RevitDocument();
+            var walls = Filter(revit, "Walls");
+            var planTemplate = Template(revit, "Plan", ViewType.FloorPlan, walls);
+            revit.Document.ActiveView.ViewTemplateId = planTemplate.Id;
+            var target = revit.Document.AddElement(new ViewPlan { Name = "L2" });
+            using (var t = new Transaction(revit.Document, "overrides"))
+            {
+                t.Start();
+                planTemplate.SetFilterOverrides(walls.Id, new OverrideGraphicSettings().SetProjectionLineColor(new Color(255, 0, 0)));
+                planTemplate.SetFilterVisibility(walls.Id, false);
+                t.Commit();
+            }
+            var viewModel = Run(revit);
+            viewModel.IsViewTemplate = false;
+            viewModel.AllFiltersOfView.Single().IsSelected = true;
+            viewModel.AllViewsToCopy.Single(v => v.View == target).IsSelected = true;
+
+            using (var t = new Transaction(revit.Document, "copy"))
+            {
+                t.Start();
+                viewModel.CopySelectedFilters();
+                t.Commit();
+            }
+
+            Assert.Equal(255, target.GetFilterOverrides(walls.Id).ProjectionLineColor.Red);
+            Assert.False(target.GetFilterVisibility(walls.Id));
+            Assert.Equal(1, viewModel.AllViewsToCopy.Single(v => v.View == target).FilterCount);
+        }
+
         [Theory]
         [InlineData(0, new[] { "Level 1", "L2", "A1" })]   // all views and sheets
         [InlineData(1, new[] { "Level 1", "L2" })]         // floor plans only: no templates

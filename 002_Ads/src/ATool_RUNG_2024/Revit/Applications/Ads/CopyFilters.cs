@@ -223,38 +223,7 @@ namespace Ads
             {
                 Transaction t = new Transaction(Doc);
                 t.Start("Copy filters to views");
-                foreach (var f in AllFiltersOfView)
-                {
-                    if (f.IsSelected)
-                    {
-                        try
-                        {
-                            var filter = f.Filter;
-                            var overrideGraphicSettings = SelectedViewFrom.GetFilterOverrides(filter.Id);
-                            var visible = SelectedViewFrom.GetFilterVisibility(filter.Id);
-                            var enabled = SelectedViewFrom.GetIsFilterEnabled(filter.Id);
-
-                            foreach (var v in AllViewsToCopy)
-                            {
-                                if (v.IsSelected)
-                                {
-                                    try
-                                    {
-                                        if (!v.View.IsFilterApplied(filter.Id))
-                                            v.View.AddFilter(filter.Id);
-                                        v.View.SetFilterOverrides(filter.Id, overrideGraphicSettings);
-                                        v.View.SetFilterVisibility(filter.Id, visible);
-                                        v.View.SetIsFilterEnabled(filter.Id, enabled);
-                                        v.UpdateCount();
-                                    }
-                                    catch (Exception) { }
-                                }
-                            }
-                            f.IsSelected = false;
-                        }
-                        catch (Exception) { }
-                    }
-                }
+                CopySelectedFilters();
                 
                 foreach (var f in AllViewsToCopy)
                 {
@@ -264,6 +233,44 @@ namespace Ads
                 MessageBox.Show("Hoàn tất copy", AToolLanguage.GetString("A.Warn"),
                     MessageBoxButtons.OK, MessageBoxIcon.Information);
                 t.Commit();
+            }
+        }
+
+        // The copy itself, inside the caller's transaction: the selected filters with the source's overrides,
+        // visibility and enabled state (read from its template when it has one) to each selected view.
+        internal void CopySelectedFilters()
+        {
+            foreach (var f in AllFiltersOfView)
+            {
+                if (f.IsSelected)
+                {
+                    try
+                    {
+                        var filter = f.Filter;
+                        var overrideGraphicSettings = (SelectedViewTemplateFrom ?? SelectedViewFrom).GetFilterOverrides(filter.Id);
+                        var visible = (SelectedViewTemplateFrom ?? SelectedViewFrom).GetFilterVisibility(filter.Id);
+                        var enabled = (SelectedViewTemplateFrom ?? SelectedViewFrom).GetIsFilterEnabled(filter.Id);
+
+                        foreach (var v in AllViewsToCopy)
+                        {
+                            if (v.IsSelected)
+                            {
+                                try
+                                {
+                                    if (!v.View.IsFilterApplied(filter.Id))
+                                        v.View.AddFilter(filter.Id);
+                                    v.View.SetFilterOverrides(filter.Id, overrideGraphicSettings);
+                                    v.View.SetFilterVisibility(filter.Id, visible);
+                                    v.View.SetIsFilterEnabled(filter.Id, enabled);
+                                    v.UpdateCount();
+                                }
+                                catch (Exception) { }
+                            }
+                        }
+                        f.IsSelected = false;
+                    }
+                    catch (Exception) { }
+                }
             }
         }
         internal void RefreshView()
