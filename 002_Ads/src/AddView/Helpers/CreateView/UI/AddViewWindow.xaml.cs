@@ -101,6 +101,18 @@ namespace Ads
             }
         }
 
+        private void ExpandView_Click(object sender, RoutedEventArgs e) => SetTreeViewItems(TvView, true);
+        private void CollapseView_Click(object sender, RoutedEventArgs e) => SetTreeViewItems(TvView, false);
+        private void ExpandSheet_Click(object sender, RoutedEventArgs e) => SetTreeViewItems(TvSheet, true);
+        private void CollapseSheet_Click(object sender, RoutedEventArgs e) => SetTreeViewItems(TvSheet, false);
+
+        /// <summary>Reset: lists the document's views and sheets again (after a change in Revit).</summary>
+        private void Reset_Click(object sender, RoutedEventArgs e)
+        {
+            _viewModel.SearchViews();
+            _viewModel.SearchViewsSheets();
+        }
+
         private void btnRemoveViews_Click(object sender, RoutedEventArgs e)
         {
             _viewModel.KeyCommand = 1;

@@ -18,9 +18,10 @@ namespace Ads
         public string SearchView { get; set; } = "";
         public string SearchSheets { get; set; } = "";
         public bool IsGetAllViews { get; set; } = true;
-        public bool IsGetSelectedView { get; set; }
+        private bool _isGetSelectedView, _isGetSelectSheets;
+        public bool IsGetSelectedView { get => _isGetSelectedView; set { _isGetSelectedView = value; SearchViews(); } }
         public bool IsGetAllSheets { get; set; } = true;
-        public bool IsGetSelectSheets { get; set; }
+        public bool IsGetSelectSheets { get => _isGetSelectSheets; set { _isGetSelectSheets = value; SearchViewsSheets(); } }
         private double _progressValue;
         public double ProgressValue { get => _progressValue; set { _progressValue = value; OnPropertyChanged(); } }
 
