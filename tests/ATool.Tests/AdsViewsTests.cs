@@ -81,6 +81,9 @@ namespace ATool.Tests
             var viewports = new FilteredElementCollector(revit.Document).OfType<Viewport>().Where(v => v.ViewId == plan.Id);
             Assert.Equal(new[] { first.Id }, viewports.Select(v => v.SheetId));
             Assert.Equal(2, new FilteredElementCollector(revit.Document).OfType<ScheduleSheetInstance>().Count(s => s.ScheduleId == schedule.Id));
+            viewModel.GetIdByViewCommand.Execute(null); // "Go to": views on sheets only
+            Assert.Equal(new[] { "L1", "Level 1" }, viewModel.ViewsExtension.SelectMany(g => g.ViewItems).Select(v => v.Name));
+            viewModel.SearchViews();
 
             foreach (var item in viewModel.ViewsExtension) item.IsSelected = true;
             foreach (var item in viewModel.SheetsExtension) item.IsSelected = true;

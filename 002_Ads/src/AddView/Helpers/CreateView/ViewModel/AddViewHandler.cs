@@ -1,6 +1,7 @@
 using System.Collections.ObjectModel;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
+using System.Windows.Input;
 
 namespace Ads
 {
@@ -74,6 +75,21 @@ namespace Ads
         public bool IsValidationSearch() => ViewsExtension.Any() && SheetsExtension.Any();
         public bool IsValidationClassify() => SelectedViewsExtension.Any();
         public bool IsValidationSheetClassify() => SelectedSheetsExtension.Any();
+
+        /// <summary>"Go to" buttons: the views tree keeps only the views placed on a sheet, or only those on none.</summary>
+        public ICommand GetIdByViewCommand => new RelayCommand<object>(_ => KeepViewsOnSheets(true), _ => true);
+        public ICommand GetIdByViewNoInSheetCommand => new RelayCommand<object>(_ => KeepViewsOnSheets(false), _ => true);
+
+        public void KeepViewsOnSheets(bool onSheets)
+        {
+            SearchViews();
+            var placed = SheetUtilsAv.GetAllSheetsAv(Doc).SelectMany(s => s.GetAllPlacedViews()).ToList();
+            foreach (var typeItem in ViewsExtension.ToList())
+            {
+                foreach (var item in typeItem.ViewItems.Where(v => placed.Contains(v.View.Id) != onSheets).ToList()) typeItem.ViewItems.Remove(item);
+                if (!typeItem.ViewItems.Any()) ViewsExtension.Remove(typeItem);
+            }
+        }
     }
 
     /// <summary>Places the checked views on the checked sheets (KeyCommand 0) or takes them off (1).</summary>
