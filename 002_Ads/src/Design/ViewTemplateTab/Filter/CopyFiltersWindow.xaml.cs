@@ -471,13 +471,13 @@ namespace Ads
                 return new List<CfViewTypeExtension>
                 {
                     new CfViewTypeExtension(),
-                    new CfViewTypeExtension( System.Text.Encoding.UTF8.GetString(Convert.FromBase64String(""))
+                    new CfViewTypeExtension( System.Text.Encoding.UTF8.GetString(Convert.FromBase64String("M0Q="))
                         , new List<ViewType>{ViewType.ThreeD, ViewType.Walkthrough }),
-                    new CfViewTypeExtension( System.Text.Encoding.UTF8.GetString(Convert.FromBase64String(""))
+                    new CfViewTypeExtension( System.Text.Encoding.UTF8.GetString(Convert.FromBase64String("Q2VpbGluZyBQbGFu"))
                         , new List<ViewType>{ViewType.CeilingPlan }),
-                    new CfViewTypeExtension( System.Text.Encoding.UTF8.GetString(Convert.FromBase64String(""))
+                    new CfViewTypeExtension( System.Text.Encoding.UTF8.GetString(Convert.FromBase64String("RWxldmF0aW9uIC8gU2VjdGlvbiAvIERldGFpbA=="))
                         , new List<ViewType>{ViewType.Elevation, ViewType.Section, ViewType.Detail }),
-                    new CfViewTypeExtension( System.Text.Encoding.UTF8.GetString(Convert.FromBase64String(""))
+                    new CfViewTypeExtension( System.Text.Encoding.UTF8.GetString(Convert.FromBase64String("Rmxvb3IgUGxhbg=="))
                         , new List<ViewType>{ViewType.FloorPlan, ViewType.EngineeringPlan, ViewType.AreaPlan }),
                 };
             }
@@ -488,7 +488,7 @@ namespace Ads
                     .Select(vt => new CfViewTypeExtension(vt.ToString(), vt))
                     .ToList();
                 listViewTypeAText.Insert(0, new CfViewTypeExtension());
-                listViewTypeAText.Add(new CfViewTypeExtension(System.Text.Encoding.UTF8.GetString(Convert.FromBase64String("")), ViewType.DrawingSheet));
+                listViewTypeAText.Add(new CfViewTypeExtension(System.Text.Encoding.UTF8.GetString(Convert.FromBase64String("U2hlZXQ=")), ViewType.DrawingSheet));
 
                 return listViewTypeAText;
             }
