@@ -138,6 +138,7 @@ namespace Ads
         {
             OnlineFamilyLib.LoadIntoProject(Doc, SelectedFamily.Id, SelectedFamily.Name);
             SelectedFamily.CountDown++;
+            HideLoading();
         }
 
         /// <summary>The upload window's add button: shows the hub loading while the families are read.</summary>

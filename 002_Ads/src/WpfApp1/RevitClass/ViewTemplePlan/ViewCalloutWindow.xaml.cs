@@ -19,7 +19,7 @@ namespace Ads
             Hide();
             _viewModel.PickPoint();
             _viewModel.AddPropertyUI();
-            Show();
+            ShowDialog();
         }
 
         private void BtnOk_Click(object sender, RoutedEventArgs e)
