@@ -27,5 +27,10 @@ namespace Ads
             _viewModel.ViewCalloutSelectionChanged();
             DialogResult = true;
         }
+
+        private void BtnCancel_Click(object sender, RoutedEventArgs e)
+        {
+            Close();
+        }
     }
 }
