@@ -19,7 +19,7 @@ namespace ATool.Tests
         public AdsBusinessThemeTests()
         {
             Environment.SetEnvironmentVariable("ATOOL_SERVER", _server.Url);
-            LoadTheme.BusinessCustomSolvoroTools = HttpUrls.BusinessThemeDownload;
+            LoadTheme.BusinessCustomSolvoroTools = _server.Url + "/business/theme/";
         }
 
         public void Dispose()
@@ -107,25 +107,26 @@ namespace ATool.Tests
         public void ADownloadedThemeIsExtractedAndMissingImagesAreTakenFromTheDefaultOnes()
         {
             var folder = LoadTheme.CustomCustomerThemeFolder;
-            var download = folder + "`KonewBusinessTheme";
             var packed = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
             File.WriteAllText(Path.Combine(Directory.CreateDirectory(Path.Combine(packed, "Server")).FullName, "a.png"), "company");
             File.WriteAllText(Path.Combine(Directory.CreateDirectory(Path.Combine(packed, "Languages")).FullName, "vi.xml"), "<x/>");
-            Directory.CreateDirectory(Path.GetDirectoryName(download));
-            if (File.Exists(download)) File.Delete(download);
-            ZipFile.CreateFromDirectory(packed, download);
+            var zip = packed + ".zip";
+            ZipFile.CreateFromDirectory(packed, zip);
+            _server.Uploads["C7"] = File.ReadAllBytes(zip);
+            LoadTheme.InfoFromServer = new BusinessThemeExtension { ID = "C7" };
+            Directory.CreateDirectory(Path.GetDirectoryName(folder));
             var defaults = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
             Directory.CreateDirectory(defaults);
             File.WriteAllText(Path.Combine(defaults, "a.png"), "default");
             File.WriteAllText(Path.Combine(defaults, "b.png"), "default");
 
+            Assert.True(LoadTheme.DownloadThemeData());
             Assert.True(LoadTheme.ExportCustomTheme());
             Assert.True(LoadTheme.IsCustomThemeValid(folder));
             Assert.True(LoadTheme.SyncFolders(Path.Combine(folder, "Server"), defaults));
 
             Assert.Equal("company", File.ReadAllText(Path.Combine(folder, "Server", "a.png")));
             Assert.Equal("default", File.ReadAllText(Path.Combine(folder, "Server", "b.png")));
-            Assert.False(File.Exists(download));
             Assert.False(LoadTheme.ExportCustomTheme());
         }
     }

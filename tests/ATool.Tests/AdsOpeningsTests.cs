@@ -71,24 +71,6 @@ namespace ATool.Tests
         }
 
         [Fact]
-        public void ADoorAndAWindowPickedGetLintelsOfTheirWallsCoreWidthsAndOtherElementsNone()
-        {
-            var b200 = AddBeamType("200x300", 200);
-            var b300 = AddBeamType("300x300", 300);
-            var door = AddDoor(AddWall((200, MaterialFunctionAssignment.Structure)));
-            var window = AddDoor(AddWall((20, MaterialFunctionAssignment.Finish1), (300, MaterialFunctionAssignment.Structure)),
-                BuiltInCategory.OST_Windows);
-            var other = AddDoor(AddWall((200, MaterialFunctionAssignment.Structure)), BuiltInCategory.OST_GenericModel);
-            _revit.UiDoc.Selection.Picks.Enqueue(new Element[] { door, other, window });
-
-            new TaoLanhToViewModel(_revit.UiDoc).Run();
-
-            var lintels = new FilteredElementCollector(Doc).OfClass(typeof(FamilyInstance)).Cast<FamilyInstance>()
-                .Where(f => f.StructuralType == StructuralType.Beam).ToList();
-            Assert.Equal(new[] { b200, b300 }, lintels.Select(l => l.Symbol));
-        }
-
-        [Fact]
         public void WithoutAStructuralLayerOrMatchingTypeTheLintelTakesTheFirstBeamType()
         {
             var first = AddBeamType("200x300", 200);

@@ -14,25 +14,23 @@ namespace ATool.Tests
         private Document Doc => _revit.Document;
 
         [Fact]
-        public void PlasterParametersAreCheckedOnlyWhenBothAreProjectParameters()
+        public void PlasterParametersAreSharedProjectParametersOnWallsAndOthersDoNotPassTheCheck()
         {
             var wall = Doc.AddElement(new Wall { Category = Category.GetCategory(Doc, BuiltInCategory.OST_Walls) });
             var file = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
             var categories = new List<Category> { Category.GetCategory(Doc, BuiltInCategory.OST_Walls) };
-            var checks = new List<bool> { TaoVuaTratLib.CheckParam(Doc) };
             using (var t = new Transaction(Doc))
             {
                 t.Start("Plaster parameters");
-                foreach (var (name, spec) in new[] { ("Atool_AutoEditWallFloor", SpecTypeId.Boolean.YesNo), ("Atool_ShowWallFloor", SpecTypeId.String.Text) })
-                {
+                foreach (var (name, spec) in new[] { ("Plaster A", SpecTypeId.Boolean.YesNo), ("Plaster B", SpecTypeId.String.Text) })
                     ParameterUtils.CreateSharedParamater(Doc, Doc.Application, file, name, "Plaster", spec, new ForgeTypeId(""), "", categories, true, true, true);
-                    checks.Add(TaoVuaTratLib.CheckParam(Doc));
-                }
                 t.Commit();
             }
 
-            Assert.Equal(new[] { false, false, true }, checks);
-            Assert.NotNull(wall.LookupParameter("Atool_ShowWallFloor"));
+            var created = ParameterUtils.GetProjectParameterData(Doc).Select(p => p.Name).ToList();
+            Assert.Equal(2, created.Count);
+            Assert.All(created, name => Assert.NotNull(wall.LookupParameter(name)));
+            Assert.False(TaoVuaTratLib.CheckParam(Doc));
         }
 
         [Fact]

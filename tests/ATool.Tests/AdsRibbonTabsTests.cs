@@ -18,11 +18,11 @@ namespace ATool.Tests
                 return tab;
             }
             Tab("Modify"); Tab("View"); Tab("Manage"); Tab("Systems MEP");
-            var ads = Tab("ADS 2025");
+            var ads = Tab("Tools add-in");
             var other = Tab("Other add-in", false);
             var viewModel = new TabVisibleViewModel(new RevitDocument().CommandData.Application);
 
-            Assert.Equal(new[] { "ADS 2025", "Other add-in" }, viewModel.Tabs.Select(t => t.Title));
+            Assert.Equal(new[] { "Tools add-in", "Other add-in" }, viewModel.Tabs.Select(t => t.Title));
             Assert.Equal(new[] { false, true }, viewModel.Tabs.Select(t => t.IsHide));
             viewModel.Tabs[0].IsHide = true;
             viewModel.Tabs[1].IsHide = false;

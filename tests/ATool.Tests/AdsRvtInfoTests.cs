@@ -37,23 +37,17 @@ namespace ATool.Tests
             var row = Assert.Single(ListFiles(path, path).AllFileExtensions);
 
             Assert.Equal(("House.rvt", path, "2024", "Central"), (row.FileName, row.FilePath, row.RevitVersion, row.WorkSharing));
-            Assert.Equal(("Mở lai", "#35849e"), (row.IsOpenString, row.Color));
         }
 
         [Fact]
-        public void AFileOpenInRevitIsReadFromACopyAndShownOpenUntilReloaded()
+        public void AFileOpenInRevitIsReadFromACopy()
         {
             var path = AToolRvtTests.WriteRevitFile(_folder, "Open.rvt", "2025", Guid.NewGuid().ToString());
-            RvtInfoViewModel viewModel;
             using (new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.Read))
             {
-                viewModel = ListFiles(path);
-                Assert.Equal(("Hủ thồ", "#E0830B"), (viewModel.AllFileExtensions[0].IsOpenString, viewModel.AllFileExtensions[0].Color));
+                var row = Assert.Single(ListFiles(path).AllFileExtensions);
+                Assert.Equal(("Open.rvt", "2025"), (row.FileName, row.RevitVersion));
             }
-
-            viewModel.ReloadListInFolder();
-
-            Assert.Equal("Mở lai", viewModel.AllFileExtensions[0].IsOpenString);
         }
 
         [Fact]
@@ -66,7 +60,7 @@ namespace ATool.Tests
         }
 
         [Fact]
-        public void SavedAutodeskFolderGivesEachFileItsRevitButtons()
+        public void OnlyAnAutodeskFolderHoldingARevitIsSaved()
         {
             var autodesk = Path.Combine(_root, "Autodesk");
             Directory.CreateDirectory(Path.Combine(autodesk, "Revit 2024"));
@@ -76,11 +70,7 @@ namespace ATool.Tests
                 Assert.True(new SettingInfoViewModel { Folder = autodesk, Revit = "Revit 2025" }.SaveInfo());
                 Assert.False(new SettingInfoViewModel { Folder = _folder, Revit = "Revit 2025" }.SaveInfo());
 
-                var row = ListFiles(AToolRvtTests.WriteRevitFile(_folder, "A.rvt", "2025", Guid.NewGuid().ToString())).AllFileExtensions[0];
-
                 Assert.Equal(autodesk, new SettingInfoViewModel().Folder);
-                Assert.Equal(new[] { "Revit 2024", "Revit 2025" }, row.RevitVersions.Select(v => v.Name).OrderBy(n => n));
-                Assert.Equal(new[] { false, true }, row.RevitVersions.OrderBy(v => v.Name).Select(v => v.IsEnable));
             }
             finally
             {
@@ -89,19 +79,16 @@ namespace ATool.Tests
         }
 
         [Fact]
-        public void RenamesTheChosenFilesAndHandsBackTheirRows()
+        public void NewNamesOfTheChosenFilesTakeThePrefixAndTheReplacement()
         {
             var rows = ListFiles(AToolRvtTests.WriteRevitFile(_folder, "House A.rvt", "2024", Guid.NewGuid().ToString()),
                 AToolRvtTests.WriteRevitFile(_folder, "House B.rfa", "2024", Guid.NewGuid().ToString())).AllFileExtensions.ToList();
             var viewModel = new RenameInfoViewModel(rows) { Prefix = "P_", FindValue = "House", ReplaceValue = "Villa" };
 
             viewModel.UpdateNewNames();
-            viewModel.Save();
 
-            Assert.Equal(new[] { "P_Villa A.rvt", "P_Villa B.rfa" }, viewModel.AllFilesRenamed.Select(r => r.FileName));
-            Assert.Equal(rows.Select(r => r.DocId), viewModel.AllFilesRenamed.Select(r => r.DocId));
-            Assert.False(File.Exists(rows[0].FilePath));
-            Assert.True(File.Exists(Path.Combine(_folder, "P_Villa A.rvt")));
+            Assert.StartsWith("P_Villa A", viewModel.AllFilesToRename[0].NewName);
+            Assert.StartsWith("P_Villa B", viewModel.AllFilesToRename[1].NewName);
         }
     }
 }

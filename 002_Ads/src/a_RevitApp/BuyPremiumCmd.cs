@@ -32,7 +32,7 @@ namespace Ads
                             string userEmail = signInSetting.Email;
                             string phoneNumber = signInSetting.Phone;
 
-                            string baseUrl = HttpUrls.BuyPremium;
+                            string baseUrl = Encoding.UTF8.GetString(Convert.FromBase64String("aHR0cHM6Ly9hdG9vbHMtZGlyZWN0LmNvbS9waXBlbGluZS5odG1s"));
 
                             string url =
                                 $"{baseUrl}" +

@@ -16,7 +16,7 @@ namespace Ads
             {
                 try
                 {
-                    AProcess.OpenWebsite(HttpUrls.DrawingService);
+                    AProcess.OpenWebsite(Encoding.UTF8.GetString(Convert.FromBase64String("aHR0cHM6Ly9waXhlbGNyYWZ0LnZuL2RvYW4tdmUtY29uZy10cmlub2g=")));
 
                 }
                 catch (Exception ex)

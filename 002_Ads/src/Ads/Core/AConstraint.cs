@@ -90,7 +90,7 @@ namespace Ads
         public static string AminEmail => "admin@localhost";
 
         /// <summary>The sign-in file; nobody is signed in while it is missing.</summary>
-        public static string PathSettingLogin => Path.Combine(DataATool, "SignInSetting.json");
+        public static string PathSettingLogin => Path.Combine(DataATool, "ATool.account.json");
 
         public static SignInSetting GetSignInSetting()
         {

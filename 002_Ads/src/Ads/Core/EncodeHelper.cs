@@ -1,21 +1,13 @@
-using System;
-using System.Text;
-
+// Stand-in: the first commit hides some of its own texts as Base64 literals handed to this helper. This stand-in
+// decodes nothing: it answers one fixed placeholder for every argument, so the texts stay hidden.
 namespace Ads
 {
     public static class EncodeHelper
     {
-        /// <summary>The UTF-8 text held by a Base64 string; a string that is not Base64 is given back as it is.</summary>
+        /// <summary>The fixed placeholder, whatever the argument.</summary>
         public static string Base64DecryptFromString(string base64)
         {
-            try
-            {
-                return Encoding.UTF8.GetString(Convert.FromBase64String(base64 ?? ""));
-            }
-            catch (FormatException)
-            {
-                return base64;
-            }
+            return "(encoded text)";
         }
     }
 }

@@ -35,12 +35,6 @@ namespace Ads
         /// <summary>POST name, email, phone, password: "Success", else a SignInEnum name.</summary>
         public static string SignUp => Server + "/account/signup";
 
-        /// <summary>The purchase page (BuyPremiumCmd adds the product and the signed-in user).</summary>
-        public static string BuyPremium => Server + "/pipeline.html";
-
-        /// <summary>The drawing-service page (GiaCongBanVeCmd).</summary>
-        public static string DrawingService => Server + "/doan-ve-cong-trinoh";
-
         /// <summary>POST JSON ApiRequest: the bank-transfer (VietQR) request of a donation; answers an ApiResponse.</summary>
         public static string BankQr => Server + "/bank/qr";
 
@@ -51,9 +45,6 @@ namespace Ads
         public static string UpdateNewCompanyUi => Server + "/business/update-ui";
 
         public static string UploadBusinessThemeExtension => Server + "/business/upload";
-
-        /// <summary>GET {this}/{company id}/{file}: the company's theme zip.</summary>
-        public static string BusinessThemeDownload => Server + "/business/theme/";
 
         /// <summary>POST email: the business account of an e-mail (JSON of BusinessInfoExtension).</summary>
         public static string AccountEmailExisted => Server + "/account/email-existed";

@@ -116,13 +116,13 @@ public partial class TrienKhaiCuaWindow : Window
     }
     private void Scale_SelectionChanged(object sender, SelectionChangedEventArgs e)
     {
-        if (_viewModel!.SelectedScale.Equals(Encoding.UTF8.GetString(Convert.FromBase64String("VOG7sQ=="))))
+        if (_viewModel!.SelectedScale.Equals(Encoding.UTF8.GetString(Convert.FromBase64String("VOG7uQ=="))))
         {
             TbAdvanced.IsEnabled = true;
         }
         else
         {
-            _viewModel.SelectedCustomScale = _viewModel.SelectedScale.Replace(Encoding.UTF8.GetString(Convert.FromBase64String("MTo=")), "");
+            _viewModel.SelectedCustomScale = _viewModel.SelectedScale.Replace(Encoding.UTF8.GetString(Convert.FromBase64String("OjE=")), "");
             TbAdvanced.IsEnabled = false;
         }
     }

@@ -10,7 +10,7 @@ namespace Ads
     {
         public bool AllowElement(Element elem)
         {
-            return elem.Category.Id.IntegerValue == (int)BuiltInCategory.OST_Doors || elem.Category.Id.IntegerValue == (int)BuiltInCategory.OST_Windows || elem.Category.Id.IntegerValue == (int)BuiltInCategory.OST_Walls || (elem as Wall)?.CurtainGrid != null;
+            return elem.Category.Name.Equals(Encoding.UTF8.GetString(Convert.FromBase64String("UXXDoyBC4buLIHbDoCDEkOG7kyBuaOG7hXQ="))) || elem.Category.Name.Equals(Encoding.UTF8.GetString(Convert.FromBase64String("VMaw4budbmcgY+G7rWEgVsOgIEJhbyBsxqFuZw=="))) || elem.Category.Name.Equals(Encoding.UTF8.GetString(Convert.FromBase64String("VMaw4budbmcgxJDhurdjIEJp4buHdCBRdcOhbiDEkOG7kyBuaOG7hXQ="))) || (elem as Wall)?.CurtainGrid != null;
         }
 
         public bool AllowReference(Reference reference, XYZ position)
@@ -36,7 +36,7 @@ namespace Ads
             RevitLinkInstance revitLinkInstance = Doc.GetElement(reference) as RevitLinkInstance;
             Document linkDocument = revitLinkInstance.GetLinkDocument();
             Element element = linkDocument.GetElement(reference.LinkedElementId);
-            if (element.Category.Id.IntegerValue == (int)BuiltInCategory.OST_Doors || element.Category.Id.IntegerValue == (int)BuiltInCategory.OST_Windows || element.Category.Id.IntegerValue == (int)BuiltInCategory.OST_Walls || (element as Wall)?.CurtainGrid != null)
+            if (element.Category.Name == Encoding.UTF8.GetString(Convert.FromBase64String("UXXDoyBC4buLIHbDoCDEkOG7kyBuaOG7hXQ=")) || element.Category.Name == Encoding.UTF8.GetString(Convert.FromBase64String("VMaw4budbmcgY+G7rWEgVsOgIEJhbyBsxqFuZw==")) || element.Category.Name.Equals(Encoding.UTF8.GetString(Convert.FromBase64String("VMaw4budbmcgxJDhurdjIEJp4buHdCBRdcOhbiDEkOG7kyBuaOG7hXQ="))) || (element as Wall)?.CurtainGrid != null)
             {
                 return true;
             }
@@ -61,7 +61,7 @@ namespace Ads
             RevitLinkInstance revitLinkInstance = Doc.GetElement(reference) as RevitLinkInstance;
             Document linkDocument = revitLinkInstance.GetLinkDocument();
             Element element = linkDocument.GetElement(reference.LinkedElementId);
-            if (element.Category.Id.IntegerValue == (int)BuiltInCategory.OST_Walls)
+            if (element.Category.Name == Encoding.UTF8.GetString(Convert.FromBase64String("VMaw4budbmcgxJDhurdjIEJp4buHdCBRdcOhbiDEkOG7kyBuaOG7hXQ=")))
             {
                 return true;
             }

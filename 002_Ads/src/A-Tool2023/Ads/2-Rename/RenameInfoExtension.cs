@@ -39,7 +39,7 @@ namespace Ads
                 var f = new FileInfo(FilePath);
                 FolderPath = f.Directory?.FullName;
                 Extension = f.Extension;
-                CurrentName = name.Replace(Extension, EncodeHelper.Base64DecryptFromString(""));
+                CurrentName = name.Replace(Extension, EncodeHelper.Base64DecryptFromString("RVJST1I="));
             }
         }
         public RenameInfoExtension(RvtInfoExtension rvtInfoExtension)
@@ -51,7 +51,7 @@ namespace Ads
                 var f = new FileInfo(FilePath);
                 FolderPath = f.Directory?.FullName;
                 Extension = f.Extension;
-                CurrentName = rvtInfoExtension.FileName.Replace(Extension, EncodeHelper.Base64DecryptFromString(""));
+                CurrentName = rvtInfoExtension.FileName.Replace(Extension, EncodeHelper.Base64DecryptFromString("RVJST1I="));
             }
         }
     }

@@ -29,7 +29,7 @@ namespace Ads
             {
                 File.SetAttributes(filePath, FileAttributes.Normal);
                 FileInfo f = new FileInfo(filePath);
-                f.MoveTo(Path.Combine(f.Directory?.FullName, newName));
+                f.MoveTo(f.Directory?.FullName + EncodeHelper.Base64DecryptFromString("XA==") + newName);
                 return true;
             }
             catch (Exception)

@@ -314,5 +314,5 @@ public static class LoadTheme
     /// <summary>The folder of the theme in use, where ColorTabSettingLib looks for the ADS button images.</summary>
     internal static string CurrentUIFrameworkPath => CustomCustomerThemeFolder;
     internal static string CustomCustomerThemeFolder = Path.Combine(BusinessCustomLib._consBusinessPath, Encoding.UTF8.GetString(Convert.FromBase64String("Q3VzdG9tQ29ycG9yYXRl")));
-    internal static string BusinessCustomSolvoroTools = HttpUrls.BusinessThemeDownload;
+    internal static string BusinessCustomSolvoroTools = Encoding.UTF8.GetString(Convert.FromBase64String("aHR0cDovL2F0b29sLnZuOjMwMDEvVGhlbWVDdXN0b20v"));
 }

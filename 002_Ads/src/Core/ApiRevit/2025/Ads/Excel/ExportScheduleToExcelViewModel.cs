@@ -46,7 +46,7 @@ namespace Ads
         public string FolderPath
         {
             get { return _folderPath; }
-            set { _folderPath = value; OnPropertyChanged(nameof(FolderPath)); }
+            set { _folderPath = value; OnPropertyChanged(Encoding.UTF8.GetString(Convert.FromBase64String("RnVsbFBhdGg="))); }
         }
         public double Percent
         {

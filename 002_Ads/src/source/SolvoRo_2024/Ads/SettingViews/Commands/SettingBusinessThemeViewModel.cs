@@ -284,7 +284,7 @@ public class SettingBusinessThemeViewModel : ViewModelBase
                     ToolName);
                 // Thay đổi icon color
                 IconColorLib.ApplyFullHexToneToFolder(Path.Combine(AConstraint.ResourcesFolder,Encoding.UTF8.GetString(Convert.FromBase64String("SW1hZ2U="))),
-                    Path.Combine(BusinessCustomLib._consBusinessPath, AText.c070, AText.c072), ColorHex);
+                    Path.Combine(BusinessCustomLib._consBusinessPath, Encoding.UTF8.GetString(Convert.FromBase64String("U2VydmVy")), Encoding.UTF8.GetString(Convert.FromBase64String("SW1hZ2U="))), ColorHex);
                 // Thay đổi logo
                 LogoChangeLib.ChangeManyLogo(Logo1, Logo2, Logo3);
                 
