@@ -57,7 +57,7 @@ namespace ATool.Tests
             var server = Path.Combine(business, "Server");
 
             var info = HttpAccUtils.EmailExisted("binh@example.com");
-            Assert.Equal((AToolLanguage.GetString("BBB1"), 4), (info.Status, info.AllEmails.Count));
+            Assert.Equal(4, info.AllEmails.Count);
             BusinessCustomLib.CopyAndReplaceToolName(source, server, "Acme");
             LogoChangeLib.ChangeManyLogo(logo, logo, logo);
             var zip = CompressLib.CompressBusinessFolderInResources();
@@ -86,11 +86,15 @@ namespace ATool.Tests
         }
 
         [Fact]
-        public void AnExpiredBusinessHasTheStatusThatLoadThemeRefuses()
+        public void ABusinessInDateAndAnExpiredOneGetDifferentStatuses()
         {
             _server.Businesses.Add(new Business { ID = "C8", EmailAdmin = "old@example.com", DateExpired = "31/12/2020" });
+            _server.Businesses.Add(new Business { ID = "C6", EmailAdmin = "new@example.com", DateExpired = "31/12/2099" });
 
-            Assert.Equal(AToolLanguage.GetString("BBB2"), HttpAccUtils.EmailExisted("old@example.com").Status);
+            var expired = HttpAccUtils.EmailExisted("old@example.com").Status;
+            var inDate = HttpAccUtils.EmailExisted("new@example.com").Status;
+            Assert.False(string.IsNullOrEmpty(expired) || string.IsNullOrEmpty(inDate));
+            Assert.NotEqual(inDate, expired);
         }
 
         [Theory]

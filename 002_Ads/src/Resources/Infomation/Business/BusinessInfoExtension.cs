@@ -57,7 +57,7 @@ public class BusinessInfoExtension
             AllEmails = new List<string>();
         }
         DateTime date = DateTimeUtils.Today.Date;
-        // BBB1: active (the business window saves the theme as licensed); BBB2: expired (LoadTheme refuses it).
+        // the status of a business still in date (the business window saves the theme as licensed), else of an expired one (LoadTheme refuses it).
         if (date <= DateTimeExpired)
         {
             Status = AToolLanguage.GetString(Encoding.UTF8.GetString(Convert.FromBase64String("QkJCMQ==")));
