@@ -14,6 +14,8 @@ namespace ATool3.UI.WallFinishes
     {
         private readonly AConstraint _aConstraint = new AConstraint();
         private readonly CreateWallFinishesViewModel _viewModel;
+        private bool _running;
+        private bool _stopRequested;
 
         public ProgressCreateWallFinishesWindow(CreateWallFinishesViewModel viewModel)
         {
@@ -38,13 +40,15 @@ namespace ATool3.UI.WallFinishes
                     _viewModel.Notification = room.Name;
                     _viewModel.Percent = _viewModel.PgValue = percent;
                     Dispatcher.Invoke(() => { }, DispatcherPriority.Background);
-                    return TransG.HasStarted();
+                    return TransG.HasStarted() && !_stopRequested;
                 }
             };
+            _running = true;
             if (_viewModel.RadioButtonParameter)
             {
                 foreach (var row in _viewModel.AllParameterTypeExtensions)
                 {
+                    if (_stopRequested) break;
                     var rooms = CreateWallFinishesLib.RoomsByParameter(_viewModel.Doc, row.SelectedParameter, row.ParameterValue);
                     if (rooms.Count > 0)
                         lib.CreateWallFinishesByRooms(rooms, row.AllWallType.FirstOrDefault(t => t.IsSelected)?.WallType,
@@ -56,6 +60,12 @@ namespace ATool3.UI.WallFinishes
                 var rooms = _viewModel.RadioButtonPick ? _viewModel.AllRoomsToPick : _viewModel.Doc.GetAllRooms(true);
                 lib.CreateWallFinishesByRooms(rooms, _viewModel.AllWallType.FirstOrDefault(t => t.IsSelected)?.WallType,
                     _viewModel.WallHeightValue, _viewModel.WallBaseOffsetValue);
+            }
+            _running = false;
+            if (_stopRequested)
+            {
+                Stop_OnClick(sender, new RoutedEventArgs());
+                return;
             }
             if (TransG.HasStarted())
             {
@@ -69,6 +79,11 @@ namespace ATool3.UI.WallFinishes
 
         private void Stop_OnClick(object sender, RoutedEventArgs e)
         {
+            if (_running)
+            {
+                _stopRequested = true;
+                return;
+            }
             if (TransG.HasStarted())
             {
                 TransG.RollBack();
