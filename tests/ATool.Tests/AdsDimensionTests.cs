@@ -76,7 +76,7 @@ namespace ATool.Tests
             Assert.Equal(expectedYMm, System.Math.Round(AUnitUtils.FeetToMm(dimension.TextPosition.Y), 6));
         }
 
-        private static FamilyInstance AddColumn(RevitDocument revit, double minXMm, double minYMm, double sizeMm)
+        private static FamilyInstance AddColumn(RevitDocument revit, double minXMm, double minYMm, double sizeMm, bool turned = false)
         {
             double x0 = Mm(minXMm), y0 = Mm(minYMm), x1 = Mm(minXMm + sizeMm), y1 = Mm(minYMm + sizeMm);
             var column = revit.Document.AddElement(new FamilyInstance
@@ -84,7 +84,10 @@ namespace ATool.Tests
                 Category = Category.GetCategory(revit.Document, BuiltInCategory.OST_StructuralColumns),
                 BoundingBox = new BoundingBoxXYZ(new XYZ(x0, y0, 0), new XYZ(x1, y1, 10))
             });
-            var corners = new[] { new XYZ(x0, y0, 0), new XYZ(x1, y0, 0), new XYZ(x1, y1, 0), new XYZ(x0, y1, 0) };
+            double cx = (x0 + x1) / 2, cy = (y0 + y1) / 2;
+            var corners = turned // the square turned by 45°: no face along either axis
+                ? new[] { new XYZ(cx, y0, 0), new XYZ(x1, cy, 0), new XYZ(cx, y1, 0), new XYZ(x0, cy, 0) }
+                : new[] { new XYZ(x0, y0, 0), new XYZ(x1, y0, 0), new XYZ(x1, y1, 0), new XYZ(x0, y1, 0) };
             var loop = CurveLoop.Create(corners.Select((p, i) => (Curve)Line.CreateBound(p, corners[(i + 1) % 4])).ToList());
             var solid = GeometryCreationUtilities.CreateExtrusionGeometry(new[] { loop }, XYZ.BasisZ, 10);
             foreach (PlanarFace face in solid.Faces) face.Reference = new Reference(column) { GlobalPoint = face.Origin };
@@ -125,6 +128,16 @@ namespace ATool.Tests
             Assert.Equal(new[] { 700.0, 3700 }, dimensions.Select(d => System.Math.Round(AUnitUtils.FeetToMm(((Line)d.Curve).Origin.X), 6)));
             Assert.Equal(new[] { 1000.0, 400 }, SegmentsMm(dimensions[0]));
             Assert.Equal(new[] { 400.0, 1600 }, SegmentsMm(dimensions[1]));
+        }
+
+        [Fact]
+        public void DimColumnPlanPassesOverATurnedColumnAndDimensionsTheOthers()
+        {
+            var revit = Plan(3000);
+
+            var dimensions = DimColumns(revit, false, false, 500, AddColumn(revit, 200, 1000, 400, true), AddColumn(revit, 1800, 1000, 400));
+
+            Assert.Equal(400.0, System.Math.Round(AUnitUtils.FeetToMm(Assert.Single(dimensions).Value.Value), 6));
         }
 
         private static Dimension DimColumn(bool toGrid)

@@ -52,7 +52,7 @@ namespace Ads
             }
             Setting.SelectedDim = SelectedDimType?.Name;
             new SettingRepository<DimColumnSetting>().SaveSetting(Setting, _settingPath);
-            return dimensions;
+            return dimensions.Where(d => d != null).ToList();
         }
 
         /// <summary>A dimension measuring along `across`, on the line at `at` on the other axis.</summary>
@@ -64,6 +64,7 @@ namespace Ads
             var grid = Setting.IsDimGrid ? Doc.GetNearestValidGrid(along, column.Center(Doc.ActiveView)) : null;
             if (grid != null) places.Add((new Reference(grid), grid.Curve.GetEndPoint(0).DotProduct(across)));
             places = places.OrderBy(p => p.Place).ToList();
+            if (places.Count < 2) return null;
             var references = new ReferenceArray();
             foreach (var place in places) references.Append(place.Reference);
             XYZ Point(double place) => across * place + (XYZ.BasisX + XYZ.BasisY - across) * at;
