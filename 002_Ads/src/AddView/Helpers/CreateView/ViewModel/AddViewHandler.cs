@@ -134,7 +134,7 @@ namespace Ads
 
         private static void RemoveFromSheet(Document doc, ViewSheet sheet, View view)
         {
-            var placed = new FilteredElementCollector(doc, sheet.Id)
+            var placed = new FilteredElementCollector(doc, sheet.Id).WhereElementIsNotElementType()
                 .Where(e => e is Viewport vp && vp.ViewId == view.Id || e is ScheduleSheetInstance si && si.ScheduleId == view.Id)
                 .Select(e => e.Id).ToList();
             foreach (var id in placed) doc.Delete(id);
