@@ -18,7 +18,15 @@ namespace Autodesk.Revit.DB
     {
         private readonly List<ElementFilter> _filters;
         public LogicalOrFilter(IList<ElementFilter> filters) => _filters = filters.ToList();
+        public LogicalOrFilter(ElementFilter filter1, ElementFilter filter2) => _filters = new List<ElementFilter> { filter1, filter2 };
         public override bool PassesFilter(Element element) => _filters.Any(f => f.PassesFilter(element));
+    }
+
+    public partial class ElementIsElementTypeFilter : ElementFilter
+    {
+        private readonly bool _inverted;
+        public ElementIsElementTypeFilter(bool inverted) => _inverted = inverted;
+        public override bool PassesFilter(Element element) => element is ElementType != _inverted;
     }
 
     public partial class Outline

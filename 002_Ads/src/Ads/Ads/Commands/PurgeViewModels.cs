@@ -153,7 +153,9 @@ public class ParameterCleanViewModel : PurgeViewModel<ParameterExtensionPurge>
     {
         var parameters = new FilteredElementCollector(Doc).OfClass(typeof(ParameterElement)).ToList();
         if (!unUsed) return parameters;
-        var others = new FilteredElementCollector(Doc).Where(e => !(e is ParameterElement)).ToList();
+        var others = new FilteredElementCollector(Doc)
+            .WherePasses(new LogicalOrFilter(new ElementIsElementTypeFilter(false), new ElementIsElementTypeFilter(true)))
+            .Where(e => !(e is ParameterElement)).ToList();
         return parameters.Where(p => !others.Any(e => e.LookupParameter(p.Name)?.HasValue == true));
     }
 
