@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.Globalization;
+using System.Linq;
 using Autodesk.Revit.DB;
 
 namespace Ads
@@ -37,17 +39,17 @@ namespace Ads
 
         /// <summary>The names of the element's parameters, the read-only ones too when includeReadOnly.</summary>
         public static IEnumerable<string> GetAllParameters(Element element, bool includeReadOnly) =>
-            element.Parameters.Where(p => includeReadOnly || !p.IsReadOnly).Select(p => p.Definition.Name);
+            element.Parameters.Cast<Parameter>().Where(p => includeReadOnly || !p.IsReadOnly).Select(p => p.Definition.Name);
 
         public static IEnumerable<string> GetAllParametersEditable(Element element) => GetAllParameters(element, false);
 
-        public static IEnumerable<Parameter> GetElementParameters(this Element element) => element.Parameters;
+        public static IEnumerable<Parameter> GetElementParameters(this Element element) => element.Parameters.Cast<Parameter>();
 
         /// <summary>The element's parameters, with its type's when withType.</summary>
         public static List<Parameter> GetElementParameters(Element element, bool withType)
         {
-            var parameters = element.Parameters.ToList();
-            if (withType && element.Document?.GetElement(element.GetTypeId()) is Element type) parameters.AddRange(type.Parameters);
+            var parameters = element.Parameters.Cast<Parameter>().ToList();
+            if (withType && element.Document?.GetElement(element.GetTypeId()) is Element type) parameters.AddRange(type.Parameters.Cast<Parameter>());
             return parameters;
         }
 
