@@ -154,5 +154,13 @@ namespace ATool.Tests
             Assert.All(vm.Tiles, t => Assert.Equal(Ft(500) * Ft(500) * Ft(10), ((Solid)t.Geometry.Single()).Volume, 9));
             Assert.All(vm.Tiles, t => Assert.Equal("Gạch 1", t.get_Parameter(BuiltInParameter.ALL_MODEL_INSTANCE_COMMENTS).AsString()));
         }
+
+        [Fact]
+        public void TilesPickOfAnElementThatIsNoTileLaysNoTile()
+        {
+            _revit.UiDoc.Selection.Picks.Enqueue(_level);
+
+            Assert.Empty(new CreateTitleViewModel(_revit.CommandData).Tiles);
+        }
     }
 }

@@ -17,7 +17,8 @@ namespace Ads
             Doc = UiDoc.Document;
             try
             {
-                var picked = (FamilyInstance)Doc.GetElement(UiDoc.Selection.PickObject(ObjectType.Element));
+                var picked = Doc.GetElement(UiDoc.Selection.PickObject(ObjectType.Element)) as FamilyInstance;
+                if (picked == null) return;
                 var filter = new TileSelectionFilter(((ElementType)Doc.GetElement(picked.GetTypeId())).FamilyName);
                 AllTitle = new FilteredElementCollector(Doc).OfClass(typeof(FamilyInstance)).Where(filter.AllowElement)
                     .Select(e => new CreateTitleExtension((FamilyInstance)e)).ToList();
