@@ -141,5 +141,15 @@ namespace ATool.Tests
                 (settings.ProjectionLinePatternId, settings.ProjectionLineColor.Red, settings.ProjectionLineWeight, settings.Halftone));
             Assert.Equal(-1, other.GetElementOverrides(otherCrop.Id).ProjectionLineWeight);
         }
+
+        [Fact]
+        public void OverrideCropViewPickEndedWithEscapeOverridesNoView()
+        {
+            var revit = new RevitDocument();
+            revit.Document.AddElement(new LinePatternElement { Name = "Dash" });
+            var viewModel = new OverrideCropViewViewModel(revit.UiDoc) { IsActiveView = false, IsPickViewport = true };
+
+            Assert.Empty(OverrideCropViewLib.Apply(viewModel));
+        }
     }
 }

@@ -26,9 +26,18 @@ namespace Ads
             if (viewModel.IsActiveView)
                 views = new List<View> { doc.ActiveView };
             else if (viewModel.IsPickViewport)
-                views = viewModel.UiDoc.Selection.PickObjects(ObjectType.Element, "Pick viewports")
-                    .Select(r => doc.GetElement(r) as Viewport).Where(v => v != null)
-                    .Select(v => (View)doc.GetElement(v.ViewId)).ToList();
+            {
+                try
+                {
+                    views = viewModel.UiDoc.Selection.PickObjects(ObjectType.Element, "Pick viewports")
+                        .Select(r => doc.GetElement(r) as Viewport).Where(v => v != null)
+                        .Select(v => (View)doc.GetElement(v.ViewId)).ToList();
+                }
+                catch (Autodesk.Revit.Exceptions.OperationCanceledException)
+                {
+                    return new List<View>();
+                }
+            }
             else
                 views = viewModel.AllViewsExtension.SelectMany(g => g.ViewItems).SelectMany(t => t.ViewItems)
                     .Where(v => v.IsSelected).Select(v => v.View).ToList();
