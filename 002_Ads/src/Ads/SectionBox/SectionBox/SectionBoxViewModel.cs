@@ -25,7 +25,7 @@ namespace Ads
             var all = new LevelExtension("All levels");
             foreach (var level in AllLevels()) all.LevelItems.Add(new LevelExtension(level));
             Levels.Add(all);
-            ViewTemplates = new FilteredElementCollector(_doc).OfType<View>()
+            ViewTemplates = new FilteredElementCollector(_doc).OfClass(typeof(View)).Cast<View>()
                 .Where(v => v.IsTemplate && v.ViewType == ViewType.ThreeD).Select(v => v.Name).ToList();
             var setting = new SettingRepository<SettingSectionBox>().GetSetting(_settingPath);
             TienTo = setting.TienTo ?? "3D - ";
@@ -36,7 +36,7 @@ namespace Ads
         }
 
         private List<Level> AllLevels() =>
-            new FilteredElementCollector(_doc).OfType<Level>().OrderBy(l => l.Elevation).ToList();
+            new FilteredElementCollector(_doc).OfClass(typeof(Level)).Cast<Level>().OrderBy(l => l.Elevation).ToList();
 
         public List<View3D> CreateSectionBoxes()
         {
@@ -48,10 +48,10 @@ namespace Ads
             var levels = AllLevels();
             var chosen = Levels.SelectMany(l => l.LevelItems).Where(l => l.IsSelected).Select(l => l.Level).ToList();
             var models = new FilteredElementCollector(_doc).WhereElementIsNotElementType()
-                .Where(e => e.BoundingBox != null && !(e is View) && !e.ViewSpecific).Select(e => e.BoundingBox).ToList();
-            var typeId = new FilteredElementCollector(_doc).OfType<ViewFamilyType>()
+                .Where(e => e.get_BoundingBox(null) != null && !(e is View) && !e.ViewSpecific).Select(e => e.get_BoundingBox(null)).ToList();
+            var typeId = new FilteredElementCollector(_doc).OfClass(typeof(ViewFamilyType)).Cast<ViewFamilyType>()
                 .First(v => v.ViewFamily == ViewFamily.ThreeDimensional).Id;
-            var template = new FilteredElementCollector(_doc).OfType<View>()
+            var template = new FilteredElementCollector(_doc).OfClass(typeof(View)).Cast<View>()
                 .FirstOrDefault(v => v.IsTemplate && v.ViewType == ViewType.ThreeD && v.Name == ViewTemplate);
             var views = new List<View3D>();
             using (var t = new Transaction(_doc, "Section Box"))
