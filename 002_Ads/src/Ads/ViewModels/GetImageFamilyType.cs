@@ -15,7 +15,7 @@ namespace Ads
         {
             try
             {
-                string path = Path.Combine(folderpath, type.Name + ".jpg");
+                string path = Path.Combine(folderpath, string.Join("_", type.Name.Split(Path.GetInvalidFileNameChars())) + ".jpg");
                 Size sz = new Size(sizePx, sizePx);
                 Bitmap bi = type.GetPreviewImage(sz);
                 bi.Save(path, ImageFormat.Jpeg);
