@@ -195,8 +195,8 @@ namespace Ads
                 {
                     if (admin)
                     {
-                        MySqlConnectionLib.RemoveFamily(family.Id);
-                        DirUtils.DeleteDirectory(Path.Combine(OnlineFamilyLib.FamilyStore, family.Id));
+                        if (MySqlConnectionLib.RemoveFamily(family.Id))
+                            DirUtils.DeleteDirectory(Path.Combine(OnlineFamilyLib.FamilyStore, family.Id));
                     }
                     else SelectedMenu.IdFamilies.Remove(family.Id);
                 }
