@@ -51,7 +51,7 @@ namespace Ads
                 opt.View = view;
             }
             GeometryElement t = el.get_Geometry(opt);
-            return (t.First()) as Solid;
+            return t == null ? null : el.GetListSolid(view).FirstOrDefault();
         }
 
         public static GeometryElement GetGeometry(this Element el, View view, bool includeNonVisibleObjects = false)
@@ -140,7 +140,7 @@ namespace Ads
                                 {
                                     if (face2.Id.Equals(face.Id))
                                     {
-                                        check = false;
+                                        check = true;
                                         break;
                                     }
                                 }
@@ -276,7 +276,7 @@ namespace Ads
             foreach (Face face in faceArray)
             {
                 PlanarFace pf = face as PlanarFace;
-                if (pf != null && pf.FaceNormal.IsAlmostEqualTo(new XYZ(0, 0, -1)))
+                if (pf != null && pf.FaceNormal.IsAlmostEqualTo(new XYZ(0, 0, 1)))
                 {
                     ls.Add(pf);
                 }
@@ -292,7 +292,7 @@ namespace Ads
             {
                 PlanarFace pf = face as PlanarFace;
                 
-                if (pf != null && pf.FaceNormal.IsAlmostEqualTo(new XYZ(0, 0, -1)))
+                if (pf != null && pf.FaceNormal.IsAlmostEqualTo(new XYZ(0, 0, 1)))
                 {
                     pf1 = pf;
                 }
