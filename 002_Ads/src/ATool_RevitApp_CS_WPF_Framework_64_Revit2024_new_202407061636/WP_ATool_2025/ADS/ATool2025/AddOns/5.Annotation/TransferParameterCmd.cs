@@ -100,7 +100,7 @@ namespace Ads
                 {
                     if (IsCurrentView)
                     {
-                        listElements = new FilteredElementCollector(Doc, Doc.ActiveView.Id).Where(e => e.Category != null).ToList();
+                        listElements = new FilteredElementCollector(Doc, Doc.ActiveView.Id).WhereElementIsNotElementType().Where(e => e.Category != null).ToList();
                     }
                     else
                     {
