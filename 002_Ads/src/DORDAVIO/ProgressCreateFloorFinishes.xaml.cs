@@ -21,6 +21,8 @@ namespace Ads
     {
         private readonly AConstraint _GDConstraint = new();
         private readonly CreateFloorFinishesViewModel _viewModel;
+        private bool _running;
+        private bool _stopRequested;
 
         public ProgressCreateFloorFinishesWindow(CreateFloorFinishesViewModel viewModel)
         {
@@ -39,9 +41,11 @@ namespace Ads
 
         private void MainWindow_Activated(object sender, EventArgs e)
         {
+            if (TransG.Status != TransactionStatus.Uninitialized) return;
             TransG.Start("Tạo sàn hoàn thiện");
             SucessFloor = 0;
             FailFloor = 0;
+            _running = true;
             if (_viewModel.RadioButtonPick)
             {
                 FloorType floorType = _viewModel.AllFloorType.FirstOrDefault(f => f.IsSelected)?.FloorType;
@@ -97,6 +101,12 @@ namespace Ads
                     }
             }
 
+            _running = false;
+            if (_stopRequested)
+            {
+                Stop_OnClick(sender, new RoutedEventArgs());
+                return;
+            }
             if (TransG.HasStarted())
             {
                 TransG.Assimilate();
@@ -119,7 +129,7 @@ namespace Ads
             tran.Start("A.Tool - Create Floor Frinishes");
             tran.SetFailureHandlingOptions(failOpions);
             foreach (var room in allRooms)
-                if (TransG.HasStarted())
+                if (TransG.HasStarted() && !_stopRequested)
                 {
                     _viewModel.Notification = room.Name;
                     currentValue += 1;
@@ -183,7 +193,7 @@ namespace Ads
                     break;
                 }
 
-            if (TransG.HasStarted())
+            if (TransG.HasStarted() && !_stopRequested)
             {
                 if (tran.HasStarted()) tran.Commit();
             }
@@ -195,6 +205,11 @@ namespace Ads
 
         private void Stop_OnClick(object sender, RoutedEventArgs e)
         {
+            if (_running)
+            {
+                _stopRequested = true;
+                return;
+            }
             if (TransG.HasStarted())
             {
                 TransG.RollBack();
