@@ -6,7 +6,7 @@ using Xunit;
 
 namespace ATool.Tests
 {
-    /// <summary>Door/window legend (issue 13 job 2) on a stand-in document holding the template's legend view.</summary>
+    /// <summary>Door/window legend on a stand-in document holding the template's legend view.</summary>
     public class AdsDoorWinLegendTests
     {
         private static double Ft(double mm) => mm / 304.8;

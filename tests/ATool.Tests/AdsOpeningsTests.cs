@@ -7,7 +7,7 @@ using Xunit;
 
 namespace ATool.Tests
 {
-    /// <summary>Lintels, tie beams and door sills (issue 9) on a stand-in document.</summary>
+    /// <summary>Lintels, tie beams, door sills and tiles on a stand-in document.</summary>
     public class AdsOpeningsTests
     {
         private static double Ft(double mm) => mm / 304.8;
