@@ -62,6 +62,15 @@ namespace Ads
                         noteText = "DissallowJoin.MessNotAllowJoin";
                     }
                 }
+                catch (Autodesk.Revit.Exceptions.OperationCanceledException)
+                {
+                    if (transaction.HasStarted())
+                    {
+                        transaction.RollBack();
+                    }
+
+                    break;
+                }
                 catch
                 {
                     if (transaction.HasStarted())

@@ -86,6 +86,12 @@ namespace Ads
 
                         transaction.Commit();
                     }
+                    catch (Autodesk.Revit.Exceptions.OperationCanceledException)
+                    {
+                        ViewModel.IsEnable = true;
+                        ViewModel.Opacity = 1.0;
+                        break;
+                    }
                     catch
                     {
                         if (transaction.HasStarted())

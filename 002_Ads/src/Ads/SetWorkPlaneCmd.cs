@@ -69,6 +69,10 @@ namespace Ads
                         uidoc.TargetViewInCurrentUiView(doc.ActiveView, false);
                         transaction.Commit();
                     }
+                    catch (Autodesk.Revit.Exceptions.OperationCanceledException)
+                    {
+                        break;
+                    }
                     catch
                     {
                         if (transaction.HasStarted())
