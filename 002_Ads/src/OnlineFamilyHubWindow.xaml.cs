@@ -83,6 +83,7 @@ namespace Ads
                     AForms.MessageBox.Show("Mời bạn sử dụng phiên bản Autodesk Revit Architecture "+select+" trở lên, \r\n"+
                             "Phiên bản Autodesk Revit Architecture "+doc,
                         AToolLanguage.GetString("ACon"), AForms.MessageBoxButtons.OK, AForms.MessageBoxIcon.Warning);
+                    _viewModel.HideLoading();
 
 
                 }

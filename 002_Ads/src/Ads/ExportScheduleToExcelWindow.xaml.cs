@@ -91,9 +91,10 @@ namespace Ads
             {
                 if (schedule.IsExport)
                 {
-                    if (listFileName.Any(s => s.Replace(_viewModel.FolderPath + "\\", "").Equals(schedule.Name)))
+                    var oldFile = listFileName.FirstOrDefault(s => Path.GetFileNameWithoutExtension(s).Equals(schedule.Name));
+                    if (oldFile != null)
                     {
-                        Directory.Delete(_viewModel.FolderPath);
+                        File.Delete(oldFile);
                     }
                 }
             }

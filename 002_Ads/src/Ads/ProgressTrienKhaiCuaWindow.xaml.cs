@@ -59,6 +59,7 @@ namespace Ads
 
         private void MainWindow_Activated(object sender, EventArgs e)
         {
+            Activated -= MainWindow_Activated;
             Start();
         }
 

@@ -82,7 +82,7 @@ namespace Ads
                     {
                         File.Delete(pathUpload);
                     }
-                    if (File.Exists(pathImage))
+                    if (File.Exists(pathImage) && pathImage.StartsWith(_viewModel.PathImageTemp))
                     {
                         File.Delete(pathImage);
                     }

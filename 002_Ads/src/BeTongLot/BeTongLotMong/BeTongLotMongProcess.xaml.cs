@@ -120,6 +120,7 @@ namespace Ads
                             {
                                 level = doc.GetElement(element.LevelId) as Level;
                             }
+                            if (level == null) continue;
 
                             double levelBase = level.Elevation;
 

@@ -431,7 +431,10 @@ public class ExportCadViewModel : ViewModelBase
         };
 
         if (saveFileDialog.ShowDialog() != true)
+        {
+            IsEnabled = true;
             return;
+        }
 
         string dwgDirectory = string.Empty;
         string dirDir = Path.GetDirectoryName(saveFileDialog.FileName);

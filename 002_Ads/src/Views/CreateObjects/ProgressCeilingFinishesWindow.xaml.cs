@@ -34,6 +34,7 @@ public partial class ProgressCeilingFinishesWindow
 
     private void MainWindow_Activated(object sender, EventArgs e)
     {
+        if (TranG.Status != TransactionStatus.Uninitialized) return;
         TranG.Start("A Tool - Create Ceiling Finishes by Rooms");
         SucessCeiling = 0;
         FailCeiling = 0;

@@ -36,6 +36,11 @@ namespace Ads
                     }
                 };
                 _viewModel.UiApp.ViewActivated += CopyFiltersLib.ViewActivated;
+                Closed += (s, e) =>
+                {
+                    _viewModel.UiApp.ViewActivated -= CopyFiltersLib.ViewActivated;
+                    CopyFiltersLib.ViewActivated = null;
+                };
             }
         }
         private void UiAppOnViewActivated(object sender, ViewActivatedEventArgs e)
