@@ -182,7 +182,7 @@ public static class StringUtils
                 result = result.Replace(number, string.Empty);
             }
 
-            return Convert.ToDouble(input.Replace(result, Encoding.UTF8.GetString(Convert.FromBase64String(""))));
+            return Convert.ToDouble(result.Distinct().Aggregate(input, (text, c) => text.Replace(c.ToString(), Encoding.UTF8.GetString(Convert.FromBase64String("")))));
         }
 
         internal static double ToFeet(this string value)

@@ -123,7 +123,7 @@ namespace Ads
         public DirectionExtension(XYZ dir, Line line)
         {
             Direction = dir; Line = line;
-            Length = line.Length;
+            Length = line?.Length ?? 0;
         }
 
     }

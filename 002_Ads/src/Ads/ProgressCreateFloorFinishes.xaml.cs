@@ -85,7 +85,8 @@ namespace Ads
                             foreach (var room in allRooms)
                                 try
                                 {
-                                    if (room.LookupParameter(selectedParameter).AsString().Equals(parameterValue)) roomPicks.Add(room);
+                                    var parameter = room.LookupParameter(selectedParameter);
+                                    if ((parameter.StorageType == StorageType.String ? parameter.AsString() : parameter.AsValueString()).Equals(parameterValue)) roomPicks.Add(room);
                                 }
                                 catch
                                 {

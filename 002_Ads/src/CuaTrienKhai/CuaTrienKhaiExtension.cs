@@ -160,7 +160,7 @@ namespace Ads
                 Width = 0;
             }
             IsSelected = true;
-            ElementId hostId = elm.LookupParameter("Host").AsElementId();
+            ElementId hostId = Door.Host?.Id ?? ElementId.InvalidElementId;
             Host = doc.GetElement(hostId) as Wall;
 
             FamilySymbol = symbol as FamilySymbol;

@@ -52,7 +52,7 @@ namespace Ads
             XYZ endp_l2 = new XYZ(lM2.X, lM2.Y, mainLine.GetEndPoint(0).Z);
             Line newLineSM = Autodesk.Revit.DB.Line.CreateBound(endp_l1, endp_l2);
             SetComparisonResult result = mainLine.Intersect(newLineSM, out iResultAry);
-            return result != SetComparisonResult.Disjoint ? iResultAry[0].XYZPoint : null;
+            return result == SetComparisonResult.Overlap ? iResultAry[0].XYZPoint : null;
         }
         internal static XYZ Intersection2(this Line mainLine, Line line)
         {

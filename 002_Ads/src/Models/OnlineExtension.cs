@@ -166,7 +166,12 @@ namespace Ads
         }
         public BitmapImage BitmapImage
         {
-            get;set;
+            get { return _bitmapImage; }
+            set
+            {
+                _bitmapImage = value;
+                OnPropertyChanged("BitmapImage");
+            }
         }
         public string ColorHeart
         {

@@ -90,7 +90,8 @@ public partial class ProgressCeilingFinishesWindow
                             {
                                 try
                                 {
-                                    if (room.LookupParameter(paraName).AsString().Equals(paraValue))
+                                    var parameter = room.LookupParameter(paraName);
+                                    if ((parameter.StorageType == StorageType.String ? parameter.AsString() : parameter.AsValueString()).Equals(paraValue))
                                     {
                                         roomsToPick.Add(room);
                                     }

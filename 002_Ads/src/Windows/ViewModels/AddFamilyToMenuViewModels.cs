@@ -60,7 +60,10 @@ namespace Ads
                         {
                             if (menu.IsChecked)
                             {
-                                menu.IdFamilies.Add(Family.Id);
+                                if (!menu.IdFamilies.Contains(Family.Id))
+                                {
+                                    menu.IdFamilies.Add(Family.Id);
+                                }
                             }
                             else
                             {
