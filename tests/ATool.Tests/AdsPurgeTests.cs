@@ -119,6 +119,10 @@ namespace ATool.Tests
                 views.AllViewsExtension.Single().ViewItems.Single(t => t.ViewType == ViewType.FloorPlan).ViewItems.Select(v => v.Name));
             Assert.Equal(new[] { "Unused template" },
                 templates.AllViewTemplatesExtension.Single().ViewItems.SelectMany(t => t.ViewItems).Select(v => v.Name));
+
+            views.SearchView = "lOOSE";
+            views.LoadViews(true);
+            Assert.Equal(new[] { "Loose" }, views.AllViewsExtension.Single().ViewItems.SelectMany(t => t.ViewItems).Select(v => v.Name));
         }
     }
 }

@@ -49,6 +49,18 @@ namespace ATool.Tests
             Assert.NotEqual("Level 1", b.Name);
         }
 
+        [Fact]
+        public void TheViewSearchIgnoresCase()
+        {
+            var revit = new RevitDocument();
+            revit.Document.AddElement(new ViewPlan { Name = "Ground Floor" });
+            var viewModel = new RenameViewViewModel(revit.UiDoc) { SearchView = "ground floor" };
+
+            viewModel.UpdateAllViewsExtensions();
+
+            Assert.Equal(new[] { "Ground Floor" }, viewModel.AllViewsExtension[0].ViewItems.SelectMany(t => t.ViewItems).Select(v => v.Name));
+        }
+
         [Theory]
         [InlineData("P-", "-S", "", "", "Plan", "P-Plan-S")]
         [InlineData("", "", "Plan", "View", "Plan 1", "View 1")]

@@ -134,9 +134,9 @@ namespace Ads
                     var item = new SheetExtensiondkg(viewSheet);
                     if (string.IsNullOrEmpty(SearchSheet) && !AllSheetsToAdd.Select(v => v.Name).Contains(item.Name))
                         threadParent.SheetItems.Add(item);
-                    else if (viewSheet.Name.Contains(SearchSheet) && !AllSheetsToAdd.Select(v => v.Name).Contains(item.Name))
+                    else if (viewSheet.Name.IndexOf(SearchSheet, StringComparison.OrdinalIgnoreCase) >= 0 && !AllSheetsToAdd.Select(v => v.Name).Contains(item.Name))
                         threadParent.SheetItems.Add(item);
-                    else if (viewSheet.SheetNumber.Contains(SearchSheet) && !AllSheetsToAdd.Select(v => v.Number).Contains(item.Number))
+                    else if (viewSheet.SheetNumber.IndexOf(SearchSheet, StringComparison.OrdinalIgnoreCase) >= 0 && !AllSheetsToAdd.Select(v => v.Number).Contains(item.Number))
                         threadParent.SheetItems.Add(item);
                     else if (viewSheet.Name.Contains(SearchSheet.ToLower()) && !AllSheetsToAdd.Select(v => v.Name).Contains(item.Name))
                         threadParent.SheetItems.Add(item);

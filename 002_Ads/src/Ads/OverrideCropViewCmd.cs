@@ -224,7 +224,7 @@ namespace Ads
                     {
                         viewExtension.ViewItems.Add(viewItem);
                     }
-                    else if (view.Name.Contains(SearchView) && !AllViewsToRename.Select(v => v.Name).Contains(viewItem.Name))
+                    else if (view.Name.IndexOf(SearchView, StringComparison.OrdinalIgnoreCase) >= 0 && !AllViewsToRename.Select(v => v.Name).Contains(viewItem.Name))
                     {
                         viewExtension.ViewItems.Add(viewItem);
                     }

@@ -149,11 +149,11 @@ namespace Ads
                     {
                         continue;
                     }
-                    else if (viewSheet.Name.Contains(SearchSheet) && !AllSheetsToAdd.Select(v => v.Name).Contains(sheetItem.Name))
+                    else if (viewSheet.Name.IndexOf(SearchSheet, StringComparison.OrdinalIgnoreCase) >= 0 && !AllSheetsToAdd.Select(v => v.Name).Contains(sheetItem.Name))
                     {
                         sheetExtensionTypeNameRns.SheetItems.Add(sheetItem);
                     }
-                    else if (viewSheet.SheetNumber.Contains(SearchSheet) && !AllSheetsToAdd.Select(v => v.Number).Contains(sheetItem.Number))
+                    else if (viewSheet.SheetNumber.IndexOf(SearchSheet, StringComparison.OrdinalIgnoreCase) >= 0 && !AllSheetsToAdd.Select(v => v.Number).Contains(sheetItem.Number))
                     {
                         sheetExtensionTypeNameRns.SheetItems.Add(sheetItem);
                     }

@@ -135,7 +135,7 @@ public class RenameViewViewModel : ViewModelBase
                         item.ViewItems.Add(viewItem);
                     continue;
                 }
-                if (view.Name.Contains(SearchView) && !AllViewsToRename.Select(v => v.Name).Contains(viewItem.Name)) item.ViewItems.Add(viewItem);
+                if (view.Name.IndexOf(SearchView, StringComparison.OrdinalIgnoreCase) >= 0 && !AllViewsToRename.Select(v => v.Name).Contains(viewItem.Name)) item.ViewItems.Add(viewItem);
                 else if (view.Name.Contains(SearchView.ToUpper()) && !AllViewsToRename.Select(v => v.Name).Contains(viewItem.Name)) item.ViewItems.Add(viewItem);
                 else if (view.Name.Contains(SearchView.ToLower()) && !AllViewsToRename.Select(v => v.Name).Contains(viewItem.Name)) item.ViewItems.Add(viewItem);
                 else if (view.Name.Contains(SearchView.ToUpperInvariant()) && !AllViewsToRename.Select(v => v.Name).Contains(viewItem.Name)) item.ViewItems.Add(viewItem);

@@ -87,7 +87,7 @@ public class ViewCleanViewModel : ViewModelBase
                     {
                         item.ViewItems.Add(itemView);
                     }
-                    else if (view.Name.Contains(SearchView) && !AllViewsToDelete.Select(v => v.Name).Contains(itemView.Name))
+                    else if (view.Name.IndexOf(SearchView, StringComparison.OrdinalIgnoreCase) >= 0 && !AllViewsToDelete.Select(v => v.Name).Contains(itemView.Name))
                     {
                         item.ViewItems.Add(itemView);
                     }

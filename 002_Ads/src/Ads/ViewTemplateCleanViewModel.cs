@@ -78,7 +78,7 @@ public class ViewTemplateCleanViewModel : ViewModelBase
                     {
                         item.ViewItems.Add(itemView);
                     }
-                    else if (view.Name.Contains(SearchView) && !AllViewTemplatesToDelete.Select(v => v.Name).Contains(itemView.Name))
+                    else if (view.Name.IndexOf(SearchView, StringComparison.OrdinalIgnoreCase) >= 0 && !AllViewTemplatesToDelete.Select(v => v.Name).Contains(itemView.Name))
                     {
                         item.ViewItems.Add(itemView);
                     }
