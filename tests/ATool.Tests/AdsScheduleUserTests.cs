@@ -58,11 +58,11 @@ namespace ATool.Tests
             Assert.Null(HttpBusinessLib.CheckBusinessThemeExtension("C9"));
             Assert.False(HttpBusinessLib.boolGetInfoFromSever);
 
-            Assert.True(HttpBusinessLib.UpdateBusinessThemeExtension("C9", "Acme Tools", "#FF5722", "7", true));
+            Assert.True(HttpBusinessLib.UpdateBusinessThemeExtension("C9", "Acme & Tools", "#FF5722", "7", true));
             var theme = HttpBusinessLib.CheckBusinessThemeExtension("C9");
 
             Assert.True(HttpBusinessLib.boolGetInfoFromSever);
-            Assert.Equal(new[] { "C9", "Acme Tools", "#FF5722", "7", "1" },
+            Assert.Equal(new[] { "C9", "Acme & Tools", "#FF5722", "7", "1" },
                 new[] { theme.ID, theme.CompanyName, theme.Color, theme.CodeUpdate, theme.Active });
         }
 

@@ -58,10 +58,10 @@ namespace Ads
             try
             {
                 string parameter = "" +
-                    AText.c176 + id +
-                    AText.c177 + companyName +
-                    AText.c178 + color +
-                    AText.c179 + codeUpdate +
+                    AText.c176 + System.Net.WebUtility.UrlEncode(id) +
+                    AText.c177 + System.Net.WebUtility.UrlEncode(companyName) +
+                    AText.c178 + System.Net.WebUtility.UrlEncode(color) +
+                    AText.c179 + System.Net.WebUtility.UrlEncode(codeUpdate) +
                     AText.c180 + ((active == true) ? "1" : "0");
                 string receiveResult =
                     HttpUtils.HttpPost(HttpUrls.UpdateBusinessThemeExtension, parameter, 15);
@@ -91,10 +91,10 @@ namespace Ads
             try
             {
                 string parameter = "" +
-                    AText.c176 + businessInfoId +
-                    AText.c177 + toolName +
-                    AText.c178 + colorHex +
-                    AText.c179 + codeUpdate +
+                    AText.c176 + System.Net.WebUtility.UrlEncode(businessInfoId) +
+                    AText.c177 + System.Net.WebUtility.UrlEncode(toolName) +
+                    AText.c178 + System.Net.WebUtility.UrlEncode(colorHex) +
+                    AText.c179 + System.Net.WebUtility.UrlEncode(codeUpdate) +
                     AText.c180 + ((active == true) ? "1" : "0");
                 string receiveResult =
                     HttpUtils.HttpPost(HttpUrls.UpdateNewCompanyUi, parameter, 15);

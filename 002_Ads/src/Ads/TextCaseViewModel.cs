@@ -174,7 +174,7 @@ namespace Ads
         public static string ToSentence(string input)
         {
             // Biểu thức chính quy để tìm dấu chấm và dấu hai chấm
-            string pattern = @"(?<=[.])\s+";
+            string pattern = @"(?<=[.])(\s+)";
 
             // Tách chuỗi thành các câu dựa trên dấu chấm
             string[] sentences = Regex.Split(input, pattern);
@@ -189,7 +189,7 @@ namespace Ads
             }
 
             // Kết hợp các câu lại thành một chuỗi
-            return string.Join(" ", sentences);
+            return string.Join("", sentences);
         }
 
         /// <summary>
