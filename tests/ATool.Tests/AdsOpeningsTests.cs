@@ -71,6 +71,18 @@ namespace ATool.Tests
         }
 
         [Fact]
+        public void ALintelOfATurnedLinkRunsAlongItsWall()
+        {
+            AddBeamType("200x300", 200);
+            var door = AddDoor(AddWall((200, MaterialFunctionAssignment.Structure)));
+            var link = new Transform { BasisX = XYZ.BasisY, BasisY = new XYZ(-1, 0, 0), Origin = new XYZ(20, 0, 0) };
+
+            var lintel = new TaoLanhToViewModel(_revit.UiDoc).CreateLintels(new List<FamilyInstance> { door }, link).Single();
+
+            Assert.True(((Line)((LocationCurve)lintel.Location).Curve).Direction.IsAlmostEqualTo(XYZ.BasisY));
+        }
+
+        [Fact]
         public void WithoutAStructuralLayerOrMatchingTypeTheLintelTakesTheFirstBeamType()
         {
             var first = AddBeamType("200x300", 200);

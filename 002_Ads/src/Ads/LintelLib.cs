@@ -86,8 +86,8 @@ namespace Ads
 
 		public static FamilyInstance CreateLintelBeamLink(Document Doc, Curve curve, FamilySymbol symbol, Level level, double zOffset, Wall wallJoin, bool isDoorWin, Transform transform)
 		{
-			XYZ xYZ = transform.Origin - XYZ.Zero;
-			FamilyInstance familyInstance = Doc.Create.NewFamilyInstance(curve, symbol, level, StructuralType.Beam);
+			XYZ xYZ = transform.Origin - new XYZ(0, 0, transform.Origin.Z);
+			FamilyInstance familyInstance = Doc.Create.NewFamilyInstance(curve.CreateTransformed(new Transform(transform) { Origin = XYZ.Zero }), symbol, level, StructuralType.Beam);
 			familyInstance.get_Parameter(BuiltInParameter.Z_OFFSET_VALUE).Set(zOffset + transform.Origin.Z);
 			familyInstance.get_Parameter(BuiltInParameter.STRUCTURAL_BEAM_END0_ELEVATION).Set(0);
 			familyInstance.get_Parameter(BuiltInParameter.STRUCTURAL_BEAM_END1_ELEVATION).Set(0);

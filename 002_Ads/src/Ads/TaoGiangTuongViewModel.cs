@@ -232,7 +232,7 @@ namespace Ads
                             }
                             newBeam.get_Parameter(BuiltInParameter.Z_OFFSET_VALUE).Set(AUnitUtils.MmToFeet(heightWall
                             + heightBeam
-                            + System.Convert.ToInt32(OffsetValue)));
+                            + System.Convert.ToDouble(OffsetValue)));
                             newBeam.get_Parameter(BuiltInParameter.STRUCTURAL_BEAM_END0_ELEVATION).Set(0);
                             newBeam.get_Parameter(BuiltInParameter.STRUCTURAL_BEAM_END1_ELEVATION).Set(0);
                             newBeam.get_Parameter(BuiltInParameter.Z_JUSTIFICATION).Set(0);
@@ -251,9 +251,9 @@ namespace Ads
                                 .Cast<Level>()
                                 .FirstOrDefault(l => l.Elevation.Equals(levelLink.Elevation));
 
-                            XYZ vt = transform.Origin - new XYZ(0, 0, 0);
+                            XYZ vt = transform.Origin - new XYZ(0, 0, transform.Origin.Z);
 
-                            FamilyInstance newBeam = Doc.Create.NewFamilyInstance(line, oldFamilySymbol, newlvl, StructuralType.Beam);
+                            FamilyInstance newBeam = Doc.Create.NewFamilyInstance(line.CreateTransformed(new Transform(transform) { Origin = XYZ.Zero }), oldFamilySymbol, newlvl, StructuralType.Beam);
 
                             if (BottomBase)
                             {
@@ -261,7 +261,7 @@ namespace Ads
                             }
                             newBeam.get_Parameter(BuiltInParameter.Z_OFFSET_VALUE).Set(AUnitUtils.MmToFeet(heightWall
                             + heightBeam
-                            + System.Convert.ToInt32(OffsetValue)) + transform.Origin.Z);
+                            + System.Convert.ToDouble(OffsetValue)) + transform.Origin.Z);
                             newBeam.get_Parameter(BuiltInParameter.STRUCTURAL_BEAM_END0_ELEVATION).Set(0);
                             newBeam.get_Parameter(BuiltInParameter.STRUCTURAL_BEAM_END1_ELEVATION).Set(0);
                             newBeam.get_Parameter(BuiltInParameter.Z_JUSTIFICATION).Set(0);

@@ -142,6 +142,20 @@ namespace Autodesk.Revit.DB
     public partial class Transform
     {
         public static Transform CreateTranslation(XYZ vector) => new Transform { Origin = vector };
+
+        public Transform() { }
+
+        public Transform(Transform source)
+        {
+            Origin = source.Origin; BasisX = source.BasisX; BasisY = source.BasisY; BasisZ = source.BasisZ;
+        }
+    }
+
+    public abstract partial class Curve
+    {
+        /// <summary>A straight curve carried by the transform.</summary>
+        public Curve CreateTransformed(Transform transform) =>
+            Line.CreateBound(transform.OfPoint(GetEndPoint(0)), transform.OfPoint(GetEndPoint(1)));
     }
 
     public partial class RevitLinkInstance
