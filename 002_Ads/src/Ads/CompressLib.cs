@@ -36,7 +36,8 @@ namespace Ads
             }
             catch (Exception)
             {
-
+                File.Delete(zipPath);
+                return zipPath;
             }
 
             // Xoá thư mục BusinessTheme sau khi nén xong

@@ -43,9 +43,6 @@ public static class LoadTheme
             {
                 if (Directory.Exists(Path.Combine(CustomCustomerThemeFolder, Encoding.UTF8.GetString(Convert.FromBase64String("U2VydmVy")))))
                 {
-                    DirUtils.DeleteDirectory(
-                        Path.Combine(CustomCustomerThemeFolder, Encoding.UTF8.GetString(Convert.FromBase64String("U2VydmVy"))));
-                    
                     BusinessCustomLib.CopyAndReplaceToolName(
                         Path.Combine(aConstraint.ResourcesFolder, Encoding.UTF8.GetString(Convert.FromBase64String("TGFuZ3VhZ2Vz"))),
                         Path.Combine(CustomCustomerThemeFolder), InfoFromServer!.CompanyName);

@@ -55,9 +55,9 @@ public partial class SettingBusinessThemeWindow
             b = selectedColor.Blue;
             _viewModel.ColorHex = "#" + r.ToString("X2") + g.ToString("X2") + b.ToString("X2");
             // Màu tổng thể từ 0 - 765 nhé, khi chuyển về từ màu HTML nó sẽ chuyển theo barem từ FFFFFF tương ứng 0-255 X 3
-            if ((r + g + b) / 3 > 210) _viewModel.ForegroundColor = "#ffffff";
+            if ((r + g + b) / 3 > 210) _viewModel.ForegroundColor = "#000000";
             else
-                _viewModel.ForegroundColor = "#000000";
+                _viewModel.ForegroundColor = "#ffffff";
             _viewModel.ColorRgb = "" + r + "-" + g + "-" + b;
             _viewModel.AToolAccountWindow.Topmost = true;
             Topmost = true;

@@ -328,6 +328,10 @@ public class SettingBusinessThemeViewModel : ViewModelBase
                 {
                     SaveNewSettingTheme();
                 }
+                else
+                {
+                    return;
+                }
                 logo1Random = null;
 	            desktopWebpPath = null;
             }
