@@ -139,6 +139,11 @@ namespace Ads
           if (doc1.PathName == ModelPathUtils.ConvertModelPathToUserVisiblePath(modelPath))
             document = doc1;
         }
+        if (document == null)
+        {
+          transaction.RollBack();
+          return false;
+        }
         transaction.Commit();
         List <ElementId> elementIdList1 = LegendUtils.ObtenerEtiquetasId(doc, document, "ID", AllDoorTypeMarkName.Legend);
         elementIdList1.AddRange((IEnumerable <ElementId>) LegendUtils.ObtenerEtiquetasId(doc, document, "ID", "ItemIdTypeMarkDoorLegend"));

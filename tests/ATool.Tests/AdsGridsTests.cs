@@ -46,6 +46,18 @@ namespace ATool.Tests
             Assert.All(new[] { x, y }, g => Assert.Equal(wide.Id, g.LookupParameter("Type").AsElementId()));
         }
 
+        [Fact]
+        public void AFirstGridThatCannotBeMadeLeavesNoGrids()
+        {
+            var revit = new RevitDocument();
+            var viewModel = CreateGridsViewModel(revit);
+            viewModel.SelectedGridType = null;
+            revit.UiDoc.Selection.Picks.Enqueue(new XYZ(10, 20, 0));
+
+            Assert.False(viewModel.CreateGrids());
+            Assert.Empty(new FilteredElementCollector(revit.Document).OfClass(typeof(Grid)));
+        }
+
         [Theory]
         [InlineData("A", "B")]
         [InlineData("Z", "A")]

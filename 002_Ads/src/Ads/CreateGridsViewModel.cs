@@ -114,6 +114,11 @@ namespace Ads
                 // Create Grids
                 Grid firstX = CreateXGrid(point, AUnitUtils.MmToFeet(1800));
                 Grid firstY = CreateYGrid(point, AUnitUtils.MmToFeet(1800));
+                if (firstX == null || firstY == null)
+                {
+                    trans.RollBack();
+                    return false;
+                }
                 grids.Add(firstX);
                 grids.Add(firstY);
                 ElementId Xid = firstX.Id;

@@ -78,6 +78,7 @@ namespace Ads
                         transaction.RollBack();
                         continue;
                     }
+                    break;
                 }
 
                 transaction.Start("Create NoteText");

@@ -14,6 +14,7 @@ public partial class DoorWinLegendWindow : Window
     private DoorWinLegendViewModel _viewModel;
     private readonly AConstraint _gdConstraint = new(null);
     private readonly TransactionGroup _transactionGroup;
+    private Transaction _transaction;
 
     public DoorWinLegendWindow(DoorWinLegendViewModel viewModel)
     {
@@ -61,7 +62,7 @@ public partial class DoorWinLegendWindow : Window
 
             _transactionGroup.Start();
 
-            var transaction = new Transaction(_viewModel.Doc);
+            var transaction = _transaction = new Transaction(_viewModel.Doc);
             transaction.Start("Create Window Legend");
             
             LegendLib.ProgressBar = MyProgressBar;
@@ -174,7 +175,7 @@ public partial class DoorWinLegendWindow : Window
             else
             {
                 _viewModel.Value = 0;
-                transaction.RollBack();
+                if (transaction.HasStarted()) transaction.RollBack();
             }
         }
         catch (Exception exception)
@@ -210,6 +211,7 @@ public partial class DoorWinLegendWindow : Window
     {
         if (_transactionGroup.HasStarted())
         {
+            if (_transaction.HasStarted()) _transaction.RollBack();
             _transactionGroup.RollBack();
             MessageBox.Show(LegendComponent.iroTransactionGroupLegend, AToolLanguage.GetString(Tab2Component.chmTabDoorWinLegend2), MessageBoxButton.OK, MessageBoxImage.Error);
         }
@@ -219,6 +221,7 @@ public partial class DoorWinLegendWindow : Window
     {
         if (_transactionGroup.HasStarted())
         {
+            if (_transaction.HasStarted()) _transaction.RollBack();
             _transactionGroup.RollBack();
 
             _viewModel.Message = LegendComponent.nhDaHuyTao;

@@ -77,7 +77,6 @@ namespace Ads
                 p.Workbook.Worksheets.Add(schedule.Name);
                 worksheet = p.Workbook.Worksheets[sheetCount + 1];
                 worksheet.Name = schedule.Name;
-                sheetCount++;
             }
             return worksheet;
         }
@@ -236,6 +235,7 @@ namespace Ads
                         FormatWorkSheet(txtFilePath, ws, item);
                         FormatExcel(ws);
                         p.SaveAs(new FileInfo(FilePath));
+                        if (!_viewModel.Multi) sheetCount++;
                         SchedulesSuccess.Add(item);
                     }
                     catch (Exception ex)

@@ -342,6 +342,8 @@ namespace Ads
             {
                 System.Windows.Forms.MessageBox.Show(string.Empty, AToolLanguage.GetString(string.Empty),
                     System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error);
+                transaction.RollBack();
+                return;
             }
 
             transaction.Commit();
