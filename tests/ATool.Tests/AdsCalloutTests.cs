@@ -74,6 +74,8 @@ namespace ATool.Tests
                 _revit.UiDoc.ActiveView = callout.ViewCallout;
                 viewModel.StartRenameAndViewTemplate(callout, added);
                 viewModel.PlaceViewOnSheet(added.ViewLeft, callout.ViewSheetLeftView);
+                added.ViewLeft.AddParameter("Detail Number", StorageType.String, "7", BuiltInParameter.VIEWPORT_DETAIL_NUMBER);
+                viewModel.SetView(added.ViewLeft, "1", callout.ViewSheetLeftView);
                 viewModel.UpdateLineCut(added.ViewLeft);
                 t.Commit();
             }
@@ -94,6 +96,7 @@ namespace ATool.Tests
             Assert.Equal(new XYZ(0, 0, AUnitUtils.MmToFeet(-300)).ToString(), planBox.Min.ToString());
             Assert.Equal(new XYZ(10, 8, AUnitUtils.MmToFeet(2500)).ToString(), planBox.Max.ToString());
             Assert.Equal(new[] { added.ViewLeft.Id }, sheet.GetAllPlacedViews());
+            Assert.Equal("1", added.ViewLeft.get_Parameter(BuiltInParameter.VIEWPORT_DETAIL_NUMBER).AsString());
             var lines = added.ViewLeft.GetElementOverrides(ViewUtils.GetCropBox(added.ViewLeft));
             Assert.Equal((5, pattern.Id), (lines.ProjectionLineWeight, lines.ProjectionLinePatternId));
         }

@@ -173,6 +173,7 @@ namespace ATool.Tests
             _revit.UiDoc.Selection.Picks.Enqueue(_level);
 
             Assert.Empty(new CreateTitleViewModel(_revit.CommandData).Tiles);
+            Assert.False(new TileSelectionFilter("ATool_Tile").AllowElement(_level));
         }
     }
 }

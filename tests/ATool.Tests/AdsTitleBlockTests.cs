@@ -26,6 +26,12 @@ namespace ATool.Tests
             Assert.Equal(new[] { "A1", "A3" }, viewModel.AllTitleBlocksSource);
             Assert.Equal("A1", viewModel.SelectedTitleBlock);
             Assert.Equal(new[] { "A102" }, viewModel.AllSheetsToAdd.Select(r => r.Number));
+            // with no search typed, switching the selection mode lists the sheets not yet moved
+            var unsearched = new DoiKhoGiayViewModel(revit.UiDoc);
+            unsearched.AllSheetsExtension[0].SheetItems.First(s => s.Number == "A101").IsSelected = true;
+            unsearched.AddSheets();
+            unsearched.IsCurrentSelectionSheet = false;
+            Assert.Equal(new[] { "A102", "A103" }, unsearched.AllSheetsExtension[0].SheetItems.Select(s => s.Number));
             viewModel.SelectedTitleBlock = "A3";
             // ChangeTitleBlock ends in a WinForms message box, which throws where there is no X display.
             System.Environment.SetEnvironmentVariable("DISPLAY", null);

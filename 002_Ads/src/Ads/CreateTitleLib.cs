@@ -127,7 +127,7 @@ namespace Ads
         }
         public bool AllowElement(Element el)
         {
-            return ((ElementType)el.Document.GetElement(el.GetTypeId())).FamilyName.Equals(FamilyName);
+            return ((ElementType)el.Document.GetElement(el.GetTypeId()))?.FamilyName.Equals(FamilyName) == true;
         }
         public bool AllowReference(Reference reference, XYZ position)
         {

@@ -89,7 +89,7 @@ namespace Ads
         }
         #endregion
         #region SearchSheet
-        private string _searchSheet;
+        private string _searchSheet = "";
         public string SearchSheet
         {
             get => _searchSheet;

@@ -46,7 +46,7 @@ namespace Ads
 
         private bool _isEntireProject;
         private bool _isCurrentSelection;
-        private string _searchView;
+        private string _searchView = "";
         private List<string> _allLine;
         private string _contentColor;
         private Color _color;

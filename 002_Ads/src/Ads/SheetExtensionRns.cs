@@ -87,6 +87,7 @@ namespace Ads
         
         public SheetExtensionRns(ViewType sheetType)
         {
+            SheetItems = new ObservableCollection<SheetExtensionRns>();
             this.sheetType = sheetType;
         }
     }

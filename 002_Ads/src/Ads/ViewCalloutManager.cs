@@ -1181,7 +1181,7 @@ namespace Ads
                         {
                             if (!viewsOfSheet.Exists(delegate (Element v) { return v.get_Parameter(BuiltInParameter.VIEWPORT_DETAIL_NUMBER).AsValueString().Equals(number); }))
                             {
-                                view.get_Parameter(BuiltInParameter.VIEW_DESCRIPTION).Set(number);
+                                view.get_Parameter(BuiltInParameter.VIEWPORT_DETAIL_NUMBER).Set(number);
                             }
                         }
                     }

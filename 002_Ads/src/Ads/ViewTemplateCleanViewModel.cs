@@ -14,7 +14,7 @@ public class ViewTemplateCleanViewModel : ViewModelBase
     private readonly Document Doc;
 
 
-    private string _searchView;
+    private string _searchView = "";
     private bool _isUnUsed;
 
     public string SearchView

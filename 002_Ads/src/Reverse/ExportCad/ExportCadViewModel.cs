@@ -362,7 +362,7 @@ public class ExportCadViewModel : ViewModelBase
         List<double> list = new List<double>();
         IList<Element> elements = new FilteredElementCollector(Doc, sheet.Id).WhereElementIsNotElementType().ToElements();
 
-        titleBlock = elements.FirstOrDefault(e => e.Category.Name.Equals("Title Blocks")) as FamilyInstance;
+        titleBlock = elements.FirstOrDefault(e => e.Category != null && e.Category.Name.Equals("Title Blocks")) as FamilyInstance;
 
         if (titleBlock != null)
         {
@@ -392,7 +392,7 @@ public class ExportCadViewModel : ViewModelBase
         List<double> list = new List<double>();
         IList<Element> elements = new FilteredElementCollector(Doc, sheet.Id).WhereElementIsNotElementType().ToElements();
 
-        FamilyInstance titleBlock = elements.FirstOrDefault(e => e.Category.Name.Equals("Title Blocks")) as FamilyInstance;
+        FamilyInstance titleBlock = elements.FirstOrDefault(e => e.Category != null && e.Category.Name.Equals("Title Blocks")) as FamilyInstance;
 
         if (titleBlock != null)
         {
