@@ -57,6 +57,7 @@ namespace ATool.Tests
         [InlineData(TextCase.Upper, "mr. o'neil's 2nd-floor", "MR. O'NEIL'S 2ND-FLOOR")]
         [InlineData(TextCase.Lower, "Ground FLOOR", "ground floor")]
         [InlineData(TextCase.Title, "the 2nd-floor PLAN, rev b", "The 2nd-Floor Plan, Rev B")]
+        [InlineData(TextCase.Title, "DON'T open", "Don't Open")]
         [InlineData(TextCase.Sentence, "FIRST ONE.  second ONE.\rthird", "First one.  Second one.\rThird")]
         [InlineData(TextCase.Sentence, "ends here.", "Ends here.")]
         [InlineData(TextCase.Sentence, "", "")]

@@ -23,8 +23,7 @@ namespace Ads
         {
             if (e.Key == Key.Enter)
             {
-                this.DialogResult = true;
-                this.Close();
+                btnOk_Click(sender, e);
             }
         }
 

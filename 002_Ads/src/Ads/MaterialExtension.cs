@@ -78,7 +78,7 @@ public class MaterialExtension : ViewModelBase
     public static bool IsColorDark(Color color)
     {
         var d = 1 - (0.299 * color.Red + 0.587 * color.Green + 0.114 * color.Blue) / 255;
-        return d < 0.5;
+        return d > 0.5;
     }
 
     private Color _color;

@@ -47,8 +47,10 @@ public partial class SettingOnlineFamilyHubWindow : Window
                 DialogResult = true;
             }
         }
-        catch
+        catch (Exception exception)
         {
+            MessageBox.Show(exception.Message, AToolLanguage.GetString("people_000091"),
+                MessageBoxButton.OK, MessageBoxImage.Error);
         }
     }
 

@@ -159,7 +159,7 @@ namespace Ads
                         chars[i] = char.ToLower(c);
                     }
                 }
-                else
+                else if (c != '\'' && c != '’')
                 {
                     foundDigit = true;
                 }

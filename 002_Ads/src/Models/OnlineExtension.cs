@@ -305,7 +305,7 @@ namespace Ads
 
         internal void Reload()
         {
-            LinkImage = Path.Combine(_urlFolder, Id, Id + ".png" + DateTime.Now.Ticks.ToString());
+            LinkImage = Path.Combine(_urlFolder, Id, Id + ".png?" + DateTime.Now.Ticks.ToString());
             Refesh();
         }
         internal void Refesh()

@@ -87,7 +87,7 @@ namespace Ads
                         }
                         catch (Exception ex)
                         {
-
+                            throw;
                         }
                     }
                     conn.Close();
