@@ -12,7 +12,7 @@ namespace ATool.Tests
         private static ParameterFilterElement Filter(RevitDocument revit, string name) =>
             revit.Document.AddElement(new ParameterFilterElement { Name = name });
 
-        private static View Template(RevitDocument revit, string name, ViewType type, params ParameterFilterElement[] filters)
+        private static View Template(RevitDocument revit, string name, ViewType type, params FilterElement[] filters)
         {
             var template = revit.Document.AddElement(new ViewPlan { Name = name, ViewType = type, IsTemplate = true });
             using (var t = new Transaction(revit.Document, "filters"))
@@ -41,7 +41,8 @@ namespace ATool.Tests
             var revit = new RevitDocument();
             var walls = Filter(revit, "Walls");
             var doors = Filter(revit, "Doors");
-            var planTemplate = Template(revit, "Plan", ViewType.FloorPlan, walls, doors);
+            var picked = revit.Document.AddElement(new SelectionFilterElement { Name = "Picked" });
+            var planTemplate = Template(revit, "Plan", ViewType.FloorPlan, walls, doors, picked);
             Template(revit, "3D", ViewType.ThreeD, walls);
             revit.Document.ActiveView.ViewTemplateId = planTemplate.Id;
             using (var t = new Transaction(revit.Document, "hide"))
@@ -54,9 +55,9 @@ namespace ATool.Tests
             var viewModel = Run(revit);
 
             Assert.Equal(planTemplate, viewModel.SelectedViewTemplateFrom);
-            Assert.Equal(new[] { "Walls:True", "Doors:False" }, viewModel.AllFiltersOfView.Select(f => f.Name + ":" + f.Visibility));
+            Assert.Equal(new[] { "Walls:True", "Doors:False", "Picked:True" }, viewModel.AllFiltersOfView.Select(f => f.Name + ":" + f.Visibility));
             Assert.Equal("Tất cả", viewModel.SelectedViewType.Name);
-            Assert.Equal(new[] { "3D:1", "Plan:2" }, viewModel.AllViewsToCopy.Select(v => v.Name + ":" + v.FilterCount));
+            Assert.Equal(new[] { "3D:1", "Plan:3" }, viewModel.AllViewsToCopy.Select(v => v.Name + ":" + v.FilterCount));
         }
 
         [Fact]

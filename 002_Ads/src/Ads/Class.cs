@@ -116,7 +116,8 @@ namespace Ads
         RemoveFilter,
         Visibility,
         Enabled,
-        AddFilter
+        AddFilter,
+        OpenView
     }
 
     public enum RoofCreationType

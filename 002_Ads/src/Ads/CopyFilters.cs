@@ -184,6 +184,7 @@ namespace Ads
         public ObservableCollection<ViewToCopyFiltersExtension> AllViewsToCopy { get; set; }
             = new ObservableCollection<ViewToCopyFiltersExtension>();
         public CopyFilterExcute CopyFilterExcute { get; set; }
+        public View ViewToOpen { get; set; }
         public ExternalEvent ExEvent { get; set; }
         public string Language { get; set; } = AToolLanguage.GetString("Ads.CopyFilters");
         public List<CopyFiltersExtension> FilterToAdd { get; set; }

@@ -15,6 +15,10 @@ namespace Autodesk.Revit.DB
     {
     }
 
+    public partial class SelectionFilterElement : FilterElement
+    {
+    }
+
     public partial class ParameterElement : Element
     {
     }

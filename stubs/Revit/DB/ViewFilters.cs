@@ -22,7 +22,10 @@ namespace Autodesk.Revit.DB
             _filters.FirstOrDefault(f => f.Id == filterId)
             ?? throw new Exceptions.ArgumentException("The filter is not applied to this view.");
 
-        public ICollection<ElementId> GetFilters() => _filters.Select(f => f.Id).ToList();
+        // A sheet takes no visibility/graphics overrides, so it has no filters to read.
+        public bool AreGraphicsOverridesAllowed() => !(this is ViewSheet);
+        public ICollection<ElementId> GetFilters() => AreGraphicsOverridesAllowed() ? _filters.Select(f => f.Id).ToList()
+            : throw new Exceptions.InvalidOperationException("The view type does not support Visibility/Graphics Overrides.");
         public IList<ElementId> GetOrderedFilters() => _filters.Select(f => f.Id).ToList();
         public bool IsFilterApplied(ElementId filterId) => _filters.Any(f => f.Id == filterId);
 

@@ -150,7 +150,9 @@ namespace Ads
             {
                 if (DataGridView.SelectedItem is ViewToCopyFiltersExtension v && !v.IsViewTemplate)
                 {
-                    _viewModel.UiDoc.ActiveView = v.View;
+                    _viewModel.ViewToOpen = v.View;
+                    _viewModel.CopyFilterExcute = CopyFilterExcute.OpenView;
+                    _viewModel.ExEvent.Raise();
                 }
             }
             catch
@@ -237,7 +239,7 @@ namespace Ads
         private OverrideGraphicSettings _overrides;
         private bool _isEnable;
 
-        public ParameterFilterElement Filter { get; set; }
+        public FilterElement Filter { get; set; }
         public string Name { get; set; }
         public bool IsSelected
         {
@@ -288,7 +290,7 @@ namespace Ads
             }
         }
 
-        public CopyFiltersExtension(ParameterFilterElement fi, bool visibility, bool enabled, OverrideGraphicSettings overrides)
+        public CopyFiltersExtension(FilterElement fi, bool visibility, bool enabled, OverrideGraphicSettings overrides)
         {
             Filter = fi;
             Name = fi.Name;
@@ -299,7 +301,7 @@ namespace Ads
             IsSelected = false;
         }
 
-        public CopyFiltersExtension(ParameterFilterElement fi, bool visibility, OverrideGraphicSettings overrides)
+        public CopyFiltersExtension(FilterElement fi, bool visibility, OverrideGraphicSettings overrides)
         {
             Filter = fi;
             Name = fi.Name;
@@ -388,7 +390,7 @@ namespace Ads
             IsViewTemplate = false;
             IsSheet = true;
             IsSelected = false;
-            FilterCount = View.GetFilters().Count;
+            FilterCount = View.AreGraphicsOverridesAllowed() ? View.GetFilters().Count : 0;
             ImagePath = System.IO.Path.Combine(GdConstraint.ImageFolder, System.Text.Encoding.UTF8.GetString(Convert.FromBase64String("")), ViewType + System.Text.Encoding.UTF8.GetString(Convert.FromBase64String("")));
             if (!System.IO.File.Exists(ImagePath))
             {
@@ -426,6 +428,9 @@ namespace Ads
                     case CopyFilterExcute.AddFilter:
                         ViewModel.RunCommandAddFilter();
                         break;
+                    case CopyFilterExcute.OpenView:
+                        ViewModel.UiDoc.ActiveView = ViewModel.ViewToOpen;
+                        break;
                 }
 
 
@@ -455,14 +460,14 @@ namespace Ads
             if (revitVer.Equals(System.Text.Encoding.UTF8.GetString(Convert.FromBase64String("")))) // revit 24 trở xuống 
             {
                 return new ObservableCollection<CopyFiltersExtension>(view.GetFilters()
-                    .Select(x => new CopyFiltersExtension(view.Document.GetElement(x) as ParameterFilterElement
+                    .Select(x => new CopyFiltersExtension(view.Document.GetElement(x) as FilterElement
                         , view.GetFilterVisibility(x)
                         , view.GetFilterOverrides(x))));
             }
             else
             {
                 return new ObservableCollection<CopyFiltersExtension>(view.GetOrderedFilters()
-                    .Select(x => new CopyFiltersExtension(view.Document.GetElement(x) as ParameterFilterElement
+                    .Select(x => new CopyFiltersExtension(view.Document.GetElement(x) as FilterElement
                         , view.GetFilterVisibility(x)
                         , view.GetIsFilterEnabled(x)
                         , view.GetFilterOverrides(x))));
