@@ -40,5 +40,15 @@ namespace ATool.Tests
             var sheets = viewModel.SheetGroups.SelectMany(g => g.SubItems).Cast<SheetExportExtension>();
             Assert.Equal(new[] { beams.Id }, sheets.Where(s => s.IsChecked).Select(s => s.Id));
         }
+
+        [Fact]
+        public void AModelWithNoSheetsHasNoneToExport()
+        {
+            var viewModel = new ExportCadViewModel(new RevitDocument().UiDoc);
+
+            viewModel.ReadData(new List<ElementId>());
+
+            Assert.Equal(0, viewModel.SelectedSheetsCount);
+        }
     }
 }

@@ -32,7 +32,7 @@ public class ExportCadViewModel : ViewModelBase
     private List<ExportDwgSettingExtension> _allExportDwgSettings;
     private ExportDwgSettingExtension _selectedExportDwgSetting;
 
-    private List<SheetGroupExtension> _sheetGroups;
+    private List<SheetGroupExtension> _sheetGroups = new List<SheetGroupExtension>();
 
     private List<SheetExportExtension> _selectedSheetExportExtensions;
 
@@ -376,6 +376,7 @@ public class ExportCadViewModel : ViewModelBase
             foreach (Element element in elements)
             {
                 var bb = element.get_BoundingBox(sheet);
+                if (bb == null) continue;
                 list.Add(bb.Min.X);
                 list.Add(bb.Max.X);
             }
@@ -406,6 +407,7 @@ public class ExportCadViewModel : ViewModelBase
             foreach (Element element in elements)
             {
                 var bb = element.get_BoundingBox(sheet);
+                if (bb == null) continue;
                 list.Add(bb.Min.Y);
                 list.Add(bb.Max.Y);
             }
