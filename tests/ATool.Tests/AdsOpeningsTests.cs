@@ -108,11 +108,19 @@ namespace ATool.Tests
             AddBeamType("b", 300);
             AddBeamType("a", 200);
             Doc.AddElement(new FamilySymbol { Name = "Door", Category = Category.GetCategory(Doc, BuiltInCategory.OST_Doors) });
+            var framing = Category.GetCategory(Doc, BuiltInCategory.OST_StructuralFraming);
+            framing.Name = "Khung kết cấu"; // Revit in another language
+            try
+            {
+                var vm = new TaoGiangTuongViewModel(_revit.UiDoc);
 
-            var vm = new TaoGiangTuongViewModel(_revit.UiDoc);
-
-            Assert.Equal(new[] { "a", "b" }, vm.AllBeamType.Select(t => t.Name));
-            Assert.Equal("a", vm.SelectedBeamType.Name);
+                Assert.Equal(new[] { "a", "b" }, vm.AllBeamType.Select(t => t.Name));
+                Assert.Equal("a", vm.SelectedBeamType.Name);
+            }
+            finally
+            {
+                framing.Name = "Structural Framing";
+            }
         }
 
         [Fact]

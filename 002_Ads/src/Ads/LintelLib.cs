@@ -35,7 +35,7 @@ namespace Ads
 			{
 				try
 				{
-					if (allFamilySymbol.LookupParameter(Encoding.UTF8.GetString(Convert.FromBase64String("Yg=="))).AsValueString().Equals(b))
+					if (Math.Round(AUnitUtils.FeetToMm(allFamilySymbol.LookupParameter(Encoding.UTF8.GetString(Convert.FromBase64String("Yg=="))).AsDouble())).ToString().Equals(b))
 					{
 						result = allFamilySymbol;
 						break;

@@ -95,7 +95,7 @@ namespace Ads
             try
             {
                 AllBeamType = new ObservableCollection<BeamTypeExtension>();
-                List<FamilySymbol> allBeam = SimpleUtils.GetElements(Doc, typeof(FamilySymbol), true, false).Cast<FamilySymbol>().Where(f => f.Category.Name.Equals("Structural Framing")).OrderBy(t => t.Name).ToList();
+                List<FamilySymbol> allBeam = SimpleUtils.GetElements(Doc, typeof(FamilySymbol), true, false).Cast<FamilySymbol>().Where(f => f.Category.Id.IntegerValue == (int)BuiltInCategory.OST_StructuralFraming).OrderBy(t => t.Name).ToList();
                 foreach (FamilySymbol beam in allBeam)
                 {
                     AllBeamType.Add(new BeamTypeExtension(beam.Name, beam, false));
@@ -201,7 +201,7 @@ namespace Ads
                         bool checkfamilySymbol = false;
                         foreach (FamilySymbol familySymbol in allFamilySymbols)
                         {
-                            if (familySymbol.LookupParameter("b").AsValueString().Equals(thickness))
+                            if (Math.Round(AUnitUtils.FeetToMm(familySymbol.LookupParameter("b").AsDouble())).ToString().Equals(thickness))
                             {
                                 oldFamilySymbol = familySymbol;
                                 checkfamilySymbol = true;
@@ -213,8 +213,8 @@ namespace Ads
                             countFaile++;
                             continue;
                         }
-                        double heightWall = Convert.ToDouble(element.get_Parameter(BuiltInParameter.WALL_USER_HEIGHT_PARAM).AsValueString());
-                        double heightBeam = Convert.ToDouble(element.get_Parameter(BuiltInParameter.WALL_BASE_OFFSET).AsValueString());
+                        double heightWall = AUnitUtils.FeetToMm(element.get_Parameter(BuiltInParameter.WALL_USER_HEIGHT_PARAM).AsDouble());
+                        double heightBeam = AUnitUtils.FeetToMm(element.get_Parameter(BuiltInParameter.WALL_BASE_OFFSET).AsDouble());
                         string levelWall = element.get_Parameter(BuiltInParameter.WALL_BASE_CONSTRAINT).AsValueString();
 
                         if (linkdoc == null && transform == null)
