@@ -43,15 +43,15 @@ namespace ATool.Tests
             return type;
         }
 
-        private FamilyInstance AddDoor(string typeName, string typeMark, WallKind wallKind = WallKind.Basic, string room = "101")
+        private FamilyInstance AddDoor(string typeName, string typeMark, WallKind wallKind = WallKind.Basic, string room = "101", bool window = false)
         {
             var family = Doc.AddElement(new Family { Name = "Door" });
-            var symbol = Doc.AddElement(new FamilySymbol { Name = typeName, FamilyName = "Door", Family = family, Category = Category.GetCategory(Doc, BuiltInCategory.OST_Doors) });
+            var symbol = Doc.AddElement(new FamilySymbol { Name = typeName, FamilyName = "Door", Family = family, Category = Category.GetCategory(Doc, window ? BuiltInCategory.OST_Windows : BuiltInCategory.OST_Doors) });
             symbol.AddParameter("Type Mark", StorageType.String, typeMark);
             symbol.AddParameter(HiddenParameterNames.ItemIdParameterName, StorageType.String, typeMark);
             symbol.AddParameter("Code", StorageType.String, "C-" + typeName);
-            symbol.AddParameter("Width", StorageType.Double, Ft(900), BuiltInParameter.DOOR_WIDTH);
-            symbol.AddParameter("Height", StorageType.Double, Ft(2100), BuiltInParameter.DOOR_HEIGHT);
+            symbol.AddParameter("Width", StorageType.Double, Ft(900), window ? BuiltInParameter.WINDOW_WIDTH : BuiltInParameter.DOOR_WIDTH);
+            symbol.AddParameter("Height", StorageType.Double, Ft(2100), window ? BuiltInParameter.WINDOW_HEIGHT : BuiltInParameter.DOOR_HEIGHT);
             var wallType = Doc.AddElement(new WallType { Kind = wallKind });
             var wall = Doc.AddElement(new Wall { TypeId = wallType.Id });
             var fromRoom = new Autodesk.Revit.DB.Architecture.Room();
@@ -97,6 +97,22 @@ namespace ATool.Tests
                 Assert.Equal("Code", tag.LookupParameter("Name 1").AsString());
                 Assert.Equal("C-" + type.Name, tag.LookupParameter("Value 1").AsString());
             }
+        }
+
+        [Fact]
+        public void AWindowsLineTakesItsWidth()
+        {
+            AddDoor("W900", "W1", window: true);
+            var line = Doc.AddElement(new DetailCurve { GeometryCurve = Line.CreateBound(XYZ.Zero, XYZ.BasisX) });
+
+            using (var transaction = new Transaction(Doc, "Legend"))
+            {
+                transaction.Start();
+                LegendLib.SetDetailLine(Doc, line, new SelectedElmViewModel(_revit.UiDoc).AllDoorWinLegend.Single());
+                transaction.Commit();
+            }
+
+            Assert.Equal(Ft(900), line.GeometryCurve.Length, 9);
         }
 
         [Fact]

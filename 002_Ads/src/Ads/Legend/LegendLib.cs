@@ -94,7 +94,8 @@ namespace Ads
         public static void SetDetailLine(Document doc, DetailCurve detailLine, DoorWinLegendExtension legendExtension)
         {
             var start = detailLine.GeometryCurve.GetEndPoint(0);
-            var width = legendExtension.Type.get_Parameter(BuiltInParameter.DOOR_WIDTH)?.AsDouble() ?? 0;
+            var width = (legendExtension.Type.get_Parameter(BuiltInParameter.DOOR_WIDTH)
+                         ?? legendExtension.Type.get_Parameter(BuiltInParameter.WINDOW_WIDTH))?.AsDouble() ?? 0;
             if (width > 0) detailLine.GeometryCurve = Line.CreateBound(start, start + XYZ.BasisX * width);
         }
 
@@ -132,8 +133,10 @@ namespace Ads
             SelectedParaViewModel selectedParaViewModel)
         {
             if (setting.SelectedLower?.Element != null) dimDoor.ChangeTypeId(setting.SelectedLower.Element.Id);
-            dimDoor.LookupParameter("Width")?.Set(legendExtension.Type.get_Parameter(BuiltInParameter.DOOR_WIDTH)?.AsDouble() ?? 0);
-            dimDoor.LookupParameter("Height")?.Set(legendExtension.Type.get_Parameter(BuiltInParameter.DOOR_HEIGHT)?.AsDouble() ?? 0);
+            dimDoor.LookupParameter("Width")?.Set((legendExtension.Type.get_Parameter(BuiltInParameter.DOOR_WIDTH)
+                ?? legendExtension.Type.get_Parameter(BuiltInParameter.WINDOW_WIDTH))?.AsDouble() ?? 0);
+            dimDoor.LookupParameter("Height")?.Set((legendExtension.Type.get_Parameter(BuiltInParameter.DOOR_HEIGHT)
+                ?? legendExtension.Type.get_Parameter(BuiltInParameter.WINDOW_HEIGHT))?.AsDouble() ?? 0);
         }
     }
 }
