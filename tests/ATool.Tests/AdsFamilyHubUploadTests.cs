@@ -1,7 +1,9 @@
 using System;
+using System.Collections.Generic;
 using System.Data;
 using System.IO;
 using System.Linq;
+using System.Runtime.Serialization;
 using Ads;
 using AToolAccountService;
 using Autodesk.Revit.DB;
@@ -84,6 +86,17 @@ namespace ATool.Tests
 
             var row = Row("families", "f1");
             Assert.Equal(new[] { "Door D1", "Studio", "go, kinh" }, new[] { row["Name"], row["Copyright"], row["Tag"] }.Select(v => v.ToString()));
+        }
+
+        [Theory]
+        [InlineData(null, new[] { "go", "kinh", "g" })]     // a family with no tags yet
+        [InlineData("go, kinh", new[] { "g" })]             // a tag inside another tag is still offered
+        public void TheTagsToAddAreTheHubTagsTheFamilyLacks(string familyTags, string[] offered)
+        {
+            var edit = (EditFamilyViewModel)FormatterServices.GetUninitializedObject(typeof(EditFamilyViewModel));
+            edit.Tag = familyTags;
+
+            Assert.Equal(offered, new AddTagsViewModel(edit, new List<string> { "go", "kinh", "g" }).AllTags.Select(t => t.TagName));
         }
 
         [Fact]

@@ -39,13 +39,13 @@ namespace Ads
         {
             IsEditFamily = false;
             Family = extension;
-            AllTags = new ObservableCollection<TagsExtension>(allTags.Where(t => Family.Tag.Contains(t) == false).Select(t => new TagsExtension(t)).ToList());
+            AllTags = new ObservableCollection<TagsExtension>(allTags.Where(t => (Family.Tag ?? "").Split(',').Select(x => x.Trim()).Contains(t) == false).Select(t => new TagsExtension(t)).ToList());
         }
         public AddTagsViewModel(EditFamilyViewModel viewModelEdit, List<String> allTags)
         {
             IsEditFamily = true;
             ViewModelEdit = viewModelEdit;
-            AllTags = new ObservableCollection<TagsExtension>(allTags.Where(t => ViewModelEdit.Tag.Contains(t) == false).Select(t => new TagsExtension(t)).ToList());
+            AllTags = new ObservableCollection<TagsExtension>(allTags.Where(t => (ViewModelEdit.Tag ?? "").Split(',').Select(x => x.Trim()).Contains(t) == false).Select(t => new TagsExtension(t)).ToList());
         }
         #endregion
         internal void SelectTag()
