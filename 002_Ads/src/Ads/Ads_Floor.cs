@@ -38,14 +38,14 @@ namespace Ads
                 return new FilteredElementCollector(doc, doc.ActiveView.Id)
                     .OfCategory(BuiltInCategory.OST_Floors)
                     .WhereElementIsNotElementType()
-                    .Cast<Floor>().ToList();
+                    .OfType<Floor>().ToList();
             }
             else
             {
                 return new FilteredElementCollector(doc)
                     .OfCategory(BuiltInCategory.OST_Floors)
                     .WhereElementIsNotElementType()
-                    .Cast<Floor>().ToList();
+                    .OfType<Floor>().ToList();
             }
         }
 
@@ -62,7 +62,7 @@ namespace Ads
             return new FilteredElementCollector(doc, doc.ActiveView.Id)
                    .OfCategory(BuiltInCategory.OST_Floors)
                    .WhereElementIsNotElementType()
-                   .Cast<Floor>().ToList();
+                   .OfType<Floor>().ToList();
         }
     }
 }

@@ -62,7 +62,7 @@ namespace Ads
                         transaction.Start("Đánh số thứ tự tự động");
                         string value = ViewModel.Prefix + ViewModel.StartNum + ViewModel.Suffix;
                       
-                        if (ViewModel.CategoryName.Equals("View Titles"))
+                        if (element is TextNote)
                         {
                             if (element is TextNote textNote)
                             {

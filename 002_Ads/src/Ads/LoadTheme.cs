@@ -217,7 +217,7 @@ public static class LoadTheme
                     }
                 }
             }
-            else
+            // with a saved setting or without one, the theme folder must be there and valid
             {
                 if (!File.Exists(SettingBusinessThemeViewModel.SettingBusinessThemeLink))
                 {

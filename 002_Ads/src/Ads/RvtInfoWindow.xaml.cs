@@ -98,11 +98,15 @@ namespace Ads
         {
             foreach (Process process in Process.GetProcesses())
             {
-                if (process.Modules[0].FileName.Contains(pathExe))
+                try
                 {
-                    MessageBox.Show(process.Modules[0].FileName);
-                    return true;
+                    if (process.Modules[0].FileName.Contains(pathExe))
+                    {
+                        MessageBox.Show(process.Modules[0].FileName);
+                        return true;
+                    }
                 }
+                catch { } // a protected process refuses its modules: pass it over
             }
             return false;
         }
